@@ -180,7 +180,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 // A copy is stored so that row 0 holds its own instance.
                 result.EachRow[0].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
             }
-            else if (values.KagoMethod == KagoMethodType.Hexagon)
+            else if (values.KagoMethod == KagoMethodType.Manual)
             {
                 // Same water height rule as the block method: Df + Hd capped at H1, or zero when
                 // front water is ignored.
@@ -864,7 +864,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     }
                 }
             }
-            else if (values.KagoMethod == KagoMethodType.Hexagon)
+            else if (values.KagoMethod == KagoMethodType.Manual)
             {
                 // Each row's total covers that row and every row above it. Arms are shifted so
                 // they are measured from the bottom front corner of row thisStep.
@@ -923,15 +923,13 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 tempKw.InWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce *
                                     (result.EachRow[t].SubTotalKagoWeight[i].InWaterArm - x2), 3, 1E-08);
                                 tempKw.InWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce, 3, 1E-08);
-                                // In Free mode the height subtracted is t·H, the base of each
-                                // part's own row, not thisStep·H.
-                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - t * values.H), 3, 1E-08);
+                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - thisStep * values.H), 3, 1E-08);
                                 tempKw.OnWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterArea, 3, 1E-08);
                                 tempKw.OnWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce, 3, 1E-08);
                                 tempKw.OnWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce *
                                     (result.EachRow[t].SubTotalKagoWeight[i].OnWaterArm - x2), 3, 1E-08);
                                 tempKw.OnWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce, 3, 1E-08);
-                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - t * values.H), 3, 1E-08);
+                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - thisStep * values.H), 3, 1E-08);
                             }
                         }
                     }

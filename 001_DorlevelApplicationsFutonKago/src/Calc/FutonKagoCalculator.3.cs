@@ -94,7 +94,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         tB = h1;
                     }
-                    else if (kagoMethod == KagoMethodType.Free)
+                    else if (kagoMethod == KagoMethodType.Manual)
                     {
                         if (leaning != RetainingWallType.Free)
                         {
@@ -130,7 +130,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, 3);
                         totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, 3) : MathUtils.RoundOff((b2 - h1 / 3 * n1), 3);
                     }
-                    else if (kagoMethod == KagoMethodType.Free)
+                    else if (kagoMethod == KagoMethodType.Manual)
                     {
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, 3);
                         totalKusabiDoatsu.XArm = MathUtils.RoundOff(GeoUtils.GetIntersection(p3, result.EachRow[i].BottomRetainingWallBackPoints,
@@ -437,7 +437,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         tB = h1;
                     }
-                    else if (kagoMethod == KagoMethodType.Free)
+                    else if (kagoMethod == KagoMethodType.Manual)
                     {
                         if (leaning != RetainingWallType.Free)
                         {
@@ -455,7 +455,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, 3);
                         totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, 3) : MathUtils.RoundOff(b2 - h1 / 3 * n1, 3);
                     }
-                    else if (kagoMethod == KagoMethodType.Free)
+                    else if (kagoMethod == KagoMethodType.Manual)
                     {
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, 3);
                         totalKusabiDoatsu.XArm = MathUtils.RoundOff(GeoUtils.GetIntersection(B, P,
@@ -493,7 +493,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         rightBottomKeyPoint = new Vector(b2 + values.Bc, 0);
                         leftTopKeyPoint = new Vector(rightBottomKeyPoint.X + (h1 + h0) * n3, h1 + h0);
                     }
-                    else if (kagoMethod == KagoMethodType.Free)
+                    else if (kagoMethod == KagoMethodType.Manual)
                     {
                         if (leaning == RetainingWallType.Free)
                         {
@@ -505,7 +505,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         {
                             rightBottomKeyPoint = new Vector(values.N1 * h + values.RowN[0] * values.B + values.Bc - i * h * values.N1 + i * h * values.N3, 0);
                         }
-                        else if (leaning == RetainingWallType.Nikezumi)
+                        else if (leaning == RetainingWallType.Gravity)
                         {
                             rightBottomKeyPoint = new Vector(values.RowN[0] * values.B + values.Bc - i * h * values.N1 + i * h * values.N3, 0);
                         }

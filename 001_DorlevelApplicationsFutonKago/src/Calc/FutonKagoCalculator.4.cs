@@ -155,7 +155,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     waterPressure.BackVerticalPolygon.Add(new Vector(values.B2, 0));
                     switch (values.RetainingWall)
                     {
-                        case RetainingWallType.Free:
+                        case RetainingWallType.Gravity:
                             waterPressure.BackVerticalPolygon.Add(new Vector(values.B2 - height * values.N1, height));
                             waterPressure.BackVerticalPolygon.Add(new Vector(values.B2, height));
                             // Closed form of the triangle area: 0.5 × (N1·height) × height, times
@@ -193,7 +193,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 double x;
                 switch (values.RetainingWall)
                 {
-                    case RetainingWallType.Free:
+                    case RetainingWallType.Gravity:
                         x = values.B2;
                         break;
                     case RetainingWallType.Leaning:
@@ -226,7 +226,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     return;
                 }
             }
-            else if (values.KagoMethod == KagoMethodType.Gaussian)
+            else if (values.KagoMethod == KagoMethodType.Manual)
             {
                 if (values.RetainingWall != RetainingWallType.Free)//擁壁前面がFree以外
                 {
@@ -245,7 +245,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // dd shifts the front origin left by H·N1, one row step of the batter.
                         double dd =
-                            (values.RetainingWall == RetainingWallType.Free) ? 0 : MathUtils.RoundOff((-1) * values.H * values.N1, 3, 1E-8);
+                            (values.RetainingWall == RetainingWallType.Gravity) ? 0 : MathUtils.RoundOff((-1) * values.H * values.N1, 3, 1E-8);
 
                         if (values.ConsidersWaterPressureVerticalForce)
                         {
@@ -265,7 +265,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             //そのVecterは交点を算出
                             var back = new Polygon();
                             back.Add(result.EachRow[rowIndex].BottomRetainingWallBackPoints);
-                            if (values.RetainingWall == RetainingWallType.Free)
+                            if (values.RetainingWall == RetainingWallType.Gravity)
                             {
                                 back.Add(GeoUtils.GetIntersection(
                                     result.EachRow[rowIndex].BottomRetainingWallBackPoints,
@@ -292,9 +292,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 }
                             }
                             waterPressure.BackVerticalPolygon = back;
-                            // The horizontal leg is tan(Alpha)·depth, so the force is
-                            // 0.5·tan(Alpha)·_dYf²·GammaW.
-                            var tan = (values.RetainingWall == RetainingWallType.Free) ? values.N1 * _dYf : Math.Tan(MathUtils.ToRadians(result.EachRow[rowIndex].Alpha)) * _dYf;
+                            // The horizontal leg is N1·depth for a gravity wall and
+                            // tan(Alpha)·depth otherwise, and the force is 0.5·leg·_dYf·GammaW.
+                            var tan = (values.RetainingWall == RetainingWallType.Gravity) ? values.N1 * _dYf : Math.Tan(MathUtils.ToRadians(result.EachRow[rowIndex].Alpha)) * _dYf;
                             waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * tan * _dYf * values.GammaW, 3, 1E-8);
                             // The arm sits one third of the triangle's horizontal leg away from
                             // the bottom back point. It goes inward for Alpha ≥ 0 and outward
@@ -338,7 +338,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             e = GeoUtils.GetIntersection(result.EachRow[rowIndex].BottomRetainingWallBackPoints, result.EachRow[rowIndex].TopRetainingWallBackPoints, new Vector(0, _dYf), new Vector(1, _dYf)).X;
                             e -= values.H * values.N1;
                         }
-                        else if (values.RetainingWall == RetainingWallType.Free)
+                        else if (values.RetainingWall == RetainingWallType.Gravity)
                         {
                             e = values.B * values.RowN[rowIndex];
                         }

@@ -7,11 +7,14 @@ namespace Dorlevel.Applications.FutonKago.Calc
 {
 	public partial class FutonKagoCalculator
 	{
+		private const int DecimalPointRounding = 3;
+		private const double AbnormalLimit = 1E-08;
+
 		private void CalcFluidForce(FutonKagoApplicationData values, FutonKagoApplicationResultData result)
 		{
 			switch (values.KagoMethod)
 			{
-				     case KagoMethodType.Standard:
+				     case KagoMethodType.Manual:
 							for (int i = 0; i < values.N; i++)
 							{
 								FluidType pres = new FluidType();
@@ -106,7 +109,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 		{
 			switch (values.KagoMethod)
 			{
-				case KagoMethodType.Standard:
+				case KagoMethodType.Manual:
 							for (int i = 0; i < values.N; i++)
 							{
 								Vector bTop = new Vector();　//天端の点
@@ -407,10 +410,10 @@ namespace Dorlevel.Applications.FutonKago.Calc
 		private void CalcOverturning(FutonKagoApplicationData values, FutonKagoApplicationResultData result)
 		{
 			// Quadrangle has a single row, so only index 0 is evaluated.
-			int max = (values.KagoMethod == KagoMethodType.Standard) ? values.N : 1;
+			int max = (values.KagoMethod == KagoMethodType.Manual) ? values.N : 1;
 			for (int i = 0; i < max; i++)
 			{
-				if (values.KagoMethod == KagoMethodType.Standard)
+				if (values.KagoMethod == KagoMethodType.Manual)
 					result.EachRow[i].B = MathUtils.RoundOff(values.B * values.RowN[i], DecimalPointRounding, AbnormalLimit);
 				else
 					result.EachRow[0].B = MathUtils.RoundOff(values.B2, DecimalPointRounding, AbnormalLimit);

@@ -226,7 +226,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
             bool isOK = true;
             errorMessage = "";
 
-            if (data.KagoMethod != KagoMethodType.BlockSetting)
+            if (data.KagoMethod != KagoMethodType.Manual)
                 return true;
 
             if (data.N < 2)

@@ -16,7 +16,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 		{
 			switch (values.KagoMethod)
 			{
-				case KagoMethodType.Normal:
+				case KagoMethodType.Manual:
 					switch (values.RetainingWall)
 					{
 						case RetainingWallType.Gravity:
@@ -216,7 +216,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 			}
 
 			// 各ブロック群の参照点を求める
-			if (Values.KagoMethod == KagoMethodType.Normal)
+			if (Values.KagoMethod == KagoMethodType.Manual)
 			{
 				result.KagoPlacementPolygons = new List<Polygon>();
 				for (int j = 0; j < Values.N; j++)
@@ -273,7 +273,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 			double MinLengthBc = 0d;
 			switch (values.KagoMethod)
 			{
-				case KagoMethodType.Normal:
+				case KagoMethodType.Manual:
 					switch (values.RetainingWall)
 					{
 						case RetainingWallType.Leaning:
