@@ -13,6 +13,7 @@ namespace Dorlevel.Applications.FutonKago.Data
 	/// three-row gravity wall of baskets 0.5 m high and 1.0 m wide with earth pressure behind it.
 	/// </summary>
 	[Serializable]
+	[TypeConverter(typeof(DisplayFiledNameConverter))]
 	public class FutonKagoApplicationData
 	{
 		#region 設計条件
