@@ -41,9 +41,9 @@ namespace FutonKago.Prints.Generators
             // still removed, and chapter and table numbers are still replaced afterwards.
             switch (_appData.OverturningEvaluateMethod)
             {
-                case ReferencesBookType.道路橋示方書:
+                case ReferencesBookType.Dourodokou:
                     {
-                        if (_appData.RetainingWall == RetainingWallType.H型)
+                        if (_appData.RetainingWall == RetainingWallType.Gravity)
                         {
                             // ２８．４．３　外的安定の照査
                             // H型の出力テキストを作る
@@ -112,7 +112,7 @@ namespace FutonKago.Prints.Generators
                         }
                     }
                     break;
-                case ReferencesBookType.岸和田東部改定後基準:
+                case ReferencesBookType.Jakago:
                     {
                         this.copyBLOCK(docX, doc, "##BLOCK_C1##");
 
@@ -128,7 +128,7 @@ namespace FutonKago.Prints.Generators
                         // #another# lives in BLOCK_C3, so it must be replaced after C3 is copied.
                         // For other wall types it is cleared so that no marker text is left in the
                         // report.
-                        if (_appData.RetainingWall == RetainingWallType.もたれ式)
+                        if (_appData.RetainingWall == RetainingWallType.Leaning)
                         {
                             docX.ReplaceText("#another#", "なお、もたれ式の場合、良好な背後地盤に設置すると考え、合力作用点位置が底版中央の1/3よりも後方であれば安定として検討する。");
 
@@ -167,8 +167,8 @@ namespace FutonKago.Prints.Generators
                         docX.ReplaceText("#absE#", customString(_resultData.EachRow[0].Overturning.DorE, "0.000"));
                         docX.ReplaceText("#toleranceE#", customString(_resultData.EachRow[0].Overturning.ToleranceDorE, "0.000"));
                         
-                        // Only an H型 wall gets absolute-value bars around e in this standard.
-                        if (_appData.RetainingWall == RetainingWallType.H型)
+                        // Only a leaning wall gets absolute-value bars around e in this standard.
+                        if (_appData.RetainingWall == RetainingWallType.Leaning)
                         {
                             docX.ReplaceText("#absSymbol#", "|");
                         }
@@ -199,7 +199,7 @@ namespace FutonKago.Prints.Generators
                         docX.ReplaceText("#deno#", customString(_appData.DOrETolerance, "0"));
                     }
                     break;
-                case ReferencesBookType.函館市改定後基準:
+                case ReferencesBookType.Donou:
                     #region - 15.2　外部安定の照査 -
 
                     {
@@ -324,17 +324,17 @@ namespace FutonKago.Prints.Generators
                         // テンプレートの行を削除
                         docX.Tables.Last().RemoveRow(1);
 
-                        // The absolute-value bars around e are shown only for an H型 wall that does
+                        // The absolute-value bars around e are shown only for a leaning wall that does
                         // not consider earth pressure. In every other case the placeholder becomes
                         // empty.
-                        bool absAtE = (_appData.RetainingWall == RetainingWallType.H型 && !_appData.ConsidersEarthPressure);
+                        bool absAtE = (_appData.RetainingWall == RetainingWallType.Leaning && !_appData.ConsidersEarthPressure);
                         docX.ReplaceText("#absSymbol#", absAtE ? "|" : "");
                         
                         docX.ReplaceText("#deno#", customString(_appData.DOrETolerance, "0"));
                     }
                     #endregion
                     break;
-                case ReferencesBookType.函館市改定前基準:
+                case ReferencesBookType.Rubblenet:
                 #region - 15.2　外部安定の照査 -
                 {
                     // This is the same fill as BLOCK_D, but without the per-stage table or the
@@ -370,7 +370,7 @@ namespace FutonKago.Prints.Generators
                     }
 
                         // The rule for the absolute-value bars is the same as for BLOCK_D.
-                        bool absAtE = (_appData.RetainingWall ==RetainingWallType.H型 && !_appData.ConsidersEarthPressure);
+                        bool absAtE = (_appData.RetainingWall ==RetainingWallType.Leaning && !_appData.ConsidersEarthPressure);
                     docX.ReplaceText("#absSymbol#", absAtE ? "|" : "");
 
                         docX.ReplaceText("#deno#", customString(_appData.DOrETolerance, "0"));
@@ -378,7 +378,7 @@ namespace FutonKago.Prints.Generators
                 }
                 #endregion
                 break;
-                case ReferencesBookType.鋼製セットバック式擁壁の取扱い:
+                case ReferencesBookType.TMY:
                     {
                         //常・地震によるわけではないので共通のブロックを使用
                         this.copyBLOCK(docX, doc, "##BLOCK_F1##");

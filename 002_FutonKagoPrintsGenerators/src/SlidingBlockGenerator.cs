@@ -67,7 +67,7 @@ namespace FutonKago.Prints.Generators
                 // stripped, which keeps A1's content. The divided branch does the reverse.
                 _docXHelper.RemoveBlockTag(docX, "##BLOCK_A1##");
                 // 箇所A3を挿入
-                copyBLOCK(docX, template, "##BLOCK_A3");
+                copyBLOCK(docX, template, "##BLOCK_A3##");
                 // divides属性を消す
                 docX.ReplaceText("#divides#", "");
             }
@@ -84,7 +84,7 @@ namespace FutonKago.Prints.Generators
             }
 
             // 一段目に対する検討の場合か
-            bool is1stPointEvaluatedMethod = _applicationData.SlidingEvaluateMethod == ReferencesBookType.S2010;
+            bool is1stPointEvaluatedMethod = _applicationData.SlidingEvaluateMethod == ReferencesBookType.Donou;
             // 箇所Bを挿入
             if (is1stPointEvaluatedMethod)
             {
