@@ -183,7 +183,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				case ReferencesBookType.Dourodokou:
 					switch (m_data.RetainingWall)
 					{
-						case RetainingWallType.Rigid:
+						case RetainingWallType.Gravity:
 							// Both faces slope by N1 over H1. For example, H1 = 2, N1 = 0.3, B1 =
 							// 1 gives 0.6 + 1 + 0.6 = 2.2.
 							width = m_data.H1 * m_data.N1 * 2 + m_data.B1;
@@ -291,7 +291,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				case ReferencesBookType.Dourodokou:
 					switch (m_data.RetainingWall)
 					{
-						case RetainingWallType.Rigid:
+						case RetainingWallType.Gravity:
 							// Top-right corner of the rigid wall. This is the full width less the
 							// run of the back slope, (width - B1) / 2.
 							grBaseX = m_ox + width - (width - m_data.B1) / 2;
@@ -468,7 +468,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				case ReferencesBookType.Dourodokou:
 					switch (m_data.RetainingWall)
 					{
-						case RetainingWallType.Rigid:
+						case RetainingWallType.Gravity:
 						case RetainingWallType.Leaning:
 							cross.X = m_ox + y * m_data.N1;
 							return true;
@@ -557,7 +557,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 						switch (m_data.RetainingWall)
 						{
-							case RetainingWallType.Rigid:
+							case RetainingWallType.Gravity:
 								cross.X = wallRight + wallMargin * m_data.N1;
 								return true;
 
@@ -634,7 +634,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				case ReferencesBookType.Dourodokou:
 					switch (m_data.RetainingWall)
 					{
-						case RetainingWallType.Rigid:
+						case RetainingWallType.Gravity:
 							drawWall_RoadGravity();
 							return;
 

@@ -426,7 +426,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
         /// <param name="last"></param>
         private void setFirstLastSize( ref double first, ref double last, decimal offset, int stage )
         {
-            if( m_data.FrontLayout == FrontLayoutType.noGround )
+            if( m_data.FrontLayout == FrontLayoutType.Evenly )
             {
                 first = m_data.L + Convert.ToDouble( offset );
                 last = m_data.L + Convert.ToDouble( offset );
