@@ -21,7 +21,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 
 			//p作用位置線
 			// 矢印つき引出し線
-			if (applicationData.RetainingWall == RetainingWallType.NonStandardBackFill && applicationData.ExistingBlockWidth > 0.0)
+			if (applicationData.RetainingWall == RetainingWallType.Free && applicationData.ExistingBlockWidth > 0.0)
 			{
 				var line = new EnLine(kagoDrawingTools.GetTrialWedgePoint() - new Vector(applicationData.ExistingBlockWidth, 0.0), _applicationData.Value.BackBorderLine.Last(), DrawTools2.GetPen("土圧作用位置線ペン"));
 				layer.Add(line);
@@ -59,7 +59,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				// non-standard backfill the apex moves to the last back border point shifted right
 				// by the existing block width.
 				var p = getBlockAreaPoints()[2];
-				if (applicationData.RetainingWall == RetainingWallType.NonStandardBackFill)
+				if (applicationData.RetainingWall == RetainingWallType.Free)
 
 				{
 					p = _applicationData.Value.BackBorderLine.Last() + new Vector(applicationData.ExistingBlockWidth, 0.0);
@@ -114,7 +114,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			}
 
 			Vector blockBottomLeft = getBlockAreaPoints()[0];
-			if (applicationData.RetainingWall == RetainingWallType.NonStandardBackFill)
+			if (applicationData.RetainingWall == RetainingWallType.Free)
 			{
 				// With a non-standard backfill the x arm is measured from the block corner that
 				// KagoDrawingTools gives, not from the plain block area.
@@ -186,7 +186,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				// The Bq span starts at L1 from the upper back soil point, but it is pushed right
 				// so that it never begins inside the block; the Max keeps this shift from going
 				// negative.
-				var val = (_applicationData.Value.RetainingWall != RetainingWallType.NonStandardBackFill) ? Math.Max(kagoDrawingTools.GetTopRightOfBlock().X - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0) : Math.Max(kagoDrawingTools.GetTopRightOfBlock().X + _applicationData.Value.ExistingBlockWidth - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0);
+				var val = (_applicationData.Value.RetainingWall != RetainingWallType.Free) ? Math.Max(kagoDrawingTools.GetTopRightOfBlock().X - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0) : Math.Max(kagoDrawingTools.GetTopRightOfBlock().X + _applicationData.Value.ExistingBlockWidth - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0);
 				// When q is visible the points are lifted by 29 screen units, which leaves room
 				// for the surcharge drawing above them.
 				vector3 = new Vector(_backSoilUpperPoints[3].X + val, _backSoilUpperPoints[3].Y) + new Vector(_applicationData.Value.L1, 0.0) + new Vector(0.0, (qVisible ? 29.0 / ScreenScale / PaperScreen : 0.0));
@@ -211,7 +211,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			{
 				Vector vector5 = Vector.Empty;
 				Vector vector6 = Vector.Empty;
-				var totalVar = (_applicationData.Value.RetainingWall != RetainingWallType.NonStandardBackFill) ? Math.Max(kagoDrawingTools.GetTopRightOfBlock().X - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0) : Math.Max(kagoDrawingTools.GetTopRightOfBlock().X + _applicationData.Value.ExistingBlockWidth - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0);
+				var totalVar = (_applicationData.Value.RetainingWall != RetainingWallType.Free) ? Math.Max(kagoDrawingTools.GetTopRightOfBlock().X - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0) : Math.Max(kagoDrawingTools.GetTopRightOfBlock().X + _applicationData.Value.ExistingBlockWidth - (_backSoilUpperPoints[3].X + _applicationData.Value.L1), 0.0);
 				// vector3 stays empty only when no Bq dimension was drawn; Bq2 then starts on its
 				// own, otherwise it continues from the end of Bq so the two spans are chained.
 				if (vector3.IsEmpty)
@@ -274,15 +274,15 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			// The front side is measured from x = 0 unless a non-standard backfill moves the
 			// block's left edge.
 			double p = 0.0;
-			if (applicationData.RetainingWall == RetainingWallType.NonStandardBackFill)
+			if (applicationData.RetainingWall == RetainingWallType.Free)
 			{
 				p = kagoDrawingTools.GetBottomLeftOfBlock().X;
 			}
 			double num = WaterLeftWidth / ScreenScale / PaperScreen;
 			double num2 = _applicationData.Value.Hd + _applicationData.Value.Df;
-			if (_applicationData.Value.KagoMethod == KagoMethodType.Calc)
+			if (_applicationData.Value.KagoMethod == KagoMethodType.Manual)
 			{
-				// This row count is accumulated only when the method is Calc, and it is not used
+				// This row count is accumulated only when the method is Manual, and it is not used
 				// later in the drawing.
 				int num4 = 0;
 				// The row index is capped at RowN.Length so that the loop never reads past the end

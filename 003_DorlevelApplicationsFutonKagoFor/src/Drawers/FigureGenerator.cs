@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Dorlevel.Applications.FutonKago.Data;
-using Dorlevel.Applications.FutonKago.Data.ResultElements;
 using Dorlevel.Drawing;
 using Dorlevel.Drawing.Entities;
 using Dorlevel.Geometry;
@@ -330,7 +329,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 					if (!_isForReport)
 					{
 						layer.Add(new EnLine(new Vector(_pwv1Points[1].X + result.EachRow[0].WaterPressure.BackXArm.Value, result.EachRow[0].WaterPressure.BackYArm.Value),
-							new Vector(_pwv1Points[1].X + result.EachRow[0].WaterPressure.BackXArm.Value, result.EachRow[0].WaterPressure.BackYArm.Value - 25d / ScreenScale / PaperScreen * (_applicationData.Value.RetainingWall == RetainingWallType.Taisei ? -1 : 1)),
+							new Vector(_pwv1Points[1].X + result.EachRow[0].WaterPressure.BackXArm.Value, result.EachRow[0].WaterPressure.BackYArm.Value - 25d / ScreenScale / PaperScreen * (_applicationData.Value.RetainingWall == RetainingWallType.Gravity ? -1 : 1)),
 							DrawTools2.GetPen("水圧矢印")));
 					}
 				}
@@ -364,9 +363,9 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var result = _resultData.Value;
 			var dtools = new KagoDrawingTools(data, result);
 			double x = 0;
-			// The front fluid line is measured from x = 0 unless the wall is Honma_Nissei, in
-			// which case it is measured from the bottom-left of the block.
-			if (_applicationData.Value.RetainingWall == RetainingWallType.Honma_Nissei)
+			// The front fluid line is measured from x = 0 unless the wall is Free, in which case
+			// it is measured from the bottom-left of the block.
+			if (_applicationData.Value.RetainingWall == RetainingWallType.Free)
 			{
 				x = dtools.GetBottomLeftOfBlock().X;
 			}
@@ -470,7 +469,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var result = _resultData.Value;
 			var dtools = new KagoDrawingTools(data, result);
 			double x = 0;
-			if (_applicationData.Value.RetainingWall == RetainingWallType.Honma_Nissei)
+			if (_applicationData.Value.RetainingWall == RetainingWallType.Free)
 			{
 				x = dtools.GetBottomLeftOfBlock().X;
 			}
