@@ -104,61 +104,61 @@ namespace Dorlevel.Applications.FutonKago.Forms
             _childForms.Add(InputFlowType.None, new EmptyForm());
             // This step has no entry screen. An EmptyForm stands in so that _childForms can be
             // indexed by every step that gets opened.
-            _childForms.Add(InputFlowType.CalculationModelChecking, new EmptyForm());
+            _childForms.Add(InputFlowType.Start, new EmptyForm());
             //スタート画面図面
-            _drawingDirectors.Add(InputFlowType.CalculationModelChecking,
+            _drawingDirectors.Add(InputFlowType.Start,
                 new StartingDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle));
 
             //--
-            _childForms.Add(InputFlowType.InputCheking, new SelectionBookForm());
+            _childForms.Add(InputFlowType.SelectionBook, new SelectionBookForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）②設計施工条件
-            _drawingDirectors.Add(InputFlowType.InputCheking,
+            _drawingDirectors.Add(InputFlowType.SelectionBook,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
 
             //--
-            _childForms.Add(InputFlowType.KagoLayoutChecking, new KagoLayoutForm());
+            _childForms.Add(InputFlowType.Structure, new KagoLayoutForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）③函体の設計
-            _drawingDirectors.Add(InputFlowType.KagoLayoutChecking,
+            _drawingDirectors.Add(InputFlowType.Structure,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
             // Each numeric input form is wired here, after it has been added to _childForms,
             // because the lookup needs the entry to exist.
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.KagoLayoutChecking] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.Structure] as Form);
 
             //--
-            _childForms.Add(InputFlowType.StructureChecking, new CalculationModelForm());
+            _childForms.Add(InputFlowType.CalculationModel, new CalculationModelForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）④函体の設計
-            _drawingDirectors.Add(InputFlowType.StructureChecking,
+            _drawingDirectors.Add(InputFlowType.CalculationModel,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.StructureChecking] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.CalculationModel] as Form);
             //--
-            _childForms.Add(InputFlowType.SaltAmountChecking, new BackSoilForm());
+            _childForms.Add(InputFlowType.BackSoil, new BackSoilForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）⑤土圧の計算
-            _drawingDirectors.Add(InputFlowType.SaltAmountChecking,
+            _drawingDirectors.Add(InputFlowType.BackSoil,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.SaltAmountChecking] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.BackSoil] as Form);
             //--
-            _childForms.Add(InputFlowType.SosuiConsitionIConfig, new WaterForm());
+            _childForms.Add(InputFlowType.Water, new WaterForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）⑥水圧の計算
-            _drawingDirectors.Add(InputFlowType.SosuiConsitionIConfig,
+            _drawingDirectors.Add(InputFlowType.Water,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.SosuiConsitionIConfig] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.Water] as Form);
             //--
-            _childForms.Add(InputFlowType.UpliftConsitionIConfig, new FluidAndTractiveForm());
+            _childForms.Add(InputFlowType.Fluid, new FluidAndTractiveForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）⑦揚圧力と引抜抵抗の計算
-            _drawingDirectors.Add(InputFlowType.UpliftConsitionIConfig,
+            _drawingDirectors.Add(InputFlowType.Fluid,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.UpliftConsitionIConfig] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.Fluid] as Form);
             //--
-            _childForms.Add(InputFlowType.StructureConfig, new CalculationConditionsForm());
+            _childForms.Add(InputFlowType.CalculationConditions, new CalculationConditionsForm());
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）⑧設計条件
-            _drawingDirectors.Add(InputFlowType.StructureConfig,
+            _drawingDirectors.Add(InputFlowType.CalculationConditions,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData,getInputFlowOrderFunc()
 , getScreenMatrix()));
-            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.StructureConfig] as Form);
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.CalculationConditions] as Form);
             //--
-            _childForms.Add(InputFlowType.ResultChecking, new ResultForm(_mainForm));
+            _childForms.Add(InputFlowType.CalculationResults, new ResultForm(_mainForm));
             //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集あり）ここでは計算πと表が無い。ただの図画
-            _drawingDirectors.Add(InputFlowType.ResultChecking, new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData,
+            _drawingDirectors.Add(InputFlowType.CalculationResults, new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData,
                  _applicationFileData,getInputFlowOrderFunc(), getScreenMatrix()));
 
             // Calculated has a director but no child form. It is used only for drawing, after
@@ -241,7 +241,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                 _tempolaryResultData.Value = resultData;
                 // Opening the result screen with a calculatable placement is the only way progress
                 // is marked as Calculated.
-                if (_opendFormInputFlowType == InputFlowType.ResultChecking)
+                if (_opendFormInputFlowType == InputFlowType.CalculationResults)
                 {
                     _applicationFileData.Value.CurrentInputFlowStep = InputFlowType.Calculated;
                 }
@@ -258,16 +258,16 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void backupCommonScreenMatrix()
         {
             // Records the view transform only for steps that share the full drawing. The start
-            // screen and InputCheking have their own scale, so their transform is not backed up.
+            // screen and SelectionBook have their own scale, so their transform is not backed up.
             switch (_currentInputFlowTypeOfDrawingDirector)
             {
-                case InputFlowType.KagoLayoutChecking:
-                case InputFlowType.StructureChecking:
-                case InputFlowType.SaltAmountChecking:
-                case InputFlowType.SosuiConsitionIConfig:
-                case InputFlowType.UpliftConsitionIConfig:
-                case InputFlowType.StructureConfig:
-                case InputFlowType.ResultChecking:
+                case InputFlowType.Structure:
+                case InputFlowType.CalculationModel:
+                case InputFlowType.BackSoil:
+                case InputFlowType.Water:
+                case InputFlowType.Fluid:
+                case InputFlowType.CalculationConditions:
+                case InputFlowType.CalculationResults:
                 case InputFlowType.Calculated:
                     // A copy is stored so that later panning or zooming on the renderer does not
                     // change the saved view.
@@ -281,17 +281,17 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void restoreCommonScreenMatrix()
         {
             if (_commonScreenMatrix == null) return;
-            // InputCheking may restore the shared view even though it never backs one up.
+            // SelectionBook may restore the shared view even though it never backs one up.
             switch (_currentInputFlowTypeOfDrawingDirector)
             {
-                case InputFlowType.InputCheking:
-                case InputFlowType.KagoLayoutChecking:
-                case InputFlowType.StructureChecking:
-                case InputFlowType.SaltAmountChecking:
-                case InputFlowType.SosuiConsitionIConfig:
-                case InputFlowType.UpliftConsitionIConfig:
-                case InputFlowType.StructureConfig:
-                case InputFlowType.ResultChecking:
+                case InputFlowType.SelectionBook:
+                case InputFlowType.Structure:
+                case InputFlowType.CalculationModel:
+                case InputFlowType.BackSoil:
+                case InputFlowType.Water:
+                case InputFlowType.Fluid:
+                case InputFlowType.CalculationConditions:
+                case InputFlowType.CalculationResults:
                 case InputFlowType.Calculated:
                     _renderer.ScreenMatrix = _commonScreenMatrix;
                     break;
@@ -353,8 +353,8 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void MoveNextFlow(InputFlowType inputFlowType)
         {
             InputFlowType nextInputFlowType = getFlowEnableList(inputFlowType, true);
-            // A result of CalculationModelChecking is treated as no step to move to.
-            if (nextInputFlowType != InputFlowType.CalculationModelChecking)
+            // A result of Start is treated as no step to move to.
+            if (nextInputFlowType != InputFlowType.Start)
             {
                 // Stops progress from moving past the last entry in the order array.
                 if (_inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep] + 1 < _inputFlowIndexArray.Length)
@@ -410,19 +410,19 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             }
             // The skips are checked in flow order. If earth pressure, front water, and both uplift
-            // and tractive are all off, the result cascades from SaltAmountChecking to
-            // StructureConfig.
-            if (resultFlowType == InputFlowType.SaltAmountChecking && !_tempolaryApplicationData.Value.ConsidersEarthPressure)
+            // and tractive are all off, the result cascades from BackSoil to
+            // CalculationConditions.
+            if (resultFlowType == InputFlowType.BackSoil && !_tempolaryApplicationData.Value.ConsidersEarthPressure)
             {
                 resultFlowType = _inputFlowIndexArray[_inputFlowOrder[resultFlowType] + 1];
             }
-            if (resultFlowType == InputFlowType.SosuiConsitionIConfig && !_tempolaryApplicationData.Value.ConsidersFrontWater)
+            if (resultFlowType == InputFlowType.Water && !_tempolaryApplicationData.Value.ConsidersFrontWater)
             {
                 resultFlowType = _inputFlowIndexArray[_inputFlowOrder[resultFlowType] + 1];
             }
             // The uplift step is skipped only when both uplift and tractive resistance are off,
             // because either one needs its input.
-            if (resultFlowType == InputFlowType.UpliftConsitionIConfig && !_tempolaryApplicationData.Value.ConsidersFruid
+            if (resultFlowType == InputFlowType.Fluid && !_tempolaryApplicationData.Value.ConsidersFruid
                 && !_tempolaryApplicationData.Value.CalculatesTractive)
             {
                 resultFlowType = _inputFlowIndexArray[_inputFlowOrder[resultFlowType] + 1];
@@ -435,7 +435,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             ReDraw();
             // Editing the structure step can change which optional steps apply, so the flow
             // buttons are refreshed.
-            if (_opendFormInputFlowType == InputFlowType.StructureChecking)
+            if (_opendFormInputFlowType == InputFlowType.CalculationModel)
                 _mainForm?.SetFlowButtons();
         }
 
@@ -478,7 +478,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                     {
                         // The result screen always saves and closes without asking. Otherwise the
                         // drawing could not be edited while that form is open.
-                        if (_opendFormInputFlowType == InputFlowType.ResultChecking)
+                        if (_opendFormInputFlowType == InputFlowType.CalculationResults)
                         {
                             //帳表を開いている時は単に閉じられるようにしておく。
                             //それが出来ないと図面の編集も不可能になってしまう。
@@ -514,7 +514,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                     {
                         // With no edits, closing still reverts the temporary data, except on the
                         // result screen.
-                        if (_opendFormInputFlowType != InputFlowType.ResultChecking)
+                        if (_opendFormInputFlowType != InputFlowType.CalculationResults)
                         {
                             //元に戻して
                             cancelValue();
@@ -545,17 +545,17 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // the plain range above.
             if (_tempolaryApplicationData.Value != null)
             {
-                if (_inputFlowOrder[InputFlowType.SaltAmountChecking] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.BackSoil] <= tempIndex)
                 {
-                    flowButtonsEnable[_inputFlowOrder[InputFlowType.SaltAmountChecking] - 1] = _tempolaryApplicationData.Value.ConsidersEarthPressure;
+                    flowButtonsEnable[_inputFlowOrder[InputFlowType.BackSoil] - 1] = _tempolaryApplicationData.Value.ConsidersEarthPressure;
                 }
-                if (_inputFlowOrder[InputFlowType.SosuiConsitionIConfig] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.Water] <= tempIndex)
                 {
-                    flowButtonsEnable[_inputFlowOrder[InputFlowType.SosuiConsitionIConfig] - 1] = _tempolaryApplicationData.Value.ConsidersFrontWater;
+                    flowButtonsEnable[_inputFlowOrder[InputFlowType.Water] - 1] = _tempolaryApplicationData.Value.ConsidersFrontWater;
                 }
-                if (_inputFlowOrder[InputFlowType.UpliftConsitionIConfig] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.Fluid] <= tempIndex)
                 {
-                    flowButtonsEnable[_inputFlowOrder[InputFlowType.UpliftConsitionIConfig] - 1] = (_tempolaryApplicationData.Value.ConsidersFruid || _tempolaryApplicationData.Value.CalculatesTractive);
+                    flowButtonsEnable[_inputFlowOrder[InputFlowType.Fluid] - 1] = (_tempolaryApplicationData.Value.ConsidersFruid || _tempolaryApplicationData.Value.CalculatesTractive);
                 }
             }
 
@@ -576,17 +576,17 @@ namespace Dorlevel.Applications.FutonKago.Forms
             }
 
             //最初に入力を行った時
-            if (_applicationFileData.Value.CurrentInputFlowStep == InputFlowType.CalculationModelChecking &&
-                 inputFlowType == InputFlowType.InputCheking)
+            if (_applicationFileData.Value.CurrentInputFlowStep == InputFlowType.Start &&
+                 inputFlowType == InputFlowType.SelectionBook)
             {
                 _applicationFileData.Value.CurrentInputFlowStep = inputFlowType;
             }
 
             _opendFormInputFlowType = inputFlowType;
             // A cancel can restore progress only when the form is at or beyond the progress step.
-            // StructureConfig is excluded from this.
+            // CalculationConditions is excluded from this.
             if (_inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep] <= _inputFlowOrder[_opendFormInputFlowType] &&
-                _applicationFileData.Value.CurrentInputFlowStep != InputFlowType.StructureConfig)
+                _applicationFileData.Value.CurrentInputFlowStep != InputFlowType.CalculationConditions)
             {
                 _resetInputFlowTypeAtCancel = _applicationFileData.Value.CurrentInputFlowStep;
             }
@@ -608,7 +608,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             childForm.CancelDrawing = false;
 
             // These two forms reserve no space in the drawing, so the drawing uses the full panel.
-            if (_opendFormInputFlowType == InputFlowType.StructureConfig || _opendFormInputFlowType == InputFlowType.InputCheking)
+            if (_opendFormInputFlowType == InputFlowType.CalculationConditions || _opendFormInputFlowType == InputFlowType.SelectionBook)
             {
                 _childFormClientRectangle.Value = new Rectangle();
             }
@@ -635,7 +635,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             // The first time a full-drawing step is shown, the fitted view is captured as the
             // shared view, then refit and redrawn.
-            if (_commonScreenMatrix == null && _inputFlowOrder[InputFlowType.KagoLayoutChecking] <= _inputFlowOrder[inputFlowType])
+            if (_commonScreenMatrix == null && _inputFlowOrder[InputFlowType.Structure] <= _inputFlowOrder[inputFlowType])
             {
                 _commonScreenMatrix = new FixedMatrix2D((FixedMatrix2D)_renderer.ScreenMatrix);
                 FitView2();
@@ -702,15 +702,15 @@ namespace Dorlevel.Applications.FutonKago.Forms
         {
             return new InputFlowType[]
             {
-                InputFlowType.CalculationModelChecking,
-                InputFlowType.InputCheking,
-                InputFlowType.KagoLayoutChecking,
-                InputFlowType.StructureChecking,
-                InputFlowType.SaltAmountChecking,
-                InputFlowType.SosuiConsitionIConfig,
-                InputFlowType.UpliftConsitionIConfig,
-                InputFlowType.StructureConfig,
-                InputFlowType.ResultChecking,
+                InputFlowType.Start,
+                InputFlowType.SelectionBook,
+                InputFlowType.Structure,
+                InputFlowType.CalculationModel,
+                InputFlowType.BackSoil,
+                InputFlowType.Water,
+                InputFlowType.Fluid,
+                InputFlowType.CalculationConditions,
+                InputFlowType.CalculationResults,
                 //現在の入力の進捗状況
                 InputFlowType.Calculated
             };
@@ -724,13 +724,13 @@ namespace Dorlevel.Applications.FutonKago.Forms
         {
             if (TMY)
             {
-                _childForms[InputFlowType.KagoLayoutChecking] = new KagoLayoutForm_TMY();
+                _childForms[InputFlowType.Structure] = new KagoLayoutForm_TMY();
             }
             else
             {
-                _childForms[InputFlowType.KagoLayoutChecking] = new KagoLayoutForm();
+                _childForms[InputFlowType.Structure] = new KagoLayoutForm();
             }
-            IChildForm childForm = _childForms[InputFlowType.KagoLayoutChecking];
+            IChildForm childForm = _childForms[InputFlowType.Structure];
             if (childForm is Form)
             {
                 (childForm as Form).SizeChanged += childFormLocationChanged;

@@ -26,7 +26,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
     {
         #region Fields
 
-        private Dorlevel.Applications.FutonKago.Forms.ChildForms.DebugForm _applicationDataPropertyForm = null;
+        private Dorlevel.Applications.FutonKago.Forms.DebugForm _applicationDataPropertyForm = null;
 
         private IEntityRenderer _renderer;
 
@@ -274,7 +274,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // ChildFormManager is built, because the manager keeps the SharedObject it is given,
             // and later swaps of this field would not reach it.
             _applicationFileData = new SharedObject<ApplicationFileData>(new FutonKago.Files.ApplicationFileData());
-            _applicationFileData.Value.CurrentInputFlowStep = InputFlowType.SelectKagoType;
+            _applicationFileData.Value.CurrentInputFlowStep = InputFlowType.Start;
 
             _renderer = new EntityRenderer(drawingPanel);
             // This is the upper limit on the renderer's zoom scale.
@@ -297,9 +297,8 @@ namespace Dorlevel.Applications.FutonKago.Forms
             _childFormManager.ClosingChildForm += _childFormManager_ClosingChildForm;
             _childFormManager.SetHaveToRecalculate(resultTableUnvislbleRadioButton.Visible);
 
-            // The flow always starts at the kago type selection step, matching
-            // CurrentInputFlowStep set above.
-            _childFormManager.ShowChildForm(InputFlowType.SelectKagoType, drawingPanel);
+            // The flow always starts at the start screen, matching CurrentInputFlowStep set above.
+            _childFormManager.ShowChildForm(InputFlowType.Start, drawingPanel, _tempolaryApplicationData.Value, _tempolaryResultData.Value, _applicationFileData.Value);
 
             drawingPanel.MouseWheel += DrawingPanel_MouseWheel;
 

@@ -312,11 +312,11 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             verticalForceCheck.Checked = _tempolaryAppData.ConsidersWaterPressureVerticalForce;
             fluidCheck.Checked = _tempolaryAppData.ConsidersFruid;
 
-            // Back soil is optional only for 土留め. For any other wall, the same-text label is shown
+            // Back soil is optional only for a gravity wall (土留め). For any other wall, the same-text label is shown
             // in place of the disabled check.
-            backSoilCheck.Enabled =_tempolaryAppData.RetainingWall == RetainingWallType.土留め;
+            backSoilCheck.Enabled =_tempolaryAppData.RetainingWall == RetainingWallType.Gravity;
             displaySoilLabel.Visible = !backSoilCheck.Enabled;
-            sheetCheck.Enabled = _tempolaryAppData.ConsidersFrontWater && _tempolaryAppData.KagoMethod == KagoMethodType.布団篭法 && _tempolaryAppData.ReferenceBook != ReferencesBookType.横須賀設計基準_根切り編_2015_4;
+            sheetCheck.Enabled = _tempolaryAppData.ConsidersFrontWater && _tempolaryAppData.KagoMethod == KagoMethodType.Manual && _tempolaryAppData.ReferenceBook != ReferencesBookType.TMY;
             waterPressureCheck.Enabled = _tempolaryAppData.ConsidersFrontWater;
             verticalForceCheck.Enabled = _tempolaryAppData.ConsidersWaterPressure;
             fluidCheck.Enabled = _tempolaryAppData.ConsidersFrontWater;
@@ -337,16 +337,16 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             // Both copies are deep, so the prototype values below never overwrite the user's
             // _tempolaryAppData.
             _resultData = (FutonKagoApplicationResultData)Dorlevel.DeepCopyUtils.DeepCopy(_tempolaryResultData);
-            if (_appData.KagoMethod == KagoMethodType.布団篭法) //モデル図だと布団篭法の場合「土留め」ではなく「擁壁をする」でみたいので
+            if (_appData.KagoMethod == KagoMethodType.Manual) //モデル図だと布団篭法の場合「土留め」ではなく「擁壁をする」でみたいので
             {
-                if(_appData.RetainingWall == RetainingWallType.土留め上無し)
+                if(_appData.RetainingWall == RetainingWallType.Free)
                 {
-                    _appData.RetainingWall = RetainingWallType.擁壁;
+                    _appData.RetainingWall = RetainingWallType.Leaning;
                     // Cleared along with the switch to 擁壁.
                     _appData.SpecifyDoatsuRow = false;
                 }
                 //画像作成用のプロトタイプ特性値設定
-                if (_appData.RetainingWall == RetainingWallType.土留め)
+                if (_appData.RetainingWall == RetainingWallType.Gravity)
                 {
                     _appData.H = 1000;
                     _appData.B = 1000;
@@ -356,7 +356,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
                     // the next branch.
                     _appData.RowN = new int[] { 4, 3, 2 };
                 }
-                else if (_appData.ReferenceBook == ReferencesBookType.横須賀設計基準_根切り編_2015_4)
+                else if (_appData.ReferenceBook == ReferencesBookType.TMY)
                 {
                     _appData.H = 800;
                     _appData.BG = 800;
@@ -381,7 +381,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             else
             {
                 //画像作成用のプロトタイプ特性値設定
-                _appData.B1 = _appData.RetainingWall == RetainingWallType.土留め ? 1000 : 1500;
+                _appData.B1 = _appData.RetainingWall == RetainingWallType.Gravity ? 1000 : 1500;
                 _appData.H1 = 3000;
                 _appData.N1 = 0.5;
                 _appData.H0 = 1000;
@@ -453,14 +453,14 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             if (_cancelEvent) { return; }
             HasChangedInputData = true;
             _tempolaryAppData.ConsidersFrontWater = waterCheck.Checked; //内部条件に適切に反映
-            sheetCheck.Enabled = _tempolaryAppData.ConsidersFrontWater && _tempolaryAppData.KagoMethod == KagoMethodType.布団篭法 && _tempolaryAppData.ReferenceBook != ReferencesBookType.横須賀設計基準_根切り編_2015_4;
+            sheetCheck.Enabled = _tempolaryAppData.ConsidersFrontWater && _tempolaryAppData.KagoMethod == KagoMethodType.Manual && _tempolaryAppData.ReferenceBook != ReferencesBookType.TMY;
             waterPressureCheck.Enabled = waterCheck.Checked;
             fluidCheck.Enabled = waterCheck.Checked;
-            // Traction calculation is switched on only for the 2011 reference book, but it is
+            // Traction calculation is switched on only for the Jakago book, but it is
             // switched off for every book when water is unchecked.
             if (waterCheck.Checked)
             {
-                if (_tempolaryAppData.ReferenceBook == ReferencesBookType.横須賀設計基準_根切り編_2011)
+                if (_tempolaryAppData.ReferenceBook == ReferencesBookType.Jakago)
                 {
                     _tempolaryAppData.CalculatesTractive = true;
                 }
