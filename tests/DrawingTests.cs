@@ -105,12 +105,11 @@ namespace FutonKago.Tests
 			var dryRenderer = drawAll(dry, TestDesigns.Calculate(dry), null);
 			Assert.Empty(layerEntities(dryRenderer, "水圧"));
 			Assert.Empty(layerEntities(dryRenderer, "試行くさび"));
-			Assert.Empty(layerEntities(dryRenderer, "土塊"));
 			Assert.NotEmpty(layerEntities(dryRenderer, "かご"));
 		}
 
 		[Fact]
-		public void EarthMassEndsWhereTheCriticalSlipLineMeetsTheBackfill()
+		public void TheSlipAngleEndsWhereTheCriticalSlipLineMeetsTheBackfill()
 		{
 			// A backfill slope 1.0 m high at 1:1.5 from a 0.3 m crest behind the top of the back.
 			var data = TestDesigns.Gravity();
@@ -118,15 +117,13 @@ namespace FutonKago.Tests
 			data.Bt = 0.3;
 			var result = TestDesigns.Calculate(data);
 			var renderer = drawAll(data, result, null);
-			var mass = (EnPolygon)layerEntities(renderer, "土塊").Single();
+			var omega = layerEntities(renderer, "土圧").OfType<EnAngleMeasure>().Single(a => a.Text.StartsWith("ω="));
 
-			var heel = mass.Points[0];
-			var slipTop = mass.Points[mass.Points.Count - 2];
-			Assert.Equal(heel, mass.Points.Last());
-			Assert.Equal(2.0, mass.Points[1].X, 9);
-			Assert.Equal(1.5, mass.Points[1].Y, 9);
-			double omega = result.EachRow[0].Doatsu.MaxDoatsu().Omega;
-			Assert.Equal(omega, MathUtils.ToDegrees((slipTop - heel).Angle), 6);
+			// From the heel of the virtual back along ω to the ground.
+			Assert.Equal(3.0, omega.Center.X, 9);
+			Assert.Equal(0.0, omega.Center.Y, 9);
+			var slipTop = omega.Point2;
+			Assert.Equal(result.EachRow[0].Doatsu.MaxDoatsu().Omega, MathUtils.ToDegrees((slipTop - omega.Center).Angle), 6);
 			// On the slope (y = 1.5 + (x - 2.3) / 1.5 up to 2.5 m) or on the level ground above it.
 			double ground = Math.Min(1.5 + (slipTop.X - 2.3) / 1.5, 2.5);
 			Assert.Equal(ground, slipTop.Y, 6);

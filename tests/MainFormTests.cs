@@ -281,5 +281,84 @@ namespace FutonKago.Tests
 			// The open step's button is highlighted, though the TMY form is not a key of the button map.
 			Assert.NotEqual(flowButton(3).BackColor, flowButton(2).BackColor);
 		}
+
+		/// <summary>Clicks an output button; answers the drawing-kind question with kind and the file dialog with path.</summary>
+		private void output(string button, string path, DialogResult kind = DialogResult.None)
+		{
+			((SaveFileDialog)member(_form, "outputFileDialog")).FileName = path;
+			Timer timer = new Timer { Interval = 300 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+				{
+					// The file dialog is Mono's form of a CommonDialog; its accept button saves.
+					if (form.GetType().Name == "DialogForm")
+					{
+						((Button)form.AcceptButton).PerformClick();
+					}
+					else
+					{
+						form.DialogResult = kind;
+					}
+				}
+			};
+			timer.Start();
+			((KryptonRibbonGroupButton)member(_form, button)).PerformClick();
+			timer.Dispose();
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void TheWordAndCadCommandsWriteTheirFilesForTheCalculatedDesign()
+		{
+			menu("newFileMenuItem");
+			confirm(1, 4);
+			confirm(7, 8);
+			string report = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N") + ".docx");
+			string drawing = Path.ChangeExtension(report, "dxf");
+
+			output("wordButton", report);
+			output("cadButton", drawing, DialogResult.No);
+
+			// The report holds the calculated sliding factor; the drawing is the developed one, on the sheet.
+			using (DocumentFormat.OpenXml.Packaging.WordprocessingDocument document = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(report, false))
+			{
+				Assert.Contains(result.EachRow[0].Sliding.Fs.ToString("0.000"), document.MainDocumentPart.Document.Body.InnerText);
+			}
+			string dxf = File.ReadAllText(drawing);
+			Assert.Contains(@"\U+6570\U+91CF\U+6839\U+62E0\U+56F3", dxf);
+			File.Delete(report);
+			File.Delete(drawing);
+
+			// A placement that cannot be calculated gives its message and no file.
+			editedData.N = 1;
+			answerMessageBox(DialogResult.OK);
+			output("wordButton", report);
+			Assert.False(File.Exists(report));
+		}
+
+		[Fact]
+		public void ALayerCheckBoxShowsOrHidesItsLayerOnTheDrawing()
+		{
+			menu("newFileMenuItem");
+			confirm(1, 4);
+			confirm(7, 8);
+			Dorlevel.Drawing.Renderers.EntityRenderer renderer = (Dorlevel.Drawing.Renderers.EntityRenderer)member(_form, "_renderer");
+			Func<Dorlevel.Drawing.EnLayer> wedgeLayer = () => renderer.PaperView.Entities.OfType<Dorlevel.Drawing.IEnPartialView>()
+				.SelectMany(v => v.Entities.OfType<Dorlevel.Drawing.EnLayer>()).Single(l => l.Caption == "試行くさび");
+			Assert.NotEmpty(wedgeLayer().Entities);
+			Assert.True(wedgeLayer().Visibled.Value);
+
+			KryptonRibbonGroupCheckBox trialWedge = (KryptonRibbonGroupCheckBox)member(_form, "trialWedgeCheckBox");
+			Assert.True(trialWedge.Enabled);
+			trialWedge.Checked = false;
+			Assert.False(wedgeLayer().Visibled.Value);
+			trialWedge.Checked = true;
+			Assert.True(wedgeLayer().Visibled.Value);
+
+			// Without real-time calculation the layer check boxes are off.
+			((KryptonRibbonGroupRadioButton)member(_form, "resultTableUnvislbleRadioButton")).Checked = true;
+			Assert.False(trialWedge.Enabled);
+		}
 	}
 }

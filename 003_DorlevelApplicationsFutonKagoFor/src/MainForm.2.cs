@@ -1,17 +1,24 @@
 using ComponentFactory.Krypton.Ribbon;
 using ComponentFactory.Krypton.Toolkit;
+using Dorlevel.Applications.FutonKago.Calc;
+using Dorlevel.Applications.FutonKago.CadExport;
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Files;
 using Dorlevel.Applications.FutonKago.Forms.ChildForms;
 using Dorlevel.Applications.FutonKago.Forms.Drawers;
 using Dorlevel.Applications.FutonKago.Forms.Properties;
+using Dorlevel.Cad;
 using Dorlevel.Geometry;
+using Dorlevel.Print.DocXUtils;
+using FutonKago.Prints.Generators;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
+using DocX = Novacode.DocX;
 
 namespace Dorlevel.Applications.FutonKago.Forms
 {
@@ -187,7 +194,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void setEnableLayerControls(bool enable)
         {
             foreach (KryptonRibbonGroupCheckBox checkBox in new[] { dimensionLineVisibleCheckbox, earthPressureCheckBox,
-                waterPressureCheckBox, trialWedgeCheckBox, fluidCheckBox, earthMassCheckBox })
+                waterPressureCheckBox, trialWedgeCheckBox, fluidCheckBox })
             {
                 checkBox.Enabled = enable;
             }
@@ -204,7 +211,6 @@ namespace Dorlevel.Applications.FutonKago.Forms
             AllDrawingDirector.WaterPressureLayerVisible = waterPressureCheckBox.Checked;
             AllDrawingDirector.TrialWedgeLayerVisible = trialWedgeCheckBox.Checked;
             AllDrawingDirector.FluidLayerVisible = fluidCheckBox.Checked;
-            AllDrawingDirector.EarthMassLayerVisible = earthMassCheckBox.Checked;
             _childFormManager.ReDraw();
         }
 
@@ -524,6 +530,114 @@ namespace Dorlevel.Applications.FutonKago.Forms
             Settings.Default.RibbonMinimizedMode = kryptonRibbon.MinimizedMode;
             Settings.Default.RibonQATLocationIsAbobe = kryptonRibbon.QATLocation == QATLocation.Above;
             Settings.Default.Save();
+        }
+
+        #endregion
+
+        #region 出力
+
+        /// <summary>
+        /// The scales a drawing is tried at, largest first, until it fits on the sheet.
+        /// </summary>
+        private static readonly int[] CadScales = { 20, 50, 100, 200, 500, 1000 };
+
+        /// <summary>
+        /// The design being edited, calculated on a copy the way ChildFormManager calculates it; null, after
+        /// its message, when the placement cannot be calculated.
+        /// </summary>
+        private FutonKagoApplicationResultData calculateForOutput(out FutonKagoApplicationData data)
+        {
+            data = null;
+            if (_tempolaryApplicationData.Value == null)
+            {
+                return null;
+            }
+            data = DeepCopyUtils.DeepCopy(_tempolaryApplicationData.Value);
+            string errorMessage;
+            if (!FutonKagoCalculator.GetCalculatableBlockPlacement(data, out errorMessage))
+            {
+                MessageBox.Show(this, errorMessage, ProductInfo.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return null;
+            }
+            return new FutonKagoCalculator().Calc(data);
+        }
+
+        private string askOutputFile(string filter, string extension)
+        {
+            outputFileDialog.Filter = filter;
+            outputFileDialog.DefaultExt = extension;
+            return outputFileDialog.ShowDialog(this) == DialogResult.OK ? outputFileDialog.FileName : null;
+        }
+
+        private void wordButton_Click(object sender, EventArgs e)
+        {
+            FutonKagoApplicationData data;
+            FutonKagoApplicationResultData result = calculateForOutput(out data);
+            string path = result == null ? null : askOutputFile("Word 文書 (*.docx)|*.docx", "docx");
+            if (path != null)
+            {
+                writeReport(data, result, path);
+            }
+        }
+
+        /// <summary>
+        /// The load-total, sliding and overturning chapters written in turn into one document, with one
+        /// chapter counter and page count, from the templates beside the program.
+        /// </summary>
+        private static void writeReport(FutonKagoApplicationData data, FutonKagoApplicationResultData result, string path)
+        {
+            string templateFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            ReplacementTable replacementTable = new ReplacementTable();
+            List<ChapterInfo> chapterInfos = new List<ChapterInfo>();
+            List<int> chapterCounter = new List<int>();
+            int page = 1;
+            using (DocX docX = DocX.Create(path))
+            {
+                new TotalLoadBlockGenerator(replacementTable, data, result, templateFolder).GenerateDocument(docX, chapterInfos, chapterCounter, ref page);
+                new SlidingBlockGenerator(replacementTable, data, result, templateFolder).GenerateDocument(docX, chapterInfos, chapterCounter, ref page);
+                new OverturningBlockGenerator(replacementTable, data, result, templateFolder).GenerateDocument(docX, chapterInfos, chapterCounter, ref page);
+                docX.Save();
+            }
+        }
+
+        /// <summary>
+        /// Yes gives the standard drawing (標準図), No the developed drawing (数量根拠図).
+        /// </summary>
+        private void cadButton_Click(object sender, EventArgs e)
+        {
+            FutonKagoApplicationData data;
+            FutonKagoApplicationResultData result = calculateForOutput(out data);
+            if (result == null)
+            {
+                return;
+            }
+            DialogResult kind = MessageBox.Show(this, "標準図を出力しますか？\n「いいえ」を選ぶと数量根拠図を出力します。", ProductInfo.ApplicationName,
+                MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            string path = kind == DialogResult.Cancel ? null : askOutputFile("DXF ファイル (*.dxf)|*.dxf", "dxf");
+            if (path != null)
+            {
+                writeCadDrawing(data, result, kind == DialogResult.Yes, path);
+            }
+        }
+
+        /// <summary>
+        /// The drawing on an A3 landscape sheet at the largest scale it fits on.
+        /// </summary>
+        private static void writeCadDrawing(FutonKagoApplicationData data, FutonKagoApplicationResultData result, bool isStandard, string path)
+        {
+            Cr5gen cr5gen = null;
+            foreach (int scale in CadScales)
+            {
+                double width = 0, height = 0;
+                Cr5gen.CalcPaperSize(ref width, ref height, PaperSize.A3, PaperDirection.Landscape, scale);
+                cr5gen = new Cr5gen(scale);
+                new CadDrawMain(data, result, isStandard).Draw(cr5gen, PaperSize.A3, PaperDirection.Landscape, scale);
+                if (cr5gen.IsWithin(width, height))
+                {
+                    break;
+                }
+            }
+            cr5gen.Save(path);
         }
 
         #endregion

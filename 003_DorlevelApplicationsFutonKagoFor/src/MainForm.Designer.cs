@@ -238,7 +238,6 @@ namespace Dorlevel.Applications.FutonKago.Forms
             this.waterPressureCheckBox.CheckedChanged += new System.EventHandler(this.layerCheckBox_CheckedChanged);
             this.trialWedgeCheckBox.CheckedChanged += new System.EventHandler(this.layerCheckBox_CheckedChanged);
             this.fluidCheckBox.CheckedChanged += new System.EventHandler(this.layerCheckBox_CheckedChanged);
-            this.earthMassCheckBox.CheckedChanged += new System.EventHandler(this.layerCheckBox_CheckedChanged);
             this.kryptonRibbonGroup7.TextLine1 = "図面";
             this.kryptonRibbonGroup7.Items.AddRange(new KryptonRibbonGroupContainer[] {
             this.kryptonRibbonGroupTriple5, this.kryptonRibbonGroupSeparator4, this.kryptonRibbonGroupTriple14, this.kryptonRibbonGroupTriple16,
@@ -256,6 +255,8 @@ namespace Dorlevel.Applications.FutonKago.Forms
             setButton(this.kryptonRibbonGroupTriple17, this.wordButton, "計算書", "(Word)");
             setButton(this.kryptonRibbonGroupTriple18, this.cadButton, "図面", "(CAD)");
             setButton(this.kryptonRibbonGroupTriple19, this.xmlButton, "XML", "");
+            this.wordButton.Click += new System.EventHandler(this.wordButton_Click);
+            this.cadButton.Click += new System.EventHandler(this.cadButton_Click);
             // 
             // developToolRibbonTab
             // 

@@ -248,6 +248,16 @@ namespace Dorlevel.Cad
 		}
 
 		/// <summary>
+		/// 描いたものが (0, 0)-(width, height) の中に収まるか
+		/// </summary>
+		public bool IsWithin(double width, double height)
+		{
+			EntryShape();
+			const double tolerance = 1E-06;
+			return m_minX >= -tolerance && m_minY >= -tolerance && m_maxX <= width + tolerance && m_maxY <= height + tolerance;
+		}
+
+		/// <summary>
 		/// DXFファイルに保存する
 		/// </summary>
 		public void Save(string path)

@@ -22,7 +22,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 		public static bool WaterPressureLayerVisible { get; set; } = true;
 		public static bool TrialWedgeLayerVisible { get; set; } = true;
 		public static bool FluidLayerVisible { get; set; } = true;
-		public static bool EarthMassLayerVisible { get; set; } = true;
 		public static bool DimensionLineLayerVisible { get; set; } = true;
 		#endregion
 
@@ -108,7 +107,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var generator = new FigureGenerator(_applicationData, _resultData, _screenScaleOfFigure, _partialView.Matrix.Scale.X, false);
 			if (data.ConsidersEarthPressure)
 			{
-				generator.AddEarthMassLayer(addLayer("土塊", EarthMassLayerVisible));
 				generator.AddTrialWedgeLayer(addLayer("試行くさび", TrialWedgeLayerVisible));
 			}
 			if (data.ConsidersWaterPressure)

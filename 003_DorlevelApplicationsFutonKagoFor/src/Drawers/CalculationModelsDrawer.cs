@@ -67,7 +67,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var generator = new FigureGenerator(_applicationData, _resultData, _screenScaleOfFigure, PaperUnitsPerMetre, true);
 			if (data.ConsidersEarthPressure)
 			{
-				generator.AddEarthMassLayer(addLayer("土塊"));
+				generator.AddTrialWedgeLayer(addLayer("試行くさび"));
 			}
 			if (data.ConsidersWaterPressure)
 			{

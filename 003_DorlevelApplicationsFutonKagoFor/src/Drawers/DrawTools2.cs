@@ -35,7 +35,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			addPen("水位線ペン", new Pen(Color.DodgerBlue, 1.5f));
 			addPen("背面水位線ペン", new Pen(Color.DodgerBlue, 1.5f) { DashStyle = DashStyle.Dash });
 			addPen("かごペン", new Pen(Color.DarkSlateGray, 1.5f));
-			addPen("土塊ペン", new Pen(Color.Sienna, 1.5f) { DashStyle = DashStyle.DashDot });
 
 			// Brushes
 			addBrush("寸法線ブラシ", new SolidBrush(Color.FromArgb(255, 40, 40, 40)));
@@ -46,7 +45,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			addBrush("水ブラシ", new SolidBrush(Color.FromArgb(90, Color.LightSkyBlue)));
 			addBrush("水位記号ブラシ", new SolidBrush(Color.DodgerBlue));
 			addBrush("かごブラシ", new SolidBrush(Color.FromArgb(255, 160, 165, 170)));
-			addBrush("土塊ブラシ", new SolidBrush(Color.FromArgb(60, Color.Sienna)));
 
 			// Fonts (pixel sizes: the same on the screen at any zoom)
 			addFont("寸法線フォント", new Font(FontName, 12f, FontStyle.Regular, GraphicsUnit.Pixel));

@@ -75,17 +75,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			get { return _applicationData.Value.ConsidersFrontWater && _applicationData.Value.Df > 1e-05; }
 		}
 
-		#region 土塊レイヤ追加
-		/// <summary>
-		/// 土塊レイヤを追加します。The soil mass of the critical trial wedge (the largest P of row 0).
-		/// </summary>
-		public void AddEarthMassLayer(IEnLayer layer)
-		{
-			getEarthPressurePoints();
-			layer.Add(new EnPolygon(_earthPressurePoints, DrawTools2.GetPen("土塊ペン"), DrawTools2.GetBrush("土塊ブラシ")));
-		}
-		#endregion
-
 		private void calculatePwPoints()
 		{
 			var result = _resultData.Value;
