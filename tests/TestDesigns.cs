@@ -4,6 +4,9 @@ using Dorlevel.Geometry;
 using System.Collections.Generic;
 using Xunit;
 
+// Windows Forms and GDI+ under Mono are not safe across threads: the test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FutonKago.Tests
 {
 	/// <summary>Designs for the tests, calculated the way ChildFormManager calculates them.</summary>
