@@ -190,5 +190,38 @@ namespace FutonKago.Tests
 			Assert.True(donou.ConsidersFrontWater);
 			Assert.False(donou.CalculatesTractive);
 		}
+
+		[Fact]
+		public void EachHelpButtonOfTheModelStepShowsItsOwnTextWithItsCloseButtonInside()
+		{
+			var form = open(new CalculationModelForm(), TestDesigns.Water(), false);
+			var shown = new List<string>();
+			foreach (string button in new[] { "button2", "EarthPressureReferenceButton" })
+			{
+				// Reads the dialog the button opens, then closes it with its 閉じる button.
+				Timer timer = new Timer { Interval = 100 };
+				timer.Tick += (s, e) =>
+				{
+					Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+					if (dialog == null)
+					{
+						return;
+					}
+					timer.Dispose();
+					Button close = (Button)dialog.Controls.Find("button1", true).Single();
+					shown.Add(dialog.Text + ": " + dialog.Controls.Find("label1", true).Single().Text);
+					shown.Add(dialog.ClientRectangle.Contains(close.Bounds) ? "閉じる inside" : "閉じる outside");
+					close.PerformClick();
+				};
+				timer.Start();
+				((Button)form.Controls.Find(button, true).Single()).PerformClick();
+			}
+
+			Assert.Equal(4, shown.Count);
+			Assert.StartsWith("遮水シート: 遮水シートは、", shown[0]);
+			Assert.StartsWith("地震時の土圧設定: 地震時の検討を行う場合に、", shown[2]);
+			Assert.Equal("閉じる inside", shown[1]);
+			Assert.Equal("閉じる inside", shown[3]);
+		}
 	}
 }

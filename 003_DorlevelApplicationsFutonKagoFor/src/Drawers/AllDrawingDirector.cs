@@ -12,7 +12,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 {
 	/// <summary>
 	/// 全図の図面です。The wall of the temporary data with its ground, backfill and water levels;
-	/// once the temporary result is calculated, the FigureGenerator layers (earth mass, trial wedges,
+	/// once the temporary result is calculated, the FigureGenerator layers (trial wedges,
 	/// water pressure, fluid force, dimensions and earth pressure) over it.
 	/// </summary>
 	public class AllDrawingDirector : IDrawingDirector

@@ -18,12 +18,8 @@ namespace Dorlevel.Applications.FutonKago.Forms.ReferenceForms
 		/// <param name="textHeight">The height of the explanation; the box and the form grow with it.</param>
 		protected ReferenceTextForm(string title, string text, int textHeight)
 		{
-			this.InitializeComponent();
+			this.InitializeComponent(text, textHeight);
 			this.Text = title;
-			this.label1.Height = textHeight;
-			this.groupBox1.Height = textHeight + 34;
-			this.button1.Top = textHeight + 58;
-			this.ClientSize = new Size(444, textHeight + 108);
 		}
 
 		/// <summary>
@@ -43,7 +39,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ReferenceForms
 			base.Dispose(disposing);
 		}
 
-		private void InitializeComponent()
+		private void InitializeComponent(string text, int textHeight)
 		{
 			this.groupBox1 = new GroupBox();
 			this.label1 = new Label();
@@ -53,25 +49,18 @@ namespace Dorlevel.Applications.FutonKago.Forms.ReferenceForms
 			this.label1.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
 			this.label1.Location = new Point(12, 22);
 			this.label1.Name = "label1";
-			this.label1.Size = new Size(396, 190);
+			this.label1.Size = new Size(396, textHeight);
 			this.label1.TabIndex = 0;
-			this.label1.Text = "遮水シートは、かごの背面に張って、背面の水を前面の水と分けるものです。\r\n" +
-				"かごを配置する計算方法で前面の水位を考慮する場合に使えます (網部一体ふとん籠擁壁工法を除く)。\r\n\r\n" +
-				"遮水シートを使うと背面の水位を考慮し、背面の水位 H2 を入力します。\r\n" +
-				"・かごの重量: 最前列のかごと、その背面のかごを分け、それぞれの水位で水中重量を求めます。\r\n" +
-				"・土圧: 背面土の水位を前面の水位 Df + Hd ではなく H2 とします。\r\n" +
-				"・水圧: 前面は Df + Hd まで、背面は H2 までの水圧とします。\r\n" +
-				"・掃流力: 水深を H2 - Df とします。\r\n" +
-				"・数量: 材料表に遮水シートを加えます。";
+			this.label1.Text = text;
 			this.groupBox1.Controls.Add(this.label1);
 			this.groupBox1.Location = new Point(12, 12);
 			this.groupBox1.Name = "groupBox1";
-			this.groupBox1.Size = new Size(420, 224);
+			this.groupBox1.Size = new Size(420, textHeight + 34);
 			this.groupBox1.TabIndex = 0;
 			this.groupBox1.TabStop = false;
 			this.groupBox1.Text = "解説";
 			this.button1.FlatStyle = FlatStyle.Flat;
-			this.button1.Location = new Point(362, 248);
+			this.button1.Location = new Point(362, textHeight + 58);
 			this.button1.Name = "button1";
 			this.button1.Size = new Size(70, 28);
 			this.button1.TabIndex = 1;
@@ -80,7 +69,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ReferenceForms
 			this.button1.Click += new EventHandler(this.button1_Click);
 			this.AutoScaleDimensions = new SizeF(6f, 12f);
 			this.AutoScaleMode = AutoScaleMode.Font;
-			this.ClientSize = new Size(444, 298);
+			this.ClientSize = new Size(444, textHeight + 108);
 			this.ControlBox = false;
 			base.Controls.Add(this.button1);
 			base.Controls.Add(this.groupBox1);
