@@ -611,7 +611,8 @@ namespace Dorlevel.Applications.FutonKago.Forms
             {
                 return;
             }
-            DialogResult kind = MessageBox.Show(this, "標準図を出力しますか？\n「いいえ」を選ぶと数量根拠図を出力します。", ProductInfo.ApplicationName,
+            // Only placed baskets (KagoPlacementPolygons) can be numbered in the developed drawing.
+            DialogResult kind = result.KagoPlacementPolygons == null ? DialogResult.Yes : MessageBox.Show(this, "標準図を出力しますか？\n「いいえ」を選ぶと数量根拠図を出力します。", ProductInfo.ApplicationName,
                 MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             string path = kind == DialogResult.Cancel ? null : askOutputFile("DXF ファイル (*.dxf)|*.dxf", "dxf");
             if (path != null)

@@ -52,12 +52,13 @@ namespace Dorlevel.Applications.FutonKago.Forms.Billboard
             List<string[]> lines = new List<string[]>();
             bool calculated = result != null && result.HasCalculated;
             bool fs = data.OverturningEvaluateMethod == ReferencesBookType.Jakago || data.OverturningEvaluateMethod == ReferencesBookType.TMY;
-            // A quadrangle wall is checked as one body, on the first row only.
-            int count = data.KagoMethod == KagoMethodType.Manual ? data.N : 1;
+            // A quadrangle wall, and any wall under the TMY reference, is checked as one body, on the first row only.
+            bool eachRow = data.KagoMethod == KagoMethodType.Manual && data.ReferenceBook != ReferencesBookType.TMY;
+            int count = eachRow ? data.N : 1;
             for (int i = 0; i < count; i++)
             {
                 RowCalculationData row = calculated && i < result.EachRow.Count ? result.EachRow[i] : null;
-                string stair = data.KagoMethod == KagoMethodType.Manual ? " (" + (i + 1) + "段目)" : "";
+                string stair = eachRow ? " (" + (i + 1) + "段目)" : "";
                 // These test the distance d from the toe, which must reach the limit; the others
                 // test the eccentricity e, which must stay within it.
                 bool d = data.OverturningEvaluateMethod == ReferencesBookType.TMY ||
