@@ -213,6 +213,21 @@ namespace FutonKago.Tests
 		}
 
 		[Fact]
+		public void TheResultTableOfATMYDesignChecksTheWallAsOneBlock()
+		{
+			menu("newFileMenuItem");
+			editedData.ReferenceBook = ReferencesBookType.TMY;
+			press("okButton");
+			confirm(2, 4);
+			confirm(7, 8);
+
+			List<string> names = ResultDrawingTableCreator.GetCheckLines(data, result).Select(l => l[0]).ToList();
+			Assert.Equal(1, names.Count(n => n.StartsWith("転倒 Fs")));
+			Assert.Equal(1, names.Count(n => n.StartsWith("滑動 Fs")));
+			Assert.DoesNotContain(names, n => n.Contains("段目"));
+		}
+
+		[Fact]
 		public void CancelBringsBackTheDataAsItWas()
 		{
 			menu("newFileMenuItem");
@@ -353,21 +368,6 @@ namespace FutonKago.Tests
 
 			Assert.Contains(@"\U+6A19\U+6E96\U+56F3", File.ReadAllText(drawing));
 			File.Delete(drawing);
-		}
-
-		[Fact]
-		public void TheResultTableOfATMYDesignChecksTheWallAsOneBlock()
-		{
-			menu("newFileMenuItem");
-			editedData.ReferenceBook = ReferencesBookType.TMY;
-			press("okButton");
-			confirm(2, 4);
-			confirm(7, 8);
-
-			List<string> names = ResultDrawingTableCreator.GetCheckLines(data, result).Select(l => l[0]).ToList();
-			Assert.Equal(1, names.Count(n => n.StartsWith("転倒 Fs")));
-			Assert.Equal(1, names.Count(n => n.StartsWith("滑動 Fs")));
-			Assert.DoesNotContain(names, n => n.Contains("段目"));
 		}
 
 		[Fact]
