@@ -118,6 +118,81 @@ namespace FutonKago.Tests
 		}
 
 		[Fact]
+		public void SeismicMomentsOfAFreeWallsRowTotalsAreTakenAboutThatRowsBase()
+		{
+			var data = TestDesigns.Free();
+			data.BackBorderLine = new List<Vector> { new Vector(0.0, 0.0), new Vector(0.0, 1.5) };
+			data.RowN = new[] { 2, 2, 2 };
+			data.DuringEarthquake = true;
+			data.Kh = 0.2;
+			var result = TestDesigns.Calculate(data);
+
+			// Each row weighs 2 × 0.5 × 18 = 18 and pushes 3.6 at its mid-height 0.25, 0.75, 1.25.
+			// All three about the ground: 3.6 × 2.25 = 8.1. Rows 1 and 2 about the base of row 1
+			// at 0.5: 3.6 × 0.25 + 3.6 × 0.75 = 3.6.
+			Assert.Equal(new[] { 2, 2, 2 }, data.RowN);
+			Assert.Equal(8.1, result.EachRow[0].KagoWeight.OnWaterOverturningMoment);
+			Assert.Equal(3.6, result.EachRow[1].KagoWeight.OnWaterOverturningMoment);
+		}
+
+		[Fact]
+		public void WaterAboveAFreeWallsTopRowIsTakenAtTheTopRow()
+		{
+			// Two rows (1.0 high) against a face 2.0 high, with water to the top of the face.
+			var data = TestDesigns.Free();
+			data.BackBorderLine = new List<Vector> { new Vector(0.0, 0.0), new Vector(0.0, 2.0) };
+			data.RowN = new[] { 2, 1 };
+			data.ConsidersFrontWater = true;
+			data.Df = 0.0;
+			data.Hd = 2.0;
+			data.ConsidersWaterPressure = true;
+			var result = TestDesigns.Calculate(data);
+
+			// Behind row 0 the water is 2.0 deep: 0.5 × 2.0² × γw 9.8 = 19.6.
+			Assert.Equal(new[] { 2, 1 }, data.RowN);
+			Assert.Equal(19.6, result.EachRow[0].WaterPressure.BackHorizontalForce);
+
+			// In front the water stands on the top row, 1.0 behind row 0's front:
+			// 0.5 × 1.0 × 2.0 × 9.8 = 9.8 at 1.0 / 3.
+			data.ConsidersWaterPressureVerticalForce = true;
+			result = TestDesigns.Calculate(data);
+			Assert.Equal(9.8, result.EachRow[0].WaterPressure.FrontVerticalForce);
+			Assert.Equal(0.333, result.EachRow[0].WaterPressure.FrontXArm);
+		}
+
+		[Fact]
+		public void EarthquakeWithoutLiveLoadLeavesTheSurchargeOffEveryWedge()
+		{
+			// With the cut slope and its plateau, some trial wedges end on the plateau under q.
+			var data = TestDesigns.Gravity();
+			data.ConsidersEarthPressureCutting = true;
+			data.H0 = 0.5;
+			data.DuringEarthquake = true;
+			var loaded = TestDesigns.Calculate(data);
+			data.Q = 0.0;
+			var unloaded = TestDesigns.Calculate(data);
+
+			Assert.Equal(unloaded.EachRow.SelectMany(r => r.Doatsu.list).Select(w => w.W), loaded.EachRow.SelectMany(r => r.Doatsu.list).Select(w => w.W));
+			Assert.All(loaded.EachRow.SelectMany(r => r.Doatsu.list), w => Assert.Equal(0.0, w.Bq));
+		}
+
+		[Fact]
+		public void OneRowLeaningWallLeansItsBackAtTheBatter()
+		{
+			// The rows are edited down to one after a calculation, while N still holds 4.
+			var data = TestDesigns.Leaning();
+			TestDesigns.Calculate(data);
+			data.RowN = new[] { 2 };
+			var result = TestDesigns.Calculate(data);
+
+			// The back runs from the back foot (2.0, 0) at the batter N1 0.5 to the top (2.25, 0.5).
+			Assert.Equal(1, data.N);
+			Assert.Equal(2.0, result.EachRow[0].BottomRetainingWallBackPoints.X);
+			Assert.Equal(0.0, result.EachRow[0].BottomRetainingWallBackPoints.Y);
+			Assert.Equal(-26.565, result.EachRow[0].Alpha);
+		}
+
+		[Fact]
 		public void FrontWaterLightensTheSubmergedBaskets()
 		{
 			var data = TestDesigns.Water();

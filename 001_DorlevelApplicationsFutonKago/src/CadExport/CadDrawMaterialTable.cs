@@ -93,6 +93,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 		public bool CalcSize(ref double width, ref double height, FutonKagoApplicationData data, double scale)
 		{
 			m_scale = scale;
+			m_data = data;
 
 			width = 0;
 			for(int i = 0; i < COLNUM; i++)

@@ -746,6 +746,12 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                         eachKusabiDoatsu.Bq = MathUtils.RoundOff(topPoint2.X - l1Point, 3);
                                     }
                                 }
+                                // As in the plain case, live load is dropped under earthquake
+                                // unless it is kept, before W takes Bq·q.
+                                if (!values.ConsidersLiveLoadDuringEarthquake && duringEarthquake)
+                                {
+                                    eachKusabiDoatsu.Bq = 0;
+                                }
 
                                 Geometry.PolygonRoundOff3(polygonOnWater);
                                 Geometry.PolygonRoundOff3(polygonInWater);

@@ -377,8 +377,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         var centerI = 0;
                         // This is the row index that contains the back water surface. For example,
                         // _dYf = 1.2, rowIndex = 1 and H = 1 give ceil(2.2) - 1 = 2. It is clamped
-                        // at 0 so a dry row still points to row 0.
-                        var FrontYFRounded = Math.Max((int)Math.Ceiling((_dYf + rowIndex * values.H) / values.H) - 1, 0);
+                        // at 0 so a dry row still points to row 0, and at the row count when the
+                        // water stands above the top row.
+                        var FrontYFRounded = Math.Min(Math.Max((int)Math.Ceiling((_dYf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count());
                         for (int j = 0; j < FrontYFRounded; j++)
                         {
                             centerI += values.RowN[j];
@@ -402,7 +403,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         {
                             waterPressure.FrontVerticalPolygon = new Polygon();
                             int centerI2 = 0;
-                            var FrontYFRoundedUpdated = Math.Max((int)Math.Ceiling((_Yf + rowIndex * values.H) / values.H) - 1, 0);
+                            // Front water above the top row is taken at the top row.
+                            var FrontYFRoundedUpdated = Math.Min(Math.Max((int)Math.Ceiling((_Yf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count() - 1);
                             for (int j = 0; j < FrontYFRoundedUpdated; j++)
                             {
                                 centerI2 += values.RowN[j];

@@ -147,8 +147,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
 								if (values.RetainingWall != RetainingWallType.Free)
 								{
 									// The last row is built from row 0's back line, so row 0 must
-									// already be filled. The ascending loop guarantees this.
-									if (i == values.N - 1)//段数が最下段の時
+									// already be filled. The ascending loop guarantees this. A
+									// one-row wall has only row 0, which takes the else branch.
+									if (i == values.N - 1 && i > 0)//段数が最下段の時
 									{
 										//値の値取得用で入れているだけ、背面勾配が水平ならZeroにしておいてもよい。
 										if (values.RetainingWall == RetainingWallType.Leaning)
@@ -182,10 +183,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
 									else
 									{
 										// This is the back corner of the row. For Leaning it is
-										// raised by H and pushed out by N1*H to lie on the batter.
-										// The line from the top through it is then extended to y =
-										// 0.
-										if (values.RetainingWall == RetainingWallType.Leaning)
+										// raised by H and pushed out by N1*H to lie on the batter,
+										// unless the row is the top one (a one-row wall), whose top
+										// is already there. The line from the top through it is
+										// then extended to y = 0.
+										if (values.RetainingWall == RetainingWallType.Leaning && i < values.N - 1)
 											dBottom.Set(values.RowN[i] * values.B + values.N1 * values.H, values.H);
 										else
 											dBottom.Set(values.RowN[i] * values.B, 0);
