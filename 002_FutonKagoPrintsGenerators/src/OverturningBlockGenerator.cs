@@ -35,7 +35,7 @@ namespace FutonKago.Prints.Generators
         {
             // The template is loaded on every call. Each BLOCK is copied from this document, so
             // the block markers used below must exist in that file.
-            var doc = DocX.Load(_templateFolder + "\\外的安定(転倒)に対する検討テンプレート.docx");
+            using var doc = DocX.Load(_templateFolder + "\\外的安定(転倒)に対する検討テンプレート.docx");
 
             // A standard that is not listed here copies no block. The hidden first paragraph is
             // still removed, and chapter and table numbers are still replaced afterwards.

@@ -53,7 +53,7 @@ namespace FutonKago.Prints.Generators
         protected override void generateDocument(DocX docX, List<ChapterInfo> chapterInfos, List<int> chapterCounter, ref int page)
         {
             // 外的安定(滑動)に対する検討テンプレートを開く
-            DocX template = DocX.Load(_templateFolder + @"\外的安定(滑動)に対する検討テンプレート.docx");
+            using DocX template = DocX.Load(_templateFolder + @"\外的安定(滑動)に対する検討テンプレート.docx");
 
             // 箇所Aは分岐なしで必ず挿入
             copyBLOCK(docX, template, "##BLOCK_A##");

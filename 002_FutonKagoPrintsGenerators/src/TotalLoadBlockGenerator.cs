@@ -54,7 +54,7 @@ namespace FutonKago.Prints.Generators
         protected override void generateDocument(DocX docX, List<ChapterInfo> chapterInfos, List<int> chapterCounter, ref int page)
         {
             // 作用荷重の集計のテンプレートを開く
-            DocX template = DocX.Load(_templateFolder + @"\作用荷重の集計テンプレート.docx");
+            using DocX template = DocX.Load(_templateFolder + @"\作用荷重の集計テンプレート.docx");
             // When the cover thickness is split by layer, two tables are appended with one row per
             // layer. Otherwise block E is filled with a single set of totals through placeholder
             // replacement.
