@@ -442,9 +442,11 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void childFormLocationChanged(object sender, EventArgs e)
         {
             // Size changes can fire while no step is open. In that case the stored rectangle is
-            // left unchanged.
+            // left unchanged, as it is for the two forms that reserve no drawing space. Otherwise
+            // it is the form's place on the panel, as ShowChildForm sets it.
             if (OpendChildForm == null) return;
-            _childFormClientRectangle.Value = OpendChildForm.ClientRectangle;
+            if (_opendFormInputFlowType == InputFlowType.CalculationConditions || _opendFormInputFlowType == InputFlowType.SelectionBook) return;
+            _childFormClientRectangle.Value = new Rectangle(OpendChildForm.Location, OpendChildForm.Size);
         }
 
         public void ReDraw()
@@ -722,6 +724,8 @@ namespace Dorlevel.Applications.FutonKago.Forms
         /// </summary>
         public void ChangeKagoLayoutForm(Control parent, bool resultTableVisible, bool TMY = false)
         {
+            // The replaced form leaves the panel with its handlers.
+            (_childForms[InputFlowType.Structure] as Form)?.Dispose();
             if (TMY)
             {
                 _childForms[InputFlowType.Structure] = new KagoLayoutForm_TMY();
@@ -739,6 +743,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                 (childForm as Form).Hide();
                 (childForm as Form).VisibleChanged += ChildFormManager_VisibleChanged;
             }
+            UITools.SetEnterEventToKryptonNumericUpDownOnForm(childForm as Form);
             childForm.RequestChangeDrawing += childFormRequestChangeDrawing;
             childForm.BeforeClose += childFormClosing;
             childForm.RequestCalculate += childFromRequestCalculate;

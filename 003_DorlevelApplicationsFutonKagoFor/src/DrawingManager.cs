@@ -350,9 +350,10 @@ namespace Dorlevel.Applications.FutonKago.Forms
         /// </summary>
         public void ChangeSlopeLineActive(bool value)
         {
+            _slopeLinePen.Value.Dispose();
+            _slopeLineTextBrush.Value.Dispose();
             if (value == true)
             {
-                // The old Pen and Brush are replaced without being disposed.
                 _slopeLinePen.Value = new System.Drawing.Pen(System.Drawing.Color.DeepPink, 4);
                 _slopeLineTextBrush.Value = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(255, System.Drawing.Color.DeepPink));
                 _slopeLinePen.Value.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;

@@ -394,7 +394,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                 // For example, a table at y = 20 puts the text box at y = 4.
                 Rectangle r = _resultTableDrawingRectangle;
                 r.Offset(0, -16);
-                System.Drawing.StringFormat sf = new System.Drawing.StringFormat(StringFormat.GenericTypographic);
+                using System.Drawing.StringFormat sf = new System.Drawing.StringFormat(StringFormat.GenericTypographic);
                 sf.Alignment = System.Drawing.StringAlignment.Far;
                 sf.LineAlignment = StringAlignment.Near;
 
@@ -407,8 +407,9 @@ namespace Dorlevel.Applications.FutonKago.Forms
                     text += "地震時" + aditionalText;
                 else
                     text += "常時";
-                g.DrawString(text, new Font("ＭＳ ゴシック", 10, FontStyle.Regular),
-                    new SolidBrush(Color.FromArgb(255, 50, 50, 100)), r, sf);
+                using Font font = new Font("ＭＳ ゴシック", 10, FontStyle.Regular);
+                using SolidBrush brush = new SolidBrush(Color.FromArgb(255, 50, 50, 100));
+                g.DrawString(text, font, brush, r, sf);
             }
         }
 

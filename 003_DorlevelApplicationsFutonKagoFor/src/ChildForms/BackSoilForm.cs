@@ -69,7 +69,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
 
 		private void btReferenceButton_Click(object sender, EventArgs e)
 		{
-			BtReferenceForm form = new BtReferenceForm();
+			using BtReferenceForm form = new BtReferenceForm();
 			form.ShowDialog(this);
 		}
 	}

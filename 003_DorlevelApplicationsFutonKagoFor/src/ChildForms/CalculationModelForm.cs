@@ -421,7 +421,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             #endregion
 
             #region 図面出力
-            Graphics gs = Graphics.FromImage(drawingDirector.OutputImage);
+            using Graphics gs = Graphics.FromImage(drawingDirector.OutputImage);
             gs.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             drawingDirector.Render(gs);
             drawingPictureBox.Image = drawingDirector.OutputImage;
@@ -531,7 +531,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
 
         private void button2_Click(object sender, EventArgs e)
         {
-            SheetReferenceForm form = new SheetReferenceForm();
+            using SheetReferenceForm form = new SheetReferenceForm();
             form.ShowDialog(this);
         }
 
@@ -560,7 +560,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
 
         private void EarthPressureReferenceButton_Click(object sender, EventArgs e)
         {
-            EarthPressureReference2Form form = new EarthPressureReference2Form();
+            using EarthPressureReference2Form form = new EarthPressureReference2Form();
             form.ShowDialog(this);
         }
     }

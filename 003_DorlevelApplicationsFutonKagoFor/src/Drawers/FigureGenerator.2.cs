@@ -179,7 +179,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			// Values of Bq at or below 1E-05 count as zero, and no Bq dimension is drawn for them.
 			if (1E-05 < resultData.EachRow[0].Doatsu.MaxDoatsu().Bq)
 			{
-				var text = string.Format((applicationData.ConsidersEarthPressureCutting ? "Bq1={0}" : "Bq={0}"), new object[1]
+				var text = string.Format((applicationData.ConsidersEarthPressureCutting ? "Bq1={0:0}" : "Bq={0:0}"), new object[1]
 				{
 					resultData.EachRow[0].Doatsu.MaxDoatsu().Bq * 1000.0
 				});
