@@ -133,6 +133,13 @@ namespace FutonKago.Tests
 			Assert.Equal(new[] { 2, 2, 2 }, data.RowN);
 			Assert.Equal(8.1, result.EachRow[0].KagoWeight.OnWaterOverturningMoment);
 			Assert.Equal(3.6, result.EachRow[1].KagoWeight.OnWaterOverturningMoment);
+
+			// The fill on the crest (Bt −0.5, H0 1.0) pushes 0.111 above the top: 1.611 above row 0's base, 0.611 above row 2's.
+			data.Bt = -0.5;
+			data.H0 = 1.0;
+			result = TestDesigns.Calculate(data);
+			Assert.Equal(1.611, result.EachRow[0].KagoWeight.BankVLoadYArm);
+			Assert.Equal(0.611, result.EachRow[2].KagoWeight.BankVLoadYArm);
 		}
 
 		[Fact]
@@ -174,6 +181,23 @@ namespace FutonKago.Tests
 
 			Assert.Equal(unloaded.EachRow.SelectMany(r => r.Doatsu.list).Select(w => w.W), loaded.EachRow.SelectMany(r => r.Doatsu.list).Select(w => w.W));
 			Assert.All(loaded.EachRow.SelectMany(r => r.Doatsu.list), w => Assert.Equal(0.0, w.Bq));
+		}
+
+		[Fact]
+		public void SeismicWedgesWithinTheCrackDepthWeighNothing()
+		{
+			// On a flat fill (H0 = 0), cohesion 10 puts the crack depth below the upper rows' wedges.
+			var data = TestDesigns.Gravity();
+			data.DuringEarthquake = true;
+			data.ConsiderEarthquakeDoatsu = true;
+			data.Cs = 10.0;
+			var result = TestDesigns.Calculate(data);
+			Assert.All(result.EachRow[2].Doatsu.list, w => Assert.Equal(0.0, w.W));
+
+			// On the cut slope they end on the plateau or the cut.
+			data.ConsidersEarthPressureCutting = true;
+			result = TestDesigns.Calculate(data);
+			Assert.All(result.EachRow[2].Doatsu.list, w => Assert.Equal(0.0, w.W));
 		}
 
 		[Fact]

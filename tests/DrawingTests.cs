@@ -106,6 +106,15 @@ namespace FutonKago.Tests
 			Assert.Empty(layerEntities(dryRenderer, "水圧"));
 			Assert.Empty(layerEntities(dryRenderer, "試行くさび"));
 			Assert.NotEmpty(layerEntities(dryRenderer, "かご"));
+
+			// A crack deeper than the wall leaves the critical wedge empty, with no top to mark z from.
+			var cracked = TestDesigns.Gravity();
+			cracked.ConsidersEarthPressureCutting = true;
+			cracked.DuringEarthquake = true;
+			cracked.ConsiderEarthquakeDoatsu = true;
+			cracked.Cs = 10.0;
+			var crackedRenderer = drawAll(cracked, TestDesigns.Calculate(cracked), null);
+			Assert.NotEmpty(layerEntities(crackedRenderer, "かご"));
 		}
 
 		[Fact]

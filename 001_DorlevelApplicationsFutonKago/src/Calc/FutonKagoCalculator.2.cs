@@ -739,7 +739,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     if (result.KagoPlacementPolygons[k][0].X < y) y = result.KagoPlacementPolygons[k][0].X;
                                 }
 
-                                Vector tempA4xy = new Vector(result.KagoPlacementPolygons.Last()[2].X - y, result.KagoPlacementPolygons.Last()[2].Y); // 控え壁の上面左側
+                                // Like X, Y is taken from row i: its height above that row's base.
+                                Vector tempA4xy = new Vector(result.KagoPlacementPolygons.Last()[2].X - y, result.KagoPlacementPolygons.Last()[2].Y - i * values.H); // 控え壁の上面左側
 
                                 Vector intersection = new Vector();
                                 Polygon earthPressureArea = new Polygon();

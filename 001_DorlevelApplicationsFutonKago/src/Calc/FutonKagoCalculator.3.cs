@@ -240,7 +240,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             {
                                 p1 = new Vector(p3.X, p3.Y + h0);
                             }
-                            else if (topIntersectionPoint.Y < rightBorderKeyPoint3Bottom.Y)
+                            // A flat fill (H0 = 0) has no slope line to cross: the ground is at p3.
+                            else if (topIntersectionPoint.IsEmpty || topIntersectionPoint.Y < rightBorderKeyPoint3Bottom.Y)
                             {
                                 p1 = DeepCopyUtils.DeepCopy(p3);
                             }

@@ -114,8 +114,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     }
                 }
             }
-            // When no slide line crosses, an empty polygon returns and rightEnd keeps its incoming
-            // value.
+            // When no slide line crosses, the whole wedge lies within depth z: an empty polygon
+            // returns, and rightEnd is the wall's top back corner.
+            rightEnd = new Vector(wallBackUpR.X, wallBackUpR.Y);
             return kagoPolygon;
         }
 

@@ -104,9 +104,10 @@ namespace Dorlevel.Applications.FutonKago.Calc
 			return new Vector(cx / (3d * area), cy / (3d * area));
 		}
 
-		/// <summary>一番上の頂点のうち一番右のもの</summary>
+		/// <summary>一番上の頂点のうち一番右のもの (Vector.Empty for a polygon with no vertex, e.g. a wedge wholly within the crack depth)</summary>
 		public static Vector GetUpperRightPoint(Polygon polygon)
 		{
+			if (polygon.Count == 0) return Vector.Empty;
 			double top = polygon.Max(v => v.Y);
 			return polygon.Where(v => EQ(v.Y, top)).OrderByDescending(v => v.X).First();
 		}
