@@ -106,6 +106,16 @@ namespace FutonKago.Tests
 			Assert.Contains(report.Lines, l => l.StartsWith("各段の底面に作用する鉛直力の総和"));
 			Assert.Contains(report.Lines, l => l.StartsWith("ここに、μ：各段底面の摩擦係数"));
 			Assert.Contains("ΣV = 73.488 kN/m、ΣH = 14.321 kN/m、μ = 0.600、c = 0.0 kN/m²、B = 3.000 m", report.Lines);
+
+			// Under TMY the water acts on the bottom row alone, so the upper rows show none.
+			data = TestDesigns.Water();
+			data.ReferenceBook = ReferencesBookType.TMY;
+			data.ConsidersWaterPressureVerticalForce = true;
+			data.DividesKago = true;
+			report = calculateAndWrite(data);
+			Assert.Equal(new[] { "2", "0.000", "7.643", "0.000", "7.643", "7.236", "0.000", "-2.700", "4.536" }, report.Tables[0][2]);
+			Assert.Equal(new[] { "1", "33.560", "17.895", "6.272", "57.727", "13.150", "0.000", "-4.500", "8.650" }, report.Tables[0][3]);
+			Assert.Equal(new[] { "2", "0.000", "14.017", "0.000", "14.017", "2.410", "0.000", "-0.405", "2.005" }, report.Tables[1][2]);
 		}
 
 		[Fact]
@@ -128,7 +138,7 @@ namespace FutonKago.Tests
 		}
 
 		[Fact]
-		public void RoadEarthworkBookChecksEOfAGravityWallAndDOfALeaningOne()
+		public void RoadEarthworkBookChecksEOrDAsTheCalculatorDoesByTheBackFaceAngle()
 		{
 			var data = TestDesigns.Gravity();
 			data.OverturningEvaluateMethod = ReferencesBookType.Dourodokou;
@@ -136,12 +146,19 @@ namespace FutonKago.Tests
 			Assert.Contains("e = B/2 − d = 3.000 / 2 − 1.712 = −0.212 m", report.Lines);
 			Assert.Contains("|e| = 0.212 m ≦ B/6 = 0.500 m　…　OK", report.Lines);
 
+			// A leaning wall of equal rows overhangs its back (α < 0): d from the toe.
 			data = TestDesigns.Leaning();
+			data.RowN = new[] { 2, 2, 2, 2 };
 			data.OverturningEvaluateMethod = ReferencesBookType.Dourodokou;
 			report = calculateAndWrite(data);
 			Assert.Contains("常時は、つま先から合力の作用位置までの距離 d が d ＞ B/6 を満たすことを照査する。", report.Lines);
-			Assert.Contains("d = (ΣMr − ΣMo) / ΣV = (90.273 − 12.101) / 64.249 = 1.217 m ＞ B/6 = 0.333 m　…　OK", report.Lines);
+			Assert.Contains("d = (ΣMr − ΣMo) / ΣV = (105.920 − 5.163) / 71.109 = 1.417 m ＞ B/6 = 0.333 m　…　OK", report.Lines);
 			Assert.DoesNotContain(report.Lines, l => l.StartsWith("e = "));
+
+			// One whose rows narrow upward has α > 0: |e|.
+			data.RowN = new[] { 2, 2, 1, 1 };
+			report = calculateAndWrite(data);
+			Assert.Contains("|e| = 0.217 m ≦ B/6 = 0.333 m　…　OK", report.Lines);
 		}
 
 		[Fact]
@@ -170,6 +187,14 @@ namespace FutonKago.Tests
 			Assert.Equal("e ≦ B/6 (m)", table[0][5]);
 			Assert.Equal(new[] { "3", "5.238", "0.339", "9.738", "0.503", "-0.003", "≦", "0.167", "OK" }, table[1]);
 			Assert.Equal(new[] { "1", "132.974", "7.161", "73.488", "1.712", "-0.212", "≦", "0.500", "OK" }, table[3]);
+
+			// A leaning wall without earth pressure is checked on |e|, and each row shows it.
+			data = TestDesigns.Leaning();
+			data.ConsidersEarthPressure = false;
+			data.OverturningEvaluateMethod = ReferencesBookType.Donou;
+			table = calculateAndWrite(data).Tables.Last();
+			Assert.Equal("|e| ≦ B/6 (m)", table[0][5]);
+			Assert.Equal(new[] { "3", "13.500", "0.000", "18.000", "0.750", "0.250", "＞", "0.167", "OUT" }, table[2]);
 		}
 
 		[Fact]

@@ -43,7 +43,8 @@ namespace FutonKago.Prints.Generators
             {
                 case ReferencesBookType.Dourodokou:
                     {
-                        if (_appData.RetainingWall == RetainingWallType.Gravity)
+                        // As the calculator checks it: |e| for a non-negative α, d from the toe otherwise.
+                        if (_resultData.EachRow[0].Alpha >= 0)
                         {
                             // ２８．４．３　外的安定の照査
                             // H型の出力テキストを作る
@@ -301,7 +302,7 @@ namespace FutonKago.Prints.Generators
                             setTextCellTimesNewRoman(cloneRow.Cells[4], rowCal.D.ToString("0.000"));
 
                             //e
-                            setTextCellTimesNewRoman(cloneRow.Cells[5], rowCal.E.ToString("0.000"));
+                            setTextCellTimesNewRoman(cloneRow.Cells[5], rowCal.Overturning.DorE.ToString("0.000"));
 
                             //不等号
                             setTextCellTimesNewRoman(cloneRow.Cells[6], safe ? "≦" : "＞");

@@ -102,13 +102,14 @@ namespace FutonKago.Prints.Generators
                     // 3列目（土圧 鉛直力)
                     setTextCellTimesNewRoman(newRow.Cells[2], considersSoilPressure ? totalLoadData.SoilVerticalForce.ToString("0.000") : "―");
                     // 4列目（水圧荷重<鉛直力の場合> 鉛直力)
-                    setTextCellTimesNewRoman(newRow.Cells[3], considersWaterPressureVerticalForce ? ((double)totalLoadData.WaterVerticalForce).ToString("0.000") : "―");
+                    // Under TMY only row 0 carries water: the other rows have none and print 0.000.
+                    setTextCellTimesNewRoman(newRow.Cells[3], considersWaterPressureVerticalForce ? totalLoadData.WaterVerticalForce.GetValueOrDefault().ToString("0.000") : "―");
                     // 5列目（鉛直力の総和 鉛直力)
                     setTextCellTimesNewRoman(newRow.Cells[4], totalLoadData.TotalVerticalForce.ToString("0.000"));
                     // 6列目（土圧 水平力)
                     setTextCellTimesNewRoman(newRow.Cells[5], considersSoilPressure ? ((double)totalLoadData.SoilHorizontalForce).ToString("0.000") : "―");
                     // 7列目（水圧 水平力)
-                    setTextCellTimesNewRoman(newRow.Cells[6], considersWaterPressure ? ((double)totalLoadData.WaterHorizontalForce).ToString("0.000") : "―");
+                    setTextCellTimesNewRoman(newRow.Cells[6], considersWaterPressure ? totalLoadData.WaterHorizontalForce.GetValueOrDefault().ToString("0.000") : "―");
                     // 8列目（流体力 水平力)
                     setTextCellTimesNewRoman(newRow.Cells[7], considersFluidPressure ? ((double)totalLoadData.FluidHorizontalForce).ToString("0.000") : "―");
                     // 9列目（水平力の総和)
@@ -165,13 +166,13 @@ namespace FutonKago.Prints.Generators
                     // 3列目（土圧 抵抗モーメント)
                     setTextCellTimesNewRoman(newRow.Cells[2], considersSoilPressure ? totalLoadData.SoilResistingMoment.ToString("0.000") : "―");
                     // 4列目（水圧荷重<鉛直力の場合> 抵抗モーメント)
-                    setTextCellTimesNewRoman(newRow.Cells[3], considersWaterPressureVerticalForce ? ((double)totalLoadData.WaterResistingMoment).ToString("0.000") : "―");
+                    setTextCellTimesNewRoman(newRow.Cells[3], considersWaterPressureVerticalForce ? totalLoadData.WaterResistingMoment.GetValueOrDefault().ToString("0.000") : "―");
                     // 5列目（抵抗モーメントの総和)
                     setTextCellTimesNewRoman(newRow.Cells[4], totalLoadData.TotalResistingMoment.ToString("0.000"));
                     // 6列目（土圧 転覆モーメント)
                     setTextCellTimesNewRoman(newRow.Cells[5], considersSoilPressure ? totalLoadData.SoilOverturningMoment.ToString("0.000") : "―");
                     // 7列目（水圧 転覆モーメント)
-                    setTextCellTimesNewRoman(newRow.Cells[6], considersWaterPressure ? ((double)totalLoadData.WaterOverturningMoment).ToString("0.000") : "―");
+                    setTextCellTimesNewRoman(newRow.Cells[6], considersWaterPressure ? totalLoadData.WaterOverturningMoment.GetValueOrDefault().ToString("0.000") : "―");
                     // 8列目（流体力 転覆モーメント)
                     setTextCellTimesNewRoman(newRow.Cells[7], considersFluidPressure ? ((double)totalLoadData.FluidOverturningMoment).ToString("0.000") : "―");
                     // 9列目（転覆モーメントの総和)
