@@ -109,7 +109,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         Geometry.Vdivide(originArea, intersection.X, kagoPolygon, zHeightPolygon);
                         // z is added back so rightEnd is at the original elevation. It is rounded
                         // to 3 decimals.
-                        rightEnd = new Vector(MathUtils.RoundOff(intersection.X, 3, 1E-8), MathUtils.RoundOff(intersection.Y + z, 3, 1E-8));
+                        rightEnd = new Vector(MathUtils.RoundOff(intersection.X, DecimalPointRounding, AbnormalLimit), MathUtils.RoundOff(intersection.Y + z, DecimalPointRounding, AbnormalLimit));
                         return kagoPolygon;
                     }
                 }
@@ -147,10 +147,10 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     waterPressure.FrontVerticalPolygon.Add(new Vector(0, 0));
                     waterPressure.FrontVerticalPolygon.Add(new Vector(0, height));
                     waterPressure.FrontVerticalPolygon.Add(new Vector(height * values.N1, height));
-                    waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, 3, 1E-8);
+                    waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
                     // The arm is one third of the horizontal leg, measured from x = 0.
-                    waterPressure.FrontXArm = MathUtils.RoundOff((height / 3) * values.N1, 3, 1E-8);
-                    waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, 3, 1E-8);
+                    waterPressure.FrontXArm = MathUtils.RoundOff((height / 3) * values.N1, DecimalPointRounding, AbnormalLimit);
+                    waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, DecimalPointRounding, AbnormalLimit);
                     //鉛直力のB1-n座標
                     waterPressure.BackVerticalPolygon = new Polygon();
                     waterPressure.BackVerticalPolygon.Add(new Vector(values.B2, 0));
@@ -161,23 +161,23 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             waterPressure.BackVerticalPolygon.Add(new Vector(values.B2, height));
                             // Closed form of the triangle area: 0.5 × (N1·height) × height, times
                             // GammaW.
-                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * values.N1 * height * height * values.GammaW, 3, 1E-8);
-                            waterPressure.BackXArm = MathUtils.RoundOff(values.B2 - (height / 3) * values.N1, 3, 1E-8);
+                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * values.N1 * height * height * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.BackXArm = MathUtils.RoundOff(values.B2 - (height / 3) * values.N1, DecimalPointRounding, AbnormalLimit);
                             break;
                         case RetainingWallType.Leaning:
                             waterPressure.BackVerticalPolygon.Add(new Vector(values.B2 + height * values.N1, height));
                             waterPressure.BackVerticalPolygon.Add(new Vector(values.B2 + height * values.N1, 0));
                             // The force uses the Alpha of row 0, so EachRow[0] must already hold
                             // Alpha before this call. The polygon itself is still built from N1.
-                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * Math.Tan(MathUtils.ToRadians(result.EachRow[0].Alpha)) * height * height * values.GammaW, 3, 1E-8);
-                            waterPressure.BackXArm = MathUtils.RoundOff(values.B2 + (height / 3) * values.N1, 3, 1E-8);
+                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * Math.Tan(MathUtils.ToRadians(result.EachRow[0].Alpha)) * height * height * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.BackXArm = MathUtils.RoundOff(values.B2 + (height / 3) * values.N1, DecimalPointRounding, AbnormalLimit);
                             break;
                         default:
                             break;
                     }
-                    waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, 3, 1E-8);
-                    waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value + waterPressure.BackVerticalForce.Value, 3, 1E-8);
-                    waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.Value + waterPressure.BackResistingMoment.Value, 3, 1E-8);
+                    waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, DecimalPointRounding, AbnormalLimit);
+                    waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value + waterPressure.BackVerticalForce.Value, DecimalPointRounding, AbnormalLimit);
+                    waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.Value + waterPressure.BackResistingMoment.Value, DecimalPointRounding, AbnormalLimit);
                 }
                 //水平力のB1-0座標
                 waterPressure.FrontHorizontalPolygon = new Polygon();
@@ -186,9 +186,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 waterPressure.FrontHorizontalPolygon.Add(new Vector(-1 * height, 0));
                 // The front force is negated against the back one, so the totals below are the net
                 // of the two faces.
-                waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                waterPressure.FrontYArm = MathUtils.RoundOff(height / 3, 3, 1E-8);
-                waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, 3, 1E-8);
+                waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                waterPressure.FrontYArm = MathUtils.RoundOff(height / 3, DecimalPointRounding, AbnormalLimit);
+                waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, DecimalPointRounding, AbnormalLimit);
                 //水平力のB1-n座標
                 waterPressure.BackHorizontalPolygon = new Polygon();
                 double x;
@@ -208,11 +208,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 waterPressure.BackHorizontalPolygon.Add(new Vector(x, 0));
                 waterPressure.BackHorizontalPolygon.Add(new Vector(x, height));
                 waterPressure.BackHorizontalPolygon.Add(new Vector(x + height, 0));
-                waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                waterPressure.BackYArm = MathUtils.RoundOff(height / 3, 3, 1E-8);
-                waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, 3, 1E-8);
-                waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, 3, 1E-8);
-                waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, 3, 1E-8);
+                waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                waterPressure.BackYArm = MathUtils.RoundOff(height / 3, DecimalPointRounding, AbnormalLimit);
+                waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, DecimalPointRounding, AbnormalLimit);
+                waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, DecimalPointRounding, AbnormalLimit);
+                waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
                 // A deep copy is stored, so the row result does not share objects with the local
                 // working value.
                 result.EachRow[0].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
@@ -237,16 +237,16 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         var waterPressure = new WaterPressureType();
                         // This is the front water depth above this row's base. For example, Hd +
                         // Df = 2.5 and H = 1 give 0.5 for row 2, and row 3 is clamped to 0.
-                        double _Yf = MathUtils.RoundOff(values.Hd + values.Df - rowIndex * values.H, 3, 1E-8);
+                        double _Yf = MathUtils.RoundOff(values.Hd + values.Df - rowIndex * values.H, DecimalPointRounding, AbnormalLimit);
                         _Yf = _Yf < 0 ? 0 : _Yf;
                         // With a water shield the back depth comes from H2 instead of the front
                         // depth. It is also clamped at 0.
-                        double _dYf = values.ConsidersWaterShield ? MathUtils.RoundOff(values.H2 - rowIndex * values.H, 3, 1E-8) : _Yf;
+                        double _dYf = values.ConsidersWaterShield ? MathUtils.RoundOff(values.H2 - rowIndex * values.H, DecimalPointRounding, AbnormalLimit) : _Yf;
                         _dYf = _dYf < 0 ? 0 : _dYf;
 
                         // dd shifts the front origin left by H·N1, one row step of the batter.
                         double dd =
-                            (values.RetainingWall == RetainingWallType.Gravity) ? 0 : MathUtils.RoundOff((-1) * values.H * values.N1, 3, 1E-8);
+                            (values.RetainingWall == RetainingWallType.Gravity) ? 0 : MathUtils.RoundOff((-1) * values.H * values.N1, DecimalPointRounding, AbnormalLimit);
 
                         if (values.ConsidersWaterPressureVerticalForce)
                         {
@@ -256,9 +256,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd, 0));
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd, _Yf));
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd + _Yf * values.N1, _Yf));
-                            waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                            waterPressure.FrontXArm = MathUtils.RoundOff((_Yf / 3) * values.N1, 3, 1E-8);
-                            waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, 3, 1E-8);
+                            waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.FrontXArm = MathUtils.RoundOff((_Yf / 3) * values.N1, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, DecimalPointRounding, AbnormalLimit);
 
                             //鉛直力のB1-n座標
                             //底部VectorのバックVer地面までVectorを作り、
@@ -296,15 +296,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             // The horizontal leg is N1·depth for a gravity wall and
                             // tan(Alpha)·depth otherwise, and the force is 0.5·leg·_dYf·GammaW.
                             var tan = (values.RetainingWall == RetainingWallType.Gravity) ? values.N1 * _dYf : Math.Tan(MathUtils.ToRadians(result.EachRow[rowIndex].Alpha)) * _dYf;
-                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * tan * _dYf * values.GammaW, 3, 1E-8);
+                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * tan * _dYf * values.GammaW, DecimalPointRounding, AbnormalLimit);
                             // The arm sits one third of the triangle's horizontal leg away from
                             // the bottom back point. It goes inward for Alpha ≥ 0 and outward
                             // otherwise.
                             waterPressure.BackXArm = (result.EachRow[rowIndex].Alpha >= 0) ?
-                                MathUtils.RoundOff(result.EachRow[rowIndex].BottomRetainingWallBackPoints.X - (waterPressure.BackVerticalPolygon[0].X - waterPressure.BackVerticalPolygon[1].X) / 3, 3, 1E-8)
-                                : MathUtils.RoundOff(result.EachRow[rowIndex].BottomRetainingWallBackPoints.X + (waterPressure.BackVerticalPolygon[2].X - waterPressure.BackVerticalPolygon[0].X) / 3, 3, 1E-8);
+                                MathUtils.RoundOff(result.EachRow[rowIndex].BottomRetainingWallBackPoints.X - (waterPressure.BackVerticalPolygon[0].X - waterPressure.BackVerticalPolygon[1].X) / 3, DecimalPointRounding, AbnormalLimit)
+                                : MathUtils.RoundOff(result.EachRow[rowIndex].BottomRetainingWallBackPoints.X + (waterPressure.BackVerticalPolygon[2].X - waterPressure.BackVerticalPolygon[0].X) / 3, DecimalPointRounding, AbnormalLimit);
 
-                            waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, 3, 1E-8);
+                            waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, DecimalPointRounding, AbnormalLimit);
                         }
                         // A dry back face zeroes the back vertical results even when vertical
                         // force is switched off. This keeps the totals below defined.
@@ -317,17 +317,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // GetValueOrDefault is used because the vertical values stay null when
                         // ConsidersWaterPressureVerticalForce is false.
-                        waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.GetValueOrDefault() + waterPressure.BackVerticalForce.GetValueOrDefault(), 3, 1E-8);
-                        waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.GetValueOrDefault() + waterPressure.BackResistingMoment.GetValueOrDefault(), 3, 1E-8);
+                        waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.GetValueOrDefault() + waterPressure.BackVerticalForce.GetValueOrDefault(), DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.GetValueOrDefault() + waterPressure.BackResistingMoment.GetValueOrDefault(), DecimalPointRounding, AbnormalLimit);
 
                         //水平力のB1-0座標
                         waterPressure.FrontHorizontalPolygon = new Polygon();
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd, 0));
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd, _Yf));
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd - _Yf, 0));
-                        waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                        waterPressure.FrontYArm = MathUtils.RoundOff(_Yf / 3, 3, 1E-8);
-                        waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, 3, 1E-8);
+                        waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.FrontYArm = MathUtils.RoundOff(_Yf / 3, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, DecimalPointRounding, AbnormalLimit);
 
                         //水平力のB1-n座標
                         waterPressure.BackHorizontalPolygon = new Polygon();
@@ -346,11 +346,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         waterPressure.BackHorizontalPolygon.Add(new Vector(e, 0));
                         waterPressure.BackHorizontalPolygon.Add(new Vector(e, _dYf));
                         waterPressure.BackHorizontalPolygon.Add(new Vector(e + _dYf, 0));
-                        waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                        waterPressure.BackYArm = MathUtils.RoundOff(_dYf / 3, 3, 1E-8);
-                        waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, 3, 1E-8);
-                        waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, 3, 1E-8);
-                        waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, 3, 1E-8);
+                        waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.BackYArm = MathUtils.RoundOff(_dYf / 3, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
                         result.EachRow[rowIndex].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
                     }
                     return;
@@ -360,8 +360,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     for (int rowIndex = 0; rowIndex < values.N; rowIndex++)
                     {
                         var waterPressure = new WaterPressureType();
-                        double _Yf = Math.Max(MathUtils.RoundOff(values.Hd + values.Df - rowIndex * values.H, 3, 1E-8),0);
-                        double _dYf = values.ConsidersWaterShield ? MathUtils.RoundOff(values.H2 - rowIndex * values.H, 3, 1E-8) : _Yf;
+                        double _Yf = Math.Max(MathUtils.RoundOff(values.Hd + values.Df - rowIndex * values.H, DecimalPointRounding, AbnormalLimit),0);
+                        double _dYf = values.ConsidersWaterShield ? MathUtils.RoundOff(values.H2 - rowIndex * values.H, DecimalPointRounding, AbnormalLimit) : _Yf;
                         _dYf = _dYf < 0 ? 0 : _dYf;
                         // In this Free branch the front origin is not shifted.
                         double dd = 0;
@@ -413,34 +413,34 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             // c is the horizontal step between vertex 0 of the first box of the
                             // front water-level row and vertex 0 of this row's first box. It is
                             // used as the leg of the front triangle.
-                            var c = MathUtils.RoundOff(result.KagoPlacementPolygons[centerI2][0].X - result.KagoPlacementPolygons[b][0].X, 3, 1E-8);
+                            var c = MathUtils.RoundOff(result.KagoPlacementPolygons[centerI2][0].X - result.KagoPlacementPolygons[b][0].X, DecimalPointRounding, AbnormalLimit);
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd, 0));
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd, _Yf));
                             waterPressure.FrontVerticalPolygon.Add(new Vector(dd + c, _Yf));
-                            waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, 3, 1E-8);
+                            waterPressure.FrontVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
                             // The arm is one third of c from the front origin.
-                            waterPressure.FrontXArm = MathUtils.RoundOff(c / 3, 3, 1E-8);
-                            waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, 3, 1E-8);
+                            waterPressure.FrontXArm = MathUtils.RoundOff(c / 3, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.FrontResistingMoment = MathUtils.RoundOff(waterPressure.FrontVerticalForce.Value * waterPressure.FrontXArm.Value, DecimalPointRounding, AbnormalLimit);
 
                             //鉛直力のB1-n座標
                             var backVer = new Polygon();
-                            backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B, 3, 1E-8), 0));
-                            backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, 3, 1E-8), _dYf));
+                            backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B, DecimalPointRounding, AbnormalLimit), 0));
+                            backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, DecimalPointRounding, AbnormalLimit), _dYf));
                             if (deltaX < 0)
                             {
-                                backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B, 3, 1E-8), _dYf));
+                                backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B, DecimalPointRounding, AbnormalLimit), _dYf));
                             }
                             else
                             {
-                                backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, 3, 1E-8), 0));
+                                backVer.Add(new Vector(MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, DecimalPointRounding, AbnormalLimit), 0));
                             }
                             waterPressure.BackVerticalPolygon = backVer;
                             // Sign(deltaX) × -1 makes the force positive when deltaX < 0 and
                             // negative when deltaX > 0. It is zero when deltaX is 0.
-                            waterPressure.BackVerticalForce = MathUtils.RoundOff(waterPressure.BackVerticalPolygon.GetArea() * values.GammaW * Math.Sign(deltaX) * -1, 3, 1E-8);
+                            waterPressure.BackVerticalForce = MathUtils.RoundOff(waterPressure.BackVerticalPolygon.GetArea() * values.GammaW * Math.Sign(deltaX) * -1, DecimalPointRounding, AbnormalLimit);
                             // The arm lies one third of deltaX beyond the back foot RowN·B.
-                            waterPressure.BackXArm = MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX / 3, 3, 1E-8);
-                            waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, 3, 1E-8);
+                            waterPressure.BackXArm = MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX / 3, DecimalPointRounding, AbnormalLimit);
+                            waterPressure.BackResistingMoment = MathUtils.RoundOff(waterPressure.BackVerticalForce.Value * waterPressure.BackXArm.Value, DecimalPointRounding, AbnormalLimit);
                         }
 
                         if (_dYf <= 0)
@@ -450,32 +450,32 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             waterPressure.BackResistingMoment = 0;
                         }
 
-                        waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.GetValueOrDefault() + waterPressure.BackVerticalForce.GetValueOrDefault(), 3, 1E-8);
-                        waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.GetValueOrDefault() + waterPressure.BackResistingMoment.GetValueOrDefault(), 3, 1E-8);
+                        waterPressure.TotalVerticalForce = MathUtils.RoundOff(waterPressure.FrontVerticalForce.GetValueOrDefault() + waterPressure.BackVerticalForce.GetValueOrDefault(), DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalResistingMoment = MathUtils.RoundOff(waterPressure.FrontResistingMoment.GetValueOrDefault() + waterPressure.BackResistingMoment.GetValueOrDefault(), DecimalPointRounding, AbnormalLimit);
 
                         //水平力のB1-0座標
                         waterPressure.FrontHorizontalPolygon = new Polygon();
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd, 0));
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd, _Yf));
                         waterPressure.FrontHorizontalPolygon.Add(new Vector(dd - _Yf, 0));
-                        waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                        waterPressure.FrontYArm = MathUtils.RoundOff(_Yf / 3, 3, 1E-8);
-                        waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, 3, 1E-8);
+                        waterPressure.FrontHorizontalForce = MathUtils.RoundOff((-1) * waterPressure.FrontHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.FrontYArm = MathUtils.RoundOff(_Yf / 3, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.FrontOverturningMoment = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value * waterPressure.FrontYArm.Value, DecimalPointRounding, AbnormalLimit);
 
                         //水平力のB1-n座標
                         waterPressure.BackHorizontalPolygon = new Polygon();
 
                         // The back horizontal triangle starts at the outer foot: RowN·B when
                         // deltaX < 0, otherwise RowN·B + deltaX.
-                        var backGround = (deltaX < 0) ? MathUtils.RoundOff(values.RowN[rowIndex] * values.B, 3, 1E-8) : MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, 3, 1E-8);
+                        var backGround = (deltaX < 0) ? MathUtils.RoundOff(values.RowN[rowIndex] * values.B, DecimalPointRounding, AbnormalLimit) : MathUtils.RoundOff(values.RowN[rowIndex] * values.B + deltaX, DecimalPointRounding, AbnormalLimit);
                         waterPressure.BackHorizontalPolygon.Add(new Vector(backGround, 0));
                         waterPressure.BackHorizontalPolygon.Add(new Vector(backGround, _dYf));
                         waterPressure.BackHorizontalPolygon.Add(new Vector(backGround + _dYf, 0));
-                        waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, 3, 1E-8);
-                        waterPressure.BackYArm = MathUtils.RoundOff(_dYf / 3, 3, 1E-8);
-                        waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, 3, 1E-8);
-                        waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, 3, 1E-8);
-                        waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, 3, 1E-8);
+                        waterPressure.BackHorizontalForce = MathUtils.RoundOff(waterPressure.BackHorizontalPolygon.GetArea() * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.BackYArm = MathUtils.RoundOff(_dYf / 3, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, DecimalPointRounding, AbnormalLimit);
+                        waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
                         result.EachRow[rowIndex].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
                     }
                 }

@@ -68,11 +68,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
             {
                 // Seismic angle atan(kh) in degrees, rounded to 3 places. For example, kh = 0.2
                 // gives 11.310.
-                thetaE = MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan(kh)), 3);
+                thetaE = MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan(kh)), DecimalPointRounding);
                 // Tension crack depth 2c/γ·tan(45+φ/2). For example, c = 10, γ = 18 and φ = 30
                 // give 1.111 × 1.732 = 1.925. It is applied only under earthquake, so Z stays 0 in
                 // the normal case.
-                Z = MathUtils.RoundOff(2 * cs / gammaS * Math.Tan(MathUtils.ToRadians(45 + phi / 2)), 3);
+                Z = MathUtils.RoundOff(2 * cs / gammaS * Math.Tan(MathUtils.ToRadians(45 + phi / 2)), DecimalPointRounding);
             }
 
 
@@ -127,15 +127,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                     if (kagoMethod == KagoMethodType.Quadrangle)
                     {
-                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, 3);
-                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, 3) : MathUtils.RoundOff((b2 - h1 / 3 * n1), 3);
+                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, DecimalPointRounding);
+                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff((b2 - h1 / 3 * n1), DecimalPointRounding);
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
-                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, 3);
+                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, DecimalPointRounding);
                         totalKusabiDoatsu.XArm = MathUtils.RoundOff(GeoUtils.GetIntersection(p3, result.EachRow[i].BottomRetainingWallBackPoints,
                                                                                      new Vector(0, totalKusabiDoatsu.YArm),
-                                                                                     new Vector(1, totalKusabiDoatsu.YArm)).X, 3);
+                                                                                     new Vector(1, totalKusabiDoatsu.YArm)).X, DecimalPointRounding);
                     }
 
                     // Floor plus one counts both ends of the range. For example, 30° to 70° at a
@@ -206,11 +206,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     if (l2IntersectionPoint <= rightBottomIntersectionPoint.X)
                                     {
-                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2IntersectionPoint - l1IntersectionPoint, 3);
+                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2IntersectionPoint - l1IntersectionPoint, DecimalPointRounding);
                                     }
                                     else
                                     {
-                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(rightBottomIntersectionPoint.X - l1IntersectionPoint, 3);
+                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(rightBottomIntersectionPoint.X - l1IntersectionPoint, DecimalPointRounding);
                                     }
                                 }
                             }
@@ -267,7 +267,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                 // L is the length of the slip surface that carries cohesion. It
                                 // appears only in the seismic formulas with cs.
-                                eachKusabiDoatsu.L = MathUtils.RoundOff((result.EachRow[i].TopRetainingWallBackPoints.X - result.EachRow[i].BottomRetainingWallBackPoints.X) / Math.Cos(omegaRad), 3);
+                                eachKusabiDoatsu.L = MathUtils.RoundOff((result.EachRow[i].TopRetainingWallBackPoints.X - result.EachRow[i].BottomRetainingWallBackPoints.X) / Math.Cos(omegaRad), DecimalPointRounding);
                             }
                             else
                             {
@@ -278,7 +278,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     doatsuPolygon.Add(new Vector(result.EachRow[i].BottomRetainingWallBackPoints.X + (tB - Z) / Math.Tan(omegaRad), tB - Z));
                                     Geometry.Hdivide(doatsuPolygon, tZ, polygonOnWater, polygonInWater);
 
-                                    eachKusabiDoatsu.L = MathUtils.RoundOff((tB - Z) / Math.Tan(omegaRad) / Math.Cos(omegaRad), 3);
+                                    eachKusabiDoatsu.L = MathUtils.RoundOff((tB - Z) / Math.Tan(omegaRad) / Math.Cos(omegaRad), DecimalPointRounding);
                                 }
                                 else if (result.EachRow[i].BottomRetainingWallBackPoints.X + (tB + h0 - Z) / Math.Tan(omegaRad) >= rightBorderKeyPoint4Bottom.X)
                                 {
@@ -306,7 +306,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     doatsuPolygon.Add(DeepCopyUtils.DeepCopy(rightIntersectionPoint1));
                                     doatsuPolygon.Add(DeepCopyUtils.DeepCopy(rightIntersectionPoint2));
 
-                                    eachKusabiDoatsu.L = MathUtils.RoundOff((rightIntersectionPoint2.X - p0.X) / Math.Cos(omegaRad), 3);
+                                    eachKusabiDoatsu.L = MathUtils.RoundOff((rightIntersectionPoint2.X - p0.X) / Math.Cos(omegaRad), DecimalPointRounding);
 
                                     Geometry.Hdivide(doatsuPolygon, tZ, polygonOnWater, polygonInWater);
 
@@ -320,11 +320,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     {
                                         if (l2IntersectionPoint <= rightIntersectionPoint1.X)
                                         {
-                                            eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2IntersectionPoint - l1IntersectionPoint, 3);
+                                            eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2IntersectionPoint - l1IntersectionPoint, DecimalPointRounding);
                                         }
                                         else
                                         {
-                                            eachKusabiDoatsu.Bq = MathUtils.RoundOff(rightIntersectionPoint1.X - l1IntersectionPoint, 3);
+                                            eachKusabiDoatsu.Bq = MathUtils.RoundOff(rightIntersectionPoint1.X - l1IntersectionPoint, DecimalPointRounding);
                                         }
                                     }
                                 }
@@ -350,7 +350,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     doatsuPolygon.Add(DeepCopyUtils.DeepCopy(tp3));
                                     doatsuPolygon.Add(DeepCopyUtils.DeepCopy(tp2));
 
-                                    eachKusabiDoatsu.L = MathUtils.RoundOff((tp2.X - p0.X) / Math.Cos(omegaRad), 3);
+                                    eachKusabiDoatsu.L = MathUtils.RoundOff((tp2.X - p0.X) / Math.Cos(omegaRad), DecimalPointRounding);
 
                                     Geometry.Hdivide(doatsuPolygon, tZ, polygonOnWater, polygonInWater);
                                 }
@@ -368,15 +368,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         Geometry.PolygonRoundOff3(polygonInWater);
 
-                        double InWaterArea = MathUtils.RoundOff(polygonInWater.GetArea(), 3);
-                        double OnWaterArea = MathUtils.RoundOff(polygonOnWater.GetArea(), 3);
+                        double InWaterArea = MathUtils.RoundOff(polygonInWater.GetArea(), DecimalPointRounding);
+                        double OnWaterArea = MathUtils.RoundOff(polygonOnWater.GetArea(), DecimalPointRounding);
 
-                        eachKusabiDoatsu.W = MathUtils.RoundOff(InWaterArea * gammaSW + OnWaterArea * gammaS + eachKusabiDoatsu.Bq * q, 3);
+                        eachKusabiDoatsu.W = MathUtils.RoundOff(InWaterArea * gammaSW + OnWaterArea * gammaS + eachKusabiDoatsu.Bq * q, DecimalPointRounding);
 
                         eachKusabiDoatsu.InWaterPolygon = polygonInWater;
                         eachKusabiDoatsu.OnWaterPolygon = polygonOnWater;
 
-                        eachKusabiDoatsu.Omega = MathUtils.RoundOff(omega, 3);
+                        eachKusabiDoatsu.Omega = MathUtils.RoundOff(omega, DecimalPointRounding);
 
                         // A specified alpha overrides the row's own wall angle, but only in the
                         // force formula. The TotalKusabiDoatsu still records the row alpha.
@@ -391,11 +391,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         var ph = Math.Cos(MathUtils.ToRadians(omega - phi - alpha1 - delta));
 
-                        eachKusabiDoatsu.P = MathUtils.RoundOff(ph2 / ph, 3);
+                        eachKusabiDoatsu.P = MathUtils.RoundOff(ph2 / ph, DecimalPointRounding);
                         // Horizontal and vertical parts use the wall friction plus the wall angle.
                         // For example, P = 100 with δ + α = 20° gives Ph = 93.969 and Pv = 34.202.
-                        eachKusabiDoatsu.Ph = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Cos(MathUtils.ToRadians(delta + alpha1)), 3);
-                        eachKusabiDoatsu.Pv = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Sin(MathUtils.ToRadians(delta + alpha1)), 3);
+                        eachKusabiDoatsu.Ph = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Cos(MathUtils.ToRadians(delta + alpha1)), DecimalPointRounding);
+                        eachKusabiDoatsu.Pv = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Sin(MathUtils.ToRadians(delta + alpha1)), DecimalPointRounding);
                         eachKusabiDoatsu.Bq = Math.Max(eachKusabiDoatsu.Bq, 0);
                         eachKusabiDoatsu.Bq2 = Math.Max(eachKusabiDoatsu.Bq2, 0);
 
@@ -453,15 +453,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     double tZ = Math.Max(waterLevel - h * i, 0);
                     if (kagoMethod == KagoMethodType.Quadrangle)
                     {
-                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, 3);
-                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, 3) : MathUtils.RoundOff(b2 - h1 / 3 * n1, 3);
+                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, DecimalPointRounding);
+                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff(b2 - h1 / 3 * n1, DecimalPointRounding);
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
-                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, 3);
+                        totalKusabiDoatsu.YArm = MathUtils.RoundOff(tB / 3, DecimalPointRounding);
                         totalKusabiDoatsu.XArm = MathUtils.RoundOff(GeoUtils.GetIntersection(B, P,
                                                                                      new Vector(0, totalKusabiDoatsu.YArm),
-                                                                                     new Vector(1, totalKusabiDoatsu.YArm)).X, 3);
+                                                                                     new Vector(1, totalKusabiDoatsu.YArm)).X, DecimalPointRounding);
                     }
 
                     Vector bottomLeftKeyPoint = default;
@@ -516,7 +516,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                     // When the foot of the back line is at or left of the wall base, omega may not
                     // start below the back-line inclination. The wedge count is then recomputed.
-                    if (Geometry.LTE(MathUtils.RoundOff(rightBottomKeyPoint.X - P.X, 3), 0))
+                    if (Geometry.LTE(MathUtils.RoundOff(rightBottomKeyPoint.X - P.X, DecimalPointRounding), 0))
                     {
                         double tmpomegaStart = MathUtils.ToDegrees(Math.Atan2(1, n3));
                         omegaStart2 = Math.Max(omegaStart2, tmpomegaStart);
@@ -566,7 +566,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             && !topRightIntersectionPoint2.IsEmpty)
                         {
                             length[0] = MathUtils.RoundOff(Math.Sqrt(Math.Pow(topRightIntersectionPoint2.X - bottomIntersectionPoint.X, 2) +
-                                                   Math.Pow(topRightIntersectionPoint2.Y - bottomIntersectionPoint.Y, 2)), 3);
+                                                   Math.Pow(topRightIntersectionPoint2.Y - bottomIntersectionPoint.Y, 2)), DecimalPointRounding);
                         }
                         // Candidate 1: the slip line hits the slope face. It is only possible when
                         // the face has height (h0 > 0).
@@ -575,7 +575,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             && h0 > 0 && !leftTopIntersectionPoint.IsEmpty)
                         {
                             length[1] = MathUtils.RoundOff(Math.Sqrt(Math.Pow(leftTopIntersectionPoint.X - bottomIntersectionPoint.X, 2) +
-                                                   Math.Pow(leftTopIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), 3);
+                                                   Math.Pow(leftTopIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), DecimalPointRounding);
 
                         }
                         // This has no upper bound, unlike the other checks, because the plateau
@@ -584,14 +584,14 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         if (Geometry.LTE(rightBorderKeyPoint4Bottom2.X, rightIntersectionPoint.X) && !rightIntersectionPoint.IsEmpty)
                         {
                             length[2] = MathUtils.RoundOff(Math.Sqrt(Math.Pow(rightIntersectionPoint.X - bottomIntersectionPoint.X, 2) +
-                                                    Math.Pow(rightIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), 3);
+                                                    Math.Pow(rightIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), DecimalPointRounding);
                         }
                         if (Geometry.LTE(rightBottomKeyPoint.X, topLeftIntersectionPoint.X) && Geometry.LTE(topLeftIntersectionPoint.X, leftTopKeyPoint.X)
                             && Geometry.LTE(rightBottomKeyPoint.Y, topLeftIntersectionPoint.Y) && Geometry.LTE(topLeftIntersectionPoint.Y, leftTopKeyPoint.Y)
                             && !topLeftIntersectionPoint.IsEmpty)
                         {
                             length[3] = MathUtils.RoundOff(Math.Sqrt(Math.Pow(topLeftIntersectionPoint.X - bottomIntersectionPoint.X, 2) +
-                                                    Math.Pow(topLeftIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), 3);
+                                                    Math.Pow(topLeftIntersectionPoint.Y - bottomIntersectionPoint.Y, 2)), DecimalPointRounding);
                             // Once omega reaches the inclination of the n3 back line, that line no
                             // longer bounds the wedge, so its candidate is dropped. For example,
                             // n3 = 1 gives atan2(1, 1) = 45°, so every omega of 45° or more
@@ -618,7 +618,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             }
                         }
 
-                        eachKusabiDoatsu.L = MathUtils.RoundOff(minLength, 3);
+                        eachKusabiDoatsu.L = MathUtils.RoundOff(minLength, DecimalPointRounding);
 
                         var tDoatsuPolygon = new Polygon();
                         tDoatsuPolygon.Add(DeepCopyUtils.DeepCopy(P));
@@ -655,7 +655,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                 eachKusabiDoatsu.OnWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonOnWater);
                                 eachKusabiDoatsu.InWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonInWater);
-                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), 3) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), 3) * gammaS + eachKusabiDoatsu.Bq * q, 3);
+                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), DecimalPointRounding) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), DecimalPointRounding) * gammaS + eachKusabiDoatsu.Bq * q, DecimalPointRounding);
 
                                 break;
 
@@ -690,7 +690,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 Geometry.PolygonRoundOff3(polygonInWater);
                                 eachKusabiDoatsu.OnWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonOnWater);
                                 eachKusabiDoatsu.InWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonInWater);
-                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), 3) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), 3) * gammaS + eachKusabiDoatsu.Bq * q, 3);
+                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), DecimalPointRounding) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), DecimalPointRounding) * gammaS + eachKusabiDoatsu.Bq * q, DecimalPointRounding);
                                 break;
 
                             case 2:
@@ -740,11 +740,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     if (Geometry.LTE(l2Point, topPoint2.X))
                                     {
-                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2Point - l1Point, 3);
+                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(l2Point - l1Point, DecimalPointRounding);
                                     }
                                     else
                                     {
-                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(topPoint2.X - l1Point, 3);
+                                        eachKusabiDoatsu.Bq = MathUtils.RoundOff(topPoint2.X - l1Point, DecimalPointRounding);
                                     }
                                 }
                                 // As in the plain case, live load is dropped under earthquake
@@ -758,7 +758,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 Geometry.PolygonRoundOff3(polygonInWater);
                                 eachKusabiDoatsu.OnWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonOnWater);
                                 eachKusabiDoatsu.InWaterPolygon2 = DeepCopyUtils.DeepCopy(polygonInWater);
-                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), 3) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), 3) * gammaS + eachKusabiDoatsu.Bq * q, 3);
+                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater.GetArea(), DecimalPointRounding) * gammaSW + MathUtils.RoundOff(polygonOnWater.GetArea(), DecimalPointRounding) * gammaS + eachKusabiDoatsu.Bq * q, DecimalPointRounding);
                                 break;
 
                             case 3:
@@ -838,8 +838,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 // The two surcharge widths are the overlaps of [l1, l2] with [X0,
                                 // X1] and [X2, X3]. For example, with l1 at 6, l2 at 9, X0 = 4, X1
                                 // = X2 = 7 and X3 = 10, Bq = 7 - 6 = 1 and Bq2 = 9 - 7 = 2.
-                                eachKusabiDoatsu.Bq = MathUtils.RoundOff(Math.Min(l2IntersectionPoint, X1) - Math.Max(X0, l1IntersectionPoint), 3);
-                                eachKusabiDoatsu.Bq2 = MathUtils.RoundOff(Math.Min(l2IntersectionPoint, X3) - Math.Max(X2, l1IntersectionPoint), 3);
+                                eachKusabiDoatsu.Bq = MathUtils.RoundOff(Math.Min(l2IntersectionPoint, X1) - Math.Max(X0, l1IntersectionPoint), DecimalPointRounding);
+                                eachKusabiDoatsu.Bq2 = MathUtils.RoundOff(Math.Min(l2IntersectionPoint, X3) - Math.Max(X2, l1IntersectionPoint), DecimalPointRounding);
 
 
                                 var t1DoatsuPolygon = new Polygon();
@@ -866,12 +866,12 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     Geometry.Vdivide(tDoatsuPolygon, double.MaxValue,
                                                     t1DoatsuPolygon, t2DoatsuPolygon);
 
-                                    eachKusabiDoatsu.Bq = MathUtils.RoundOff(eachKusabiDoatsu.Bq + eachKusabiDoatsu.Bq2, 3);
+                                    eachKusabiDoatsu.Bq = MathUtils.RoundOff(eachKusabiDoatsu.Bq + eachKusabiDoatsu.Bq2, DecimalPointRounding);
                                     eachKusabiDoatsu.Bq2 = 0;
                                 }
                                 else
                                 {
-                                    var pb = MathUtils.RoundOff(topLeftIntersectionPoint.X, 3);
+                                    var pb = MathUtils.RoundOff(topLeftIntersectionPoint.X, DecimalPointRounding);
                                     // Split the wedge at the slip line's crossing with the back
                                     // line. The part to the left gives W and the part to the right
                                     // gives W2, which feeds the second-wedge force X.
@@ -914,8 +914,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                 eachKusabiDoatsu.Bq2 = Math.Max(eachKusabiDoatsu.Bq2, 0);
                                 eachKusabiDoatsu.Bq = Math.Max(eachKusabiDoatsu.Bq, 0);
-                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater11.GetArea(), 3) * gammaSW + MathUtils.RoundOff(polygonOnWater11.GetArea(), 3) * gammaS + eachKusabiDoatsu.Bq * q, 3);
-                                eachKusabiDoatsu.W2 = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater12.GetArea(), 3) * gammaSW + MathUtils.RoundOff(polygonOnWater12.GetArea(), 3) * gammaS + eachKusabiDoatsu.Bq2 * q, 3);
+                                eachKusabiDoatsu.W = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater11.GetArea(), DecimalPointRounding) * gammaSW + MathUtils.RoundOff(polygonOnWater11.GetArea(), DecimalPointRounding) * gammaS + eachKusabiDoatsu.Bq * q, DecimalPointRounding);
+                                eachKusabiDoatsu.W2 = MathUtils.RoundOff(MathUtils.RoundOff(polygonInWater12.GetArea(), DecimalPointRounding) * gammaSW + MathUtils.RoundOff(polygonOnWater12.GetArea(), DecimalPointRounding) * gammaS + eachKusabiDoatsu.Bq2 * q, DecimalPointRounding);
 
 
                                 break;
@@ -966,7 +966,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             }
                             // Beta is the slope-face inclination atan2(1, n2). For example, n2 =
                             // 1.5 gives 33.690°. δ1 is that angle capped at φ.
-                            eachKusabiDoatsu.Beta = existsBottomRightKeyPoint ? MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan2(1, n2)), 3) : 0;
+                            eachKusabiDoatsu.Beta = existsBottomRightKeyPoint ? MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan2(1, n2)), DecimalPointRounding) : 0;
                             eachKusabiDoatsu.Delta1 = eachKusabiDoatsu.Beta <= phi ? eachKusabiDoatsu.Beta : phi;
                         }
 
@@ -974,7 +974,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // Inclination of the n3 back line in degrees, used as the plane on which
                         // the second wedge W2 acts.
-                        var urigata_kago_siki = MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan2(1, n3)), 3);
+                        var urigata_kago_siki = MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan2(1, n3)), DecimalPointRounding);
 
                         if (!earthquake)
                         {
@@ -982,13 +982,13 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             // with friction δ' on it and δ1 on the first wedge. W2 is only
                             // non-zero in case 3, so X is 0 in the other cases.
                             eachKusabiDoatsu.X = MathUtils.RoundOff(Math.Sin(MathUtils.ToRadians(urigata_kago_siki - values.DeltaDash)) /
-                                   Math.Cos(MathUtils.ToRadians(urigata_kago_siki - values.DeltaDash - eachKusabiDoatsu.Delta1)) * eachKusabiDoatsu.W2, 3);
+                                   Math.Cos(MathUtils.ToRadians(urigata_kago_siki - values.DeltaDash - eachKusabiDoatsu.Delta1)) * eachKusabiDoatsu.W2, DecimalPointRounding);
 
                             // Lambda tilts the resultant of W and X. When the ratio is 0/0, atan
                             // returns NaN, which is reset to 0 here.
                             eachKusabiDoatsu.Lambda = MathUtils.RoundOff(MathUtils.ToDegrees(Math.Atan(eachKusabiDoatsu.X *
                                                   Math.Cos(MathUtils.ToRadians(eachKusabiDoatsu.Delta1)) /
-                                                  (eachKusabiDoatsu.W + eachKusabiDoatsu.X * Math.Sin(MathUtils.ToRadians(eachKusabiDoatsu.Delta1))))), 3);
+                                                  (eachKusabiDoatsu.W + eachKusabiDoatsu.X * Math.Sin(MathUtils.ToRadians(eachKusabiDoatsu.Delta1))))), DecimalPointRounding);
 
                             if (double.IsNaN(eachKusabiDoatsu.Lambda))
                             {
@@ -1001,7 +1001,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     * (1 / Math.Cos(MathUtils.ToRadians(thetaE)))
                                     * Math.Sin(MathUtils.ToRadians(urigata_kago_siki - values.DeltaDash + thetaE))
                                     / Math.Cos(MathUtils.ToRadians(urigata_kago_siki - values.DeltaDash - eachKusabiDoatsu.Delta1));
-                            eachKusabiDoatsu.X = MathUtils.RoundOff(eachKusabiDoatsu.X, 3);
+                            eachKusabiDoatsu.X = MathUtils.RoundOff(eachKusabiDoatsu.X, DecimalPointRounding);
 
 
                         }
@@ -1009,7 +1009,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         eachKusabiDoatsu.InWaterPolygon = polygonInWater;
                         eachKusabiDoatsu.OnWaterPolygon = polygonOnWater;
 
-                        eachKusabiDoatsu.Omega = MathUtils.RoundOff(MathUtils.ToDegrees(omegaRad), 3);
+                        eachKusabiDoatsu.Omega = MathUtils.RoundOff(MathUtils.ToDegrees(omegaRad), DecimalPointRounding);
 
 
                         var alpha1 = specifyAlpha ? alpha : result.EachRow[i].Alpha;
@@ -1021,7 +1021,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             // cohesion.
                             eachKusabiDoatsu.P = MathUtils.RoundOff(Math.Sin(MathUtils.ToRadians(omega - phi + eachKusabiDoatsu.Lambda)) /
                                    (Math.Cos(omegaRad - MathUtils.ToRadians(phi + alpha1 + delta)) * Math.Cos(MathUtils.ToRadians(eachKusabiDoatsu.Lambda))) *
-                                   (eachKusabiDoatsu.W + eachKusabiDoatsu.X * Math.Sin(MathUtils.ToRadians(eachKusabiDoatsu.Delta1))), 3);
+                                   (eachKusabiDoatsu.W + eachKusabiDoatsu.X * Math.Sin(MathUtils.ToRadians(eachKusabiDoatsu.Delta1))), DecimalPointRounding);
                         }
                         else
                         {
@@ -1029,11 +1029,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                      * Math.Sin(MathUtils.ToRadians(omega - phi + thetaE))
                                      + eachKusabiDoatsu.X * Math.Cos(omegaRad - MathUtils.ToRadians(phi + eachKusabiDoatsu.Delta1)) - cs * eachKusabiDoatsu.L * Math.Cos(MathUtils.ToRadians(phi));
                             var icos = Math.Cos(omegaRad - MathUtils.ToRadians(phi + alpha1 + delta));
-                            eachKusabiDoatsu.P = MathUtils.RoundOff(Ph / icos, 3);
+                            eachKusabiDoatsu.P = MathUtils.RoundOff(Ph / icos, DecimalPointRounding);
                         }
 
-                        eachKusabiDoatsu.Ph = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Cos(MathUtils.ToRadians(alpha1 + delta)), 3);
-                        eachKusabiDoatsu.Pv = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Sin(MathUtils.ToRadians(alpha1 + delta)), 3);
+                        eachKusabiDoatsu.Ph = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Cos(MathUtils.ToRadians(alpha1 + delta)), DecimalPointRounding);
+                        eachKusabiDoatsu.Pv = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Sin(MathUtils.ToRadians(alpha1 + delta)), DecimalPointRounding);
                         // Widths are clamped only after W and P are computed, so any negative
                         // width has already taken part in them.
                         eachKusabiDoatsu.Bq = Math.Max(eachKusabiDoatsu.Bq, 0);

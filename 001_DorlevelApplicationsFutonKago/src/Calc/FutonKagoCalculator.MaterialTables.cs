@@ -305,7 +305,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 double widthAddIHeight = sheetsWidth[i];
 
                 int count = 0;
-                double _perSheetSqre = MathUtils.RoundOff((widthAddIHeight + dat.H) * dat.L, 3);
+                double _perSheetSqre = MathUtils.RoundOff((widthAddIHeight + dat.H) * dat.L, DecimalPointRounding);
                 foreach (var item in dat.DepthExist[i][0])
                 {
                     if (item)

@@ -177,11 +177,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             }
                             else
                             {
-                                result.Bearing.L = MathUtils.RoundOff(values.H1 / Math.Cos(sita), 3, 1e-8);
-                                result.Bearing.Qt = MathUtils.RoundOff((m1 - m2 - (values.KapaD * b * v)) / ((b * Math.Sin(sita) * (1 - values.KapaD)) + (result.Bearing.L * (1 - (values.KapaL / 3)))), 3, 1e-8);
+                                result.Bearing.L = MathUtils.RoundOff(values.H1 / Math.Cos(sita), DecimalPointRounding, AbnormalLimit);
+                                result.Bearing.Qt = MathUtils.RoundOff((m1 - m2 - (values.KapaD * b * v)) / ((b * Math.Sin(sita) * (1 - values.KapaD)) + (result.Bearing.L * (1 - (values.KapaL / 3)))), DecimalPointRounding, AbnormalLimit);
                             }
 
-                            result.Bearing.Qv = MathUtils.RoundOff(v - (result.Bearing.Qt * Math.Sin(sita)), 3, 1e-8);
+                            result.Bearing.Qv = MathUtils.RoundOff(v - (result.Bearing.Qt * Math.Sin(sita)), DecimalPointRounding, AbnormalLimit);
                             result.Bearing.Qv1 = MathUtils.Ceiling((2 * result.Bearing.Qv * (2 - (3 * values.KapaD)) / values.B2), 1e-3);
                             result.Bearing.Qv2 = MathUtils.Ceiling((2 * result.Bearing.Qv * ((3 * values.KapaD) - 1) / values.B2), 1e-3);
                             result.Bearing.QMax = Math.Max(result.Bearing.Qv1, result.Bearing.Qv2); // qMax
@@ -209,7 +209,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     // During an earthquake the allowable value is SmallQa ×
                     // SmallQaEarthquakeFactor, rounded to 0.001 before the comparison. qMax itself
                     // is never factored.
-                    result.Bearing.Safe = !values.DuringEarthquake ? (result.Bearing.QMax <= values.SmallQa) : (result.Bearing.QMax <= MathUtils.RoundOff((values.SmallQa * values.SmallQaEarthquakeFactor), 3, 1e-8)); // Safe
+                    result.Bearing.Safe = !values.DuringEarthquake ? (result.Bearing.QMax <= values.SmallQa) : (result.Bearing.QMax <= MathUtils.RoundOff((values.SmallQa * values.SmallQaEarthquakeFactor), DecimalPointRounding, AbnormalLimit)); // Safe
                     break;
                 case Data.ReferencesBookType.Jakago:
                     var bJ = values.B2; // B
@@ -224,7 +224,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         // When |e| exceeds B/6, this book takes 2V/B, which does not depend on e.
                         result.Bearing.QMax = MathUtils.Ceiling(((2 * v) / bJ), 1e-3); // qMax
                     }
-                    result.Bearing.Safe = !values.DuringEarthquake ? (result.Bearing.QMax <= values.SmallQa) : (result.Bearing.QMax <= MathUtils.RoundOff((values.SmallQa * values.SmallQaEarthquakeFactor), 3, 1e-8)); // Safe
+                    result.Bearing.Safe = !values.DuringEarthquake ? (result.Bearing.QMax <= values.SmallQa) : (result.Bearing.QMax <= MathUtils.RoundOff((values.SmallQa * values.SmallQaEarthquakeFactor), DecimalPointRounding, AbnormalLimit)); // Safe
                     break;
                 default:
                     break;

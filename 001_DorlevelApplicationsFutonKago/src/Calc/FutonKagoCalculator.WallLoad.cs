@@ -40,55 +40,55 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     inWaterHeight = Math.Min(values.Df + values.Hd, values.H1);
 
                     // 籠部分（水中面積）
-                    eachKagoWeight.InWaterArea = MathUtils.RoundOff(result.KagoPolygons[1].GetArea(), 3, 0.00000001);
+                    eachKagoWeight.InWaterArea = MathUtils.RoundOff(result.KagoPolygons[1].GetArea(), DecimalPointRounding, AbnormalLimit);
                     // GammaCW is the unit weight used below the water level and GammaC the one
                     // used above it. Area times unit weight gives the force per unit length of
                     // wall.
-                    eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 0.00000001);
+                    eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
 
                     // Only Gravity and Leaning set an arm here. Any other wall type leaves
                     // InWaterArm at its default, so the moment comes out zero.
                     switch (values.RetainingWall)
                     {
                         case RetainingWallType.Gravity: // 重力式擁壁
-                            eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B2 / 2, 3, 0.00000001);
+                            eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B2 / 2, DecimalPointRounding, AbnormalLimit);
                             break;
                         case RetainingWallType.Leaning: // もたれ式擁壁
                             // A leaning wall shifts horizontally by N1 per unit height. The
                             // centroid of the submerged block therefore moves by N1 times half the
                             // water height. For example, B2 = 2.0, inWaterHeight = 1.0 and N1 =
                             // 0.3 give an arm of 1.0 + 0.15 = 1.15.
-                            eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B2 / 2 + inWaterHeight / 2 * values.N1, 3, 0.00000001);
+                            eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B2 / 2 + inWaterHeight / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                             break;
                     }
 
                     // Every stored value goes through RoundOff to 3 decimals. Moments are
                     // therefore products of already rounded force and arm, which keeps them
                     // consistent with the printed figures.
-                    eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 0.00000001);
+                    eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                     if (values.DuringEarthquake) // 地震時は
                     {
                         // The seismic horizontal force is the weight times the horizontal
                         // coefficient Kh. It acts at the centroid height of the part.
-                        eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 0.00000001);
+                        eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
                         // The submerged block starts at the wall base, so its centroid height is
                         // half the water height.
-                        eachKagoWeight.InWaterYArm = MathUtils.RoundOff(inWaterHeight / 2, 3, 0.00000001);
-                        eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 0.00000001);
+                        eachKagoWeight.InWaterYArm = MathUtils.RoundOff(inWaterHeight / 2, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                     }
                 }
 
                 // 籠部分（水上面積）
-                eachKagoWeight.OnWaterArea = MathUtils.RoundOff(result.KagoPolygons[0].GetArea(), 3, 0.00000001);
+                eachKagoWeight.OnWaterArea = MathUtils.RoundOff(result.KagoPolygons[0].GetArea(), DecimalPointRounding, AbnormalLimit);
                 // Polygon 0 is the part above water. Its area is taken from the polygon, so a
                 // sloped outline is handled without any row arithmetic.
-                eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 0.00000001);
+                eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
 
                 switch (values.RetainingWall)
                 {
                     case RetainingWallType.Gravity:
-                        eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B2 / 2, 3, 0.00000001);
+                        eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B2 / 2, DecimalPointRounding, AbnormalLimit);
                         break;
                     case RetainingWallType.Leaning:
                         // The horizontal midpoint of vertices 0 and 3, plus the N1 lean over half
@@ -96,19 +96,19 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         // bottom front, 1 = top front, 3 = bottom back.
                         eachKagoWeight.OnWaterArm = MathUtils.RoundOff(
                             result.KagoPolygons[0][0].X + (result.KagoPolygons[0][3].X - result.KagoPolygons[0][0].X) / 2 +
-                            (result.KagoPolygons[0][1].Y - result.KagoPolygons[0][0].Y) / 2 * values.N1, 3, 0.00000001);
+                            (result.KagoPolygons[0][1].Y - result.KagoPolygons[0][0].Y) / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                         break;
                 }
 
-                eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 0.00000001);
+                eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                 if (values.DuringEarthquake)
                 {
-                    eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 0.00000001);
+                    eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
                     // The on-water part sits on top of the water line, so its centroid height is
                     // the water height plus half the part's own height.
-                    eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(inWaterHeight + (result.KagoPolygons[0][1].Y - result.KagoPolygons[0][0].Y) / 2, 3, 0.00000001);
-                    eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 0.00000001);
+                    eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(inWaterHeight + (result.KagoPolygons[0][1].Y - result.KagoPolygons[0][0].Y) / 2, DecimalPointRounding, AbnormalLimit);
+                    eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                 }
 
                 #endregion
@@ -147,31 +147,31 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         earthPressureArea.Add(new Vector(tempBackPoint.X, tempBackPoint.Y + values.H0));
                     }
                     // 背面土部分
-                    eachKagoWeight.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), 3, 0.00000001);
-                    eachKagoWeight.BankForce = MathUtils.RoundOff(values.GammaS * eachKagoWeight.BankArea, 3, 0.00000001);
+                    eachKagoWeight.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), DecimalPointRounding, AbnormalLimit);
+                    eachKagoWeight.BankForce = MathUtils.RoundOff(values.GammaS * eachKagoWeight.BankArea, DecimalPointRounding, AbnormalLimit);
                     // The wedge centroid gives both the lever arm of its weight and the height at
                     // which its seismic force acts.
                     Vector ep_Centroid = Geometry.PolygonCentroid(earthPressureArea.ToArray());
-                    eachKagoWeight.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, 3, 0.00000001);
+                    eachKagoWeight.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, DecimalPointRounding, AbnormalLimit);
                     Vector topDepOne = result.EachRow[0].TopRetainingWallBackPoints;
                     // The surcharge acts only on the width left between the top back point and the
                     // end of the slope, minus L1. A negative result means no surcharge strip and
                     // is clamped to zero.
-                    eachKagoWeight.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(topDepOne.X - ep_EastTwo.X - values.L1, 3, 0.00000001), 0.0);
+                    eachKagoWeight.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(topDepOne.X - ep_EastTwo.X - values.L1, DecimalPointRounding, AbnormalLimit), 0.0);
                     // During an earthquake the live load is removed unless it is explicitly kept.
                     // A zero width makes VerticalLoadForce zero as well.
                     if (!values.ConsidersLiveLoadDuringEarthquake && values.DuringEarthquake) eachKagoWeight.VerticalLoadWidth = 0.0;
-                    eachKagoWeight.VerticalLoadForce = MathUtils.RoundOff(eachKagoWeight.VerticalLoadWidth * values.Q, 3, 0.00000001);
+                    eachKagoWeight.VerticalLoadForce = MathUtils.RoundOff(eachKagoWeight.VerticalLoadWidth * values.Q, DecimalPointRounding, AbnormalLimit);
                     // Backfill and surcharge share the same lever arm, the wedge centroid, so
                     // their forces are summed before multiplying.
-                    eachKagoWeight.BankVLoadResistingMoment = MathUtils.RoundOff((eachKagoWeight.BankForce + eachKagoWeight.VerticalLoadForce) * eachKagoWeight.BankVLoadXArm, 3, 0.00000001);
+                    eachKagoWeight.BankVLoadResistingMoment = MathUtils.RoundOff((eachKagoWeight.BankForce + eachKagoWeight.VerticalLoadForce) * eachKagoWeight.BankVLoadXArm, DecimalPointRounding, AbnormalLimit);
                     if (values.DuringEarthquake)
                     {
                         // The seismic force uses the combined backfill and surcharge weight, which
                         // again acts at the wedge centroid height.
-                        eachKagoWeight.BankVLoadHorizontalForce = MathUtils.RoundOff((eachKagoWeight.BankForce + eachKagoWeight.VerticalLoadForce) * values.Kh, 3, 0.00000001);
-                        eachKagoWeight.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, 3, 0.00000001);
-                        eachKagoWeight.BankVLoadOverturningMoment = MathUtils.RoundOff(eachKagoWeight.BankVLoadHorizontalForce * eachKagoWeight.BankVLoadYArm, 3, 0.00000001);
+                        eachKagoWeight.BankVLoadHorizontalForce = MathUtils.RoundOff((eachKagoWeight.BankForce + eachKagoWeight.VerticalLoadForce) * values.Kh, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.BankVLoadOverturningMoment = MathUtils.RoundOff(eachKagoWeight.BankVLoadHorizontalForce * eachKagoWeight.BankVLoadYArm, DecimalPointRounding, AbnormalLimit);
                     }
                 }
 
@@ -207,8 +207,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         eachKagoWeight = new KagoWeight();
 
                         // 籠部分（水中面積）
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B * values.RowN[t], 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B * values.RowN[t], DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
@@ -217,12 +217,12 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 // is half the row width plus half the lean over its own height.
                                 // For example, N1 = 0.5, H = 0.5, t = 2, RowN = 2 and B = 1.0 give
                                 // 0.5 + 1.0 + 0.125 = 1.625.
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.RowN[t] * values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.RowN[t] * values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
                                 // For a gravity wall every row uses half the width of the base
                                 // row, RowN[0].
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 // sumN1 is the number of placement polygons in the rows below t.
@@ -235,18 +235,18 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     sumN1 += values.RowN[i];
                                 }
                                 // The arm is measured from the front of the first basket in row 0.
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[t] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[t] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
                             // The row's centroid height is t full rows plus half a row.
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         // Each row's entries are appended to that row's SubTotalKagoWeight. Later
@@ -267,18 +267,18 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         double waterHeight = inWaterHeight - values.H * waterStep; // 水面の位置が籠内高さブロック底面よりどのくらい上かを表す
 
                         // 籠部分（水中面積）
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((inWaterHeight - values.H * waterStep) * values.B * values.RowN[waterStep], 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((inWaterHeight - values.H * waterStep) * values.B * values.RowN[waterStep], DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
                                 // The submerged part's centroid leans over only half of
                                 // waterHeight.
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.RowN[waterStep] * values.B / 2 + waterHeight / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.RowN[waterStep] * values.B / 2 + waterHeight / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -286,25 +286,25 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[waterStep] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[waterStep] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         // 籠部分（水上面積）
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (waterStep + 1) - inWaterHeight) * values.B * values.RowN[waterStep], 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (waterStep + 1) - inWaterHeight) * values.B * values.RowN[waterStep], DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
                                 // The dry part starts waterHeight above the row bottom, so its
                                 // lean is N1·waterHeight plus N1 times half of its own height.
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.N1 * waterHeight + values.RowN[waterStep] * values.B / 2 + (values.H - waterHeight) / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.N1 * waterHeight + values.RowN[waterStep] * values.B / 2 + (values.H - waterHeight) / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -314,24 +314,24 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 }
                                 // The split row sits over the same baskets, so in Free mode both
                                 // parts share one horizontal arm.
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[waterStep] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[waterStep] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
                             // The submerged part's centroid height is the row bottom plus half of
                             // waterHeight.
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
                             // The dry part's centroid height is the water line plus half of the
                             // remaining height H - waterHeight.
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight + (values.H - waterHeight) / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight + (values.H - waterHeight) / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         // The split row gets a single entry that holds both the submerged and the
@@ -345,16 +345,16 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         eachKagoWeight = new KagoWeight();
 
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B * values.RowN[t], 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B * values.RowN[t], DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.RowN[t] * values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.RowN[t] * values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.RowN[0] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -362,17 +362,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[t] * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.RowN[t] * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -398,17 +398,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         eachKagoWeight = new KagoWeight();
                         // 籠部分（水中面積）
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B, 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
                                 // Under a sheet, the gravity arm of the front basket still shifts
                                 // by N1·H per row. This differs from the case without a sheet.
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -416,17 +416,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -438,15 +438,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         eachKagoWeight = new KagoWeight();
 
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((inWaterHeight - values.H * waterStep) * values.B, 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((inWaterHeight - values.H * waterStep) * values.B, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2 + waterHeight / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2 + waterHeight / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -454,21 +454,21 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (waterStep + 1) - inWaterHeight) * values.B, 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (waterStep + 1) - inWaterHeight) * values.B, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.N1 * waterHeight + values.B / 2 + (values.H - waterHeight) / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.N1 * waterHeight + values.B / 2 + (values.H - waterHeight) / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * waterStep + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -476,20 +476,20 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight + (values.H - waterHeight) / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(waterStep * values.H + waterHeight + (values.H - waterHeight) / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         result.EachRow[waterStep].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -499,15 +499,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         eachKagoWeight = new KagoWeight();
 
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B, 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B, DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.N1 * values.H * t + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -515,17 +515,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -540,18 +540,18 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         eachKagoWeight = new KagoWeight();
 
                         // 背面土部分（水中面積）
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B * (values.RowN[t] - 1), 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff(values.H * values.B * (values.RowN[t] - 1), DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
                                 // The back part starts one basket width B behind the front, so the
                                 // arm adds B before half the back width.
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * t + (values.RowN[t] - 1) * values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * t + (values.RowN[t] - 1) * values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -559,17 +559,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[t] - 1) * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[t] - 1) * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         subTotalKagoWeightTemp.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -589,16 +589,16 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         double KagoSheetHeight2 = KagoSheetHeight - values.H * backWaterStep; // 水面の位置が籠内高さブロック底面よりどのくらい上かを表す
 
                         // 背面土部分（水中面積）
-                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((KagoSheetHeight - values.H * backWaterStep) * values.B * (values.RowN[backWaterStep] - 1), 3, 1E-08);
-                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, 3, 1E-08);
+                        eachKagoWeight.InWaterArea = MathUtils.RoundOff((KagoSheetHeight - values.H * backWaterStep) * values.B * (values.RowN[backWaterStep] - 1), DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.InWaterForce = MathUtils.RoundOff(eachKagoWeight.InWaterArea * values.GammaCW, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * backWaterStep + (values.RowN[backWaterStep] - 1) * values.B / 2 + KagoSheetHeight2 / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * backWaterStep + (values.RowN[backWaterStep] - 1) * values.B / 2 + KagoSheetHeight2 / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -606,23 +606,23 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[backWaterStep] - 1) * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.InWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[backWaterStep] - 1) * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, 3, 1E-08);
+                        eachKagoWeight.InWaterMoment = MathUtils.RoundOff(eachKagoWeight.InWaterForce * eachKagoWeight.InWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         // 背面土部分（水上面積）
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (backWaterStep + 1) - KagoSheetHeight) * values.B * (values.RowN[backWaterStep] - 1), 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff((values.H * (backWaterStep + 1) - KagoSheetHeight) * values.B * (values.RowN[backWaterStep] - 1), DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * backWaterStep + values.N1 * KagoSheetHeight2 + (values.RowN[backWaterStep] - 1) * values.B / 2 + (values.H - KagoSheetHeight2) / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * backWaterStep + values.N1 * KagoSheetHeight2 + (values.RowN[backWaterStep] - 1) * values.B / 2 + (values.H - KagoSheetHeight2) / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + (values.RowN[0] - 1) * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + (values.RowN[0] - 1) * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -630,20 +630,20 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[backWaterStep] - 1) * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[backWaterStep] - 1) * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(backWaterStep * values.H + KagoSheetHeight2 / 2, 3, 1E-08);
-                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, 3, 1E-08);
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(backWaterStep * values.H + KagoSheetHeight2 + (values.H - KagoSheetHeight2) / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.InWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.InWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterYArm = MathUtils.RoundOff(backWaterStep * values.H + KagoSheetHeight2 / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(backWaterStep * values.H + KagoSheetHeight2 + (values.H - KagoSheetHeight2) / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         subTotalKagoWeightTemp.Add((KagoWeight)eachKagoWeight.DeepCopy());
@@ -656,16 +656,16 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     {
                         eachKagoWeight = new KagoWeight();
 
-                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B * (values.RowN[t] - 1), 3, 1E-08);
-                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, 3, 1E-08);
+                        eachKagoWeight.OnWaterArea = MathUtils.RoundOff(values.H * values.B * (values.RowN[t] - 1), DecimalPointRounding, AbnormalLimit);
+                        eachKagoWeight.OnWaterForce = MathUtils.RoundOff(eachKagoWeight.OnWaterArea * values.GammaC, DecimalPointRounding, AbnormalLimit);
 
                         switch (values.RetainingWall)
                         {
                             case RetainingWallType.Leaning:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * t + (values.RowN[t] - 1) * values.B / 2 + values.H / 2 * values.N1, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(values.B + values.N1 * values.H * t + (values.RowN[t] - 1) * values.B / 2 + values.H / 2 * values.N1, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Gravity:
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff((values.RowN[0] - 1) * values.B / 2 + values.B, DecimalPointRounding, AbnormalLimit);
                                 break;
                             case RetainingWallType.Free:
                                 int sumN1 = 0;
@@ -673,17 +673,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 {
                                     sumN1 += values.RowN[i];
                                 }
-                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[t] - 1) * values.B / 2, 3, 1E-08);
+                                eachKagoWeight.OnWaterArm = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - result.KagoPlacementPolygons[0][0].X + values.B + (values.RowN[t] - 1) * values.B / 2, DecimalPointRounding, AbnormalLimit);
                                 break;
                         }
 
-                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, 3, 1E-08);
+                        eachKagoWeight.OnWaterMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * eachKagoWeight.OnWaterArm, DecimalPointRounding, AbnormalLimit);
 
                         if (values.DuringEarthquake) // 地震時は
                         {
-                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, 3, 1E-08);
-                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, 3, 1E-08);
-                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, 3, 1E-08);
+                            eachKagoWeight.OnWaterHorizontalForce = MathUtils.RoundOff(eachKagoWeight.OnWaterForce * values.Kh, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterYArm = MathUtils.RoundOff(t * values.H + values.H / 2, DecimalPointRounding, AbnormalLimit);
+                            eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
                         subTotalKagoWeightTemp.Add(eachKagoWeight);
@@ -720,7 +720,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // The row-by-row wedges are computed only when this offset, rounded to 3
                         // decimals, is negative. Otherwise the rows keep zero backfill.
-                        if (MathUtils.RoundOff(result.EachRow[0].TopRetainingWallBackPoints.X - A_4xy.X + values.ExistingBlockWidth + values.Bt, 3, 1E-08) < 0.0)
+                        if (MathUtils.RoundOff(result.EachRow[0].TopRetainingWallBackPoints.X - A_4xy.X + values.ExistingBlockWidth + values.Bt, DecimalPointRounding, AbnormalLimit) < 0.0)
                         {
                             for (int i = 0; i < values.N; i++)
                             {
@@ -773,21 +773,21 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 // later copies the Bank values from this same entry.
                                 KagoWeight targetKW = result.EachRow[i].SubTotalKagoWeight[0]; // 天端小口止高計算書上で上載荷重を受け持つ第0辺の布団籠
 
-                                targetKW.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), 3, 1E-08);
-                                targetKW.BankForce = MathUtils.RoundOff(values.GammaS * targetKW.BankArea, 3, 1E-08);
-                                targetKW.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, 3, 1E-08);
+                                targetKW.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), DecimalPointRounding, AbnormalLimit);
+                                targetKW.BankForce = MathUtils.RoundOff(values.GammaS * targetKW.BankArea, DecimalPointRounding, AbnormalLimit);
+                                targetKW.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, DecimalPointRounding, AbnormalLimit);
                                 // The surcharge width is measured from the shifted top point
                                 // rather than the row's back point, and is clamped to zero as
                                 // before.
-                                targetKW.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(tempA4xy.X - ep_EastTwo.X - values.L1, 3, 1E-08), 0.0);
+                                targetKW.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(tempA4xy.X - ep_EastTwo.X - values.L1, DecimalPointRounding, AbnormalLimit), 0.0);
                                 if (!values.ConsidersLiveLoadDuringEarthquake && values.DuringEarthquake) targetKW.VerticalLoadWidth = 0.0; // 地震時に上載荷重を載荷しない場合
-                                targetKW.VerticalLoadForce = MathUtils.RoundOff(targetKW.VerticalLoadWidth * values.Q, 3, 1E-08);
-                                targetKW.BankVLoadResistingMoment = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * targetKW.BankVLoadXArm, 3, 1E-08);
+                                targetKW.VerticalLoadForce = MathUtils.RoundOff(targetKW.VerticalLoadWidth * values.Q, DecimalPointRounding, AbnormalLimit);
+                                targetKW.BankVLoadResistingMoment = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * targetKW.BankVLoadXArm, DecimalPointRounding, AbnormalLimit);
                                 if (values.DuringEarthquake)
                                 {
-                                    targetKW.BankVLoadHorizontalForce = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * values.Kh, 3, 1E-08);
-                                    targetKW.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, 3, 1E-08);
-                                    targetKW.BankVLoadOverturningMoment = MathUtils.RoundOff(targetKW.BankVLoadHorizontalForce * targetKW.BankVLoadYArm, 3, 1E-08);
+                                    targetKW.BankVLoadHorizontalForce = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * values.Kh, DecimalPointRounding, AbnormalLimit);
+                                    targetKW.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, DecimalPointRounding, AbnormalLimit);
+                                    targetKW.BankVLoadOverturningMoment = MathUtils.RoundOff(targetKW.BankVLoadHorizontalForce * targetKW.BankVLoadYArm, DecimalPointRounding, AbnormalLimit);
                                 }
                             }
                         }
@@ -824,19 +824,19 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                             KagoWeight targetKW = result.EachRow[i].SubTotalKagoWeight[0]; // 天端小口止高計算書上で上載荷重を受け持つ第0辺の布団籠
 
-                            targetKW.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), 3, 1E-08);
-                            targetKW.BankForce = MathUtils.RoundOff(values.GammaS * targetKW.BankArea, 3, 1E-08);
-                            targetKW.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, 3, 1E-08);
-                            targetKW.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(tempBackPoint.X - ep_EastTwo.X - values.L1, 3, 1E-08), 0.0);
+                            targetKW.BankArea = MathUtils.RoundOff(earthPressureArea.GetArea(), DecimalPointRounding, AbnormalLimit);
+                            targetKW.BankForce = MathUtils.RoundOff(values.GammaS * targetKW.BankArea, DecimalPointRounding, AbnormalLimit);
+                            targetKW.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, DecimalPointRounding, AbnormalLimit);
+                            targetKW.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(tempBackPoint.X - ep_EastTwo.X - values.L1, DecimalPointRounding, AbnormalLimit), 0.0);
                             if (!values.ConsidersLiveLoadDuringEarthquake && values.DuringEarthquake) targetKW.VerticalLoadWidth = 0.0; // 地震時に上載荷重を載荷しない場合
-                            targetKW.VerticalLoadForce = MathUtils.RoundOff(targetKW.VerticalLoadWidth * values.Q, 3, 1E-08);
-                            targetKW.BankVLoadResistingMoment = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * targetKW.BankVLoadXArm, 3, 1E-08);
+                            targetKW.VerticalLoadForce = MathUtils.RoundOff(targetKW.VerticalLoadWidth * values.Q, DecimalPointRounding, AbnormalLimit);
+                            targetKW.BankVLoadResistingMoment = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * targetKW.BankVLoadXArm, DecimalPointRounding, AbnormalLimit);
 
                             if (values.DuringEarthquake)
                             {
-                                targetKW.BankVLoadHorizontalForce = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * values.Kh, 3, 1E-08);
-                                targetKW.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, 3, 1E-08);
-                                targetKW.BankVLoadOverturningMoment = MathUtils.RoundOff(targetKW.BankVLoadHorizontalForce * targetKW.BankVLoadYArm, 3, 1E-08);
+                                targetKW.BankVLoadHorizontalForce = MathUtils.RoundOff((targetKW.BankForce + targetKW.VerticalLoadForce) * values.Kh, DecimalPointRounding, AbnormalLimit);
+                                targetKW.BankVLoadYArm = MathUtils.RoundOff(ep_Centroid.Y, DecimalPointRounding, AbnormalLimit);
+                                targetKW.BankVLoadOverturningMoment = MathUtils.RoundOff(targetKW.BankVLoadHorizontalForce * targetKW.BankVLoadYArm, DecimalPointRounding, AbnormalLimit);
                             }
                         }
                     }
@@ -882,23 +882,23 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             // row t. This assumes rows above it hold at least as many entries.
                             for (int i = 0; i < result.EachRow[thisStep].SubTotalKagoWeight.Count(); i++)
                             {
-                                tempKw.InWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterArea, 3, 1E-08);
-                                tempKw.InWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce, 3, 1E-08);
+                                tempKw.InWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterArea, DecimalPointRounding, AbnormalLimit);
+                                tempKw.InWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce, DecimalPointRounding, AbnormalLimit);
                                 // Each part's moment is recomputed with its arm shifted back by
                                 // the lean below row thisStep. For example, thisStep = 1, H = 0.5,
                                 // N1 = 0.5 subtract 0.25 from each arm.
                                 tempKw.InWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce *
-                                    (result.EachRow[t].SubTotalKagoWeight[i].InWaterArm - thisStep * values.H * values.N1), 3, 1E-08);
-                                tempKw.InWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce, 3, 1E-08);
+                                    (result.EachRow[t].SubTotalKagoWeight[i].InWaterArm - thisStep * values.H * values.N1), DecimalPointRounding, AbnormalLimit);
+                                tempKw.InWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce, DecimalPointRounding, AbnormalLimit);
                                 // Seismic lever arms are measured from the base of row thisStep,
                                 // so thisStep·H is subtracted.
-                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - thisStep * values.H), 3, 1E-08);
-                                tempKw.OnWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterArea, 3, 1E-08);
-                                tempKw.OnWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce, 3, 1E-08);
+                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - thisStep * values.H), DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterArea, DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce, DecimalPointRounding, AbnormalLimit);
                                 tempKw.OnWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce *
-                                    (result.EachRow[t].SubTotalKagoWeight[i].OnWaterArm - thisStep * values.H * values.N1), 3, 1E-08);
-                                tempKw.OnWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce, 3, 1E-08);
-                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - thisStep * values.H), 3, 1E-08);
+                                    (result.EachRow[t].SubTotalKagoWeight[i].OnWaterArm - thisStep * values.H * values.N1), DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce, DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - thisStep * values.H), DecimalPointRounding, AbnormalLimit);
                             }
                         }
                     }
@@ -913,31 +913,31 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         {
                             sumN1 += values.RowN[i];
                         }
-                        double x2 = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - x1, 3, 1E-08);
+                        double x2 = MathUtils.RoundOff(result.KagoPlacementPolygons[sumN1][0].X - x1, DecimalPointRounding, AbnormalLimit);
 
                         for (int t = thisStep; t < values.N; t++)
                         {
                             for (int i = 0; i < result.EachRow[thisStep].SubTotalKagoWeight.Count(); i++)
                             {
-                                tempKw.InWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterArea, 3, 1E-08);
-                                tempKw.InWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce, 3, 1E-08);
+                                tempKw.InWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterArea, DecimalPointRounding, AbnormalLimit);
+                                tempKw.InWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce, DecimalPointRounding, AbnormalLimit);
                                 tempKw.InWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterForce *
-                                    (result.EachRow[t].SubTotalKagoWeight[i].InWaterArm - x2), 3, 1E-08);
-                                tempKw.InWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce, 3, 1E-08);
-                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - thisStep * values.H), 3, 1E-08);
-                                tempKw.OnWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterArea, 3, 1E-08);
-                                tempKw.OnWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce, 3, 1E-08);
+                                    (result.EachRow[t].SubTotalKagoWeight[i].InWaterArm - x2), DecimalPointRounding, AbnormalLimit);
+                                tempKw.InWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce, DecimalPointRounding, AbnormalLimit);
+                                tempKw.InWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].InWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].InWaterYArm - thisStep * values.H), DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterArea += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterArea, DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce, DecimalPointRounding, AbnormalLimit);
                                 tempKw.OnWaterMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterForce *
-                                    (result.EachRow[t].SubTotalKagoWeight[i].OnWaterArm - x2), 3, 1E-08);
-                                tempKw.OnWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce, 3, 1E-08);
-                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - thisStep * values.H), 3, 1E-08);
+                                    (result.EachRow[t].SubTotalKagoWeight[i].OnWaterArm - x2), DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterHorizontalForce += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce, DecimalPointRounding, AbnormalLimit);
+                                tempKw.OnWaterOverturningMoment += MathUtils.RoundOff(result.EachRow[t].SubTotalKagoWeight[i].OnWaterHorizontalForce * (result.EachRow[t].SubTotalKagoWeight[i].OnWaterYArm - thisStep * values.H), DecimalPointRounding, AbnormalLimit);
                             }
                         }
                     }
                     // The total arm is the summed moment divided by the summed force. If a row
                     // range has no force, the arm is set to zero rather than dividing by zero.
-                    tempKw.InWaterArm = tempKw.InWaterForce == 0.0 ? 0.0 : MathUtils.RoundOff(tempKw.InWaterMoment / tempKw.InWaterForce, 3, 1E-08);
-                    tempKw.OnWaterArm = tempKw.OnWaterForce == 0.0 ? 0.0 : MathUtils.RoundOff(tempKw.OnWaterMoment / tempKw.OnWaterForce, 3, 1E-08);
+                    tempKw.InWaterArm = tempKw.InWaterForce == 0.0 ? 0.0 : MathUtils.RoundOff(tempKw.InWaterMoment / tempKw.InWaterForce, DecimalPointRounding, AbnormalLimit);
+                    tempKw.OnWaterArm = tempKw.OnWaterForce == 0.0 ? 0.0 : MathUtils.RoundOff(tempKw.OnWaterMoment / tempKw.OnWaterForce, DecimalPointRounding, AbnormalLimit);
 
                     // Backfill and surcharge are not summed over rows. Each row takes only the
                     // wedge computed for its own top, from its first entry.

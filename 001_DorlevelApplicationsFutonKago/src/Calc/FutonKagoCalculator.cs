@@ -58,7 +58,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 						case RetainingWallType.Gravity:
 							// Both faces slope at N1, so the base widens on each side. Example: B1
 							// 1.0, H1 2.0, N1 0.5 give B2 3.0.
-							values.B2 = (values.B1 + values.H1 * values.N1 * 2.0).RoundOff(3);
+							values.B2 = (values.B1 + values.H1 * values.N1 * 2.0).RoundOff(DecimalPointRounding);
 							break;
 						case RetainingWallType.Leaning: values.B2 = values.B1; break;
 						default: break;
@@ -102,8 +102,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
 				case BuoyancyType.Minus9:
 					// The weight is reduced by 9 for buoyancy and floored at zero so it never
 					// turns negative.
-					values.GammaCW = Math.Max((values.GammaC - 9.0).RoundOff(3), 0d);
-					values.GammaSW = Math.Max((values.GammaS - 9.0).RoundOff(3), 0d);
+					values.GammaCW = Math.Max((values.GammaC - 9.0).RoundOff(DecimalPointRounding), 0d);
+					values.GammaSW = Math.Max((values.GammaS - 9.0).RoundOff(DecimalPointRounding), 0d);
 					break;
 				default: break;
 			}
@@ -311,7 +311,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 									new Vector(values.Bc, 0d), new Vector(values.Bc + values.N3, 1d));
 								if (0d <= intersection.Y && intersection.Y < values.BackBorderLine[i].Y)
 								{
-									MinLengthBc = Math.Max(MinLengthBc, (values.BackBorderLine[i].X).RoundOff(3) - (values.BackBorderLine[i].Y * values.N3).RoundOff(3));
+									MinLengthBc = Math.Max(MinLengthBc, (values.BackBorderLine[i].X).RoundOff(DecimalPointRounding) - (values.BackBorderLine[i].Y * values.N3).RoundOff(DecimalPointRounding));
 								}
 							}
 							break;
@@ -327,7 +327,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 						{
 							// The back line must clear the top of the front face. Example: H1 2.0,
 							// N1 0.5, N3 0.3 gives 0.4.
-							MinLengthBc = (values.H1 * values.N1).RoundOff(3) - (values.H1 * values.N3).RoundOff(3);
+							MinLengthBc = (values.H1 * values.N1).RoundOff(DecimalPointRounding) - (values.H1 * values.N3).RoundOff(DecimalPointRounding);
 						}
 					}
 					break;
