@@ -343,10 +343,10 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 		/// </summary>
 		private double calcGroundRightBase_BlockLeaningRightX()
 		{
-			double height = (m_data.N - 1) * m_data.H * m_data.N1;
+			double offset = (m_data.N - 1) * m_data.H * m_data.N1;
 			double width = m_data.B * m_data.RowN[m_data.N - 1];
 
-			return height + width;
+			return offset + width;
 		}
 
 		/// <summary>
@@ -501,13 +501,13 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 						case RetainingWallType.Free:
 							{
 								// 求めた段の先頭ブロックまでの個数を数える
-								int row = 0;
+								int firstBlock = 0;
 								for (int i = 0; i < index; i++)
 								{
-									row += m_data.RowN[i];
+									firstBlock += m_data.RowN[i];
 								}
 
-								cross.X = m_ox + m_resultData.KagoPlacementPolygons[row][0].X - m_resultData.KagoPlacementPolygons[0][0].X;
+								cross.X = m_ox + m_resultData.KagoPlacementPolygons[firstBlock][0].X - m_resultData.KagoPlacementPolygons[0][0].X;
 								return true;
 							}
 
@@ -595,20 +595,20 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 							case RetainingWallType.Free:
 								{
-									int row = 0;
+									int segment = 0;
 									// Picks the first back-border segment whose upper end is at or
 									// above y. If none matches, segment 0 is used.
 									for (int i = 0; i < m_data.BackBorderLine.Count - 1; i++)
 									{
 										if( y <= m_data.BackBorderLine[i+1].Y)
 										{
-											row = i;
+											segment = i;
 											break;
 										}
 									}
 
 									// x1の点から交点を求める
-									Vector pos = GeoUtils.GetIntersection(m_data.BackBorderLine[row], m_data.BackBorderLine[row + 1]
+									Vector pos = GeoUtils.GetIntersection(m_data.BackBorderLine[segment], m_data.BackBorderLine[segment + 1]
 										, new Vector(0.0, y), new Vector(1.0, y));
 									
 									// 背後の部分から、
@@ -673,13 +673,13 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.SetPropLineType(m_linetype[ 0 ]);
 
 			// Horizontal run of the sloped front face over the full height.
-			double deviceWidth = m_data.H1 * m_data.N1;
+			double slopeWidth = m_data.H1 * m_data.N1;
 
 			// 外枠
 			PosD p0 = new PosD(m_ox			 , m_oy);
-			PosD p1 = new PosD(m_ox + deviceWidth, m_oy + m_data.H1);
+			PosD p1 = new PosD(m_ox + slopeWidth, m_oy + m_data.H1);
 			PosD p2 = new PosD(p1); p2.X += m_data.B1;
-			PosD p3 = new PosD(p2.X + deviceWidth, m_oy);
+			PosD p3 = new PosD(p2.X + slopeWidth, m_oy);
 
 			m_gcr5.CreateLine();
 			m_gcr5.AddPoint(p0);
@@ -731,11 +731,11 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.SetPropLayer(0);
 			m_gcr5.SetPropLineType(m_linetype[0]);
 
-			double deviceWidth = m_data.H1 * m_data.N1;
+			double slopeWidth = m_data.H1 * m_data.N1;
 
 			// 外枠
 			PosD p0 = new PosD(m_ox, m_oy);
-			PosD p1 = new PosD(m_ox + deviceWidth, m_oy + m_data.H1);
+			PosD p1 = new PosD(m_ox + slopeWidth, m_oy + m_data.H1);
 			PosD p2 = new PosD(p1); p2.X += m_data.B1;
 			PosD p3 = new PosD(m_ox + m_data.B1, m_oy);
 
@@ -790,31 +790,31 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			}
 
 			// 外枠
-			double height = m_oy;
+			double y = m_oy;
 			for (int i = 0; i < m_data.N; i++)
 			{
 				// 回数
-				int wid = m_data.RowN[i];
+				int count = m_data.RowN[i];
 
 				// Each row starts H*N1 further right than the row below, which gives the batter.
-				double width = m_ox + i * m_data.H * m_data.N1;
+				double x = m_ox + i * m_data.H * m_data.N1;
 
 				// ここでHのgl天端線を引く
                 if (m_data.ReferenceBook == ReferencesBookType.TMY)
                 {
                     // GL天端線
                     m_gcr5.CreateLine();
-                    m_gcr5.AddPoint(width + m_data.BG, height);
-                    m_gcr5.AddPoint(width + m_data.BG, height + m_data.H);
+                    m_gcr5.AddPoint(x + m_data.BG, y);
+                    m_gcr5.AddPoint(x + m_data.BG, y + m_data.H);
                     m_gcr5.EntryShape();
                 }
 
-				for (int j = 0; j < wid; j++)
+				for (int j = 0; j < count; j++)
 				{
-					m_gcr5.DrawRectangle(width, height, m_data.B, m_data.H);
-					width += m_data.B;
+					m_gcr5.DrawRectangle(x, y, m_data.B, m_data.H);
+					x += m_data.B;
 				}
-				height += m_data.H;
+				y += m_data.H;
 			}
 
 			// 最下段ブロック
@@ -845,12 +845,12 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			if (!m_data.AddBottomBlock)
 			{
 				m_gcr5.DrawSizeLineH(m_oy,
-					m_ox, m_ox + m_data.RowN[0] * m_data.B, -1.5, DimensionTextUnit.Meter, DEGITNUM);
+					m_ox, m_ox + m_data.RowN[0] * m_data.B, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
 			}
 			else
 			{
 				m_gcr5.DrawSizeLineH(m_oy,
-					m_ox, m_ox + m_data.RowN[0] * m_data.B + m_data.B, -1.5, DimensionTextUnit.Meter, DEGITNUM);
+					m_ox, m_ox + m_data.RowN[0] * m_data.B + m_data.B, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
 			}
 
 			// 垂直寸法
@@ -921,25 +921,25 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			}
 
 			// 外枠
-			int topN = m_data.TopN + m_data.N - 1;
+			int bottomN = m_data.TopN + m_data.N - 1;
 			// topNc drops by one per row. After the loop it equals TopN - 1, so topNc + 1 is the
 			// top-row count.
-			int topNc = topN;
+			int topNc = bottomN;
 
-			double height = m_oy;
+			double y = m_oy;
 			for (int i = 0; i < m_data.N; i++)
 			{
 				// Each row moves half a block to the right to centre it on the row below.
-				double width = m_ox + i * m_data.B / 2;
+				double x = m_ox + i * m_data.B / 2;
 
 				for (int j = 0; j < topNc; j++)
 				{
-					m_gcr5.DrawRectangle(width, height, m_data.B, m_data.H);
-					width += m_data.B;
+					m_gcr5.DrawRectangle(x, y, m_data.B, m_data.H);
+					x += m_data.B;
 				}
 
 				topNc--;
-				height += m_data.H;
+				y += m_data.H;
 			}
 
 			
@@ -960,7 +960,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 			//下寸法
 			m_gcr5.DrawSizeLineH(m_oy,
-                    m_ox, m_ox + topN * m_data.B, -1.5, DimensionTextUnit.Meter, DEGITNUM);
+                    m_ox, m_ox + bottomN * m_data.B, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
 
 			// 垂直寸法
 			m_gcr5.DrawSizeLineV(m_ox, m_oy,
@@ -982,7 +982,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.AddPoint(sx + 2.25, ey);
 			m_gcr5.EntryShape();
 
-			double tey = ey - cnvSizeFromMeter(3);
+			double tey = ey - cnvSizeFromMeter(STRSIZE);
 			m_gcr5.CreateText(row.Standard,
 				ex, tey,
 				STRSIZE, STRSIZE,
@@ -1093,7 +1093,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 			//下寸法
 			m_gcr5.DrawSizeLineH(m_oy,
-					m_ox, m_ox + m_data.RowN[0] * m_data.B, -1.5, DimensionTextUnit.Meter, DEGITNUM);
+					m_ox, m_ox + m_data.RowN[0] * m_data.B, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
 
 			// 垂直寸法
 			m_gcr5.DrawSizeLineV(m_ox, m_oy,
@@ -1114,7 +1114,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.AddPoint(sx + 2.25, ey);
 			m_gcr5.EntryShape();
 
-			double tey = ey - cnvSizeFromMeter(3);
+			double tey = ey - cnvSizeFromMeter(STRSIZE);
 			m_gcr5.CreateText(row.Standard,
 				ex, tey,
 				STRSIZE, STRSIZE,
@@ -1179,7 +1179,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.SetPropLineType(m_linetype[3]);
 
 			// 左垂直寸法
-			m_gcr5.DrawSizeLineV(pp.X, m_oy, pp.Y, -1.5, DimensionTextUnit.Meter, DEGITNUM);
+			m_gcr5.DrawSizeLineV(pp.X, m_oy, pp.Y, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
 			// 盛土部分の垂直寸法
 			if (pp.Y > ps.Y)
 			{
@@ -1257,7 +1257,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 			// 右垂直寸法
 			m_gcr5.DrawSizeLineV(pl.X, m_oy, m_oy + m_data.Df,
-				0.6000000000000001, DimensionTextUnit.Meter, DEGITNUM);
+				DIMLINE_LEN * DIMLINE_LEFTV_DIM, DimensionTextUnit.Meter, DEGITNUM);
 		}
 
 		private void drawWaterLeft()
@@ -1297,10 +1297,9 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.SetPropLayer(3);
 			m_gcr5.SetPropLineType(m_linetype[3]);
 
-			PosD pl = new PosD(pr);
 			// 右垂直寸法
-			m_gcr5.DrawSizeLineV(pl.X, m_oy + m_data.Df, pr.Y,
-				0.6000000000000001, DimensionTextUnit.Meter, DEGITNUM);
+			m_gcr5.DrawSizeLineV(pr.X, m_oy + m_data.Df, pr.Y,
+				DIMLINE_LEN * DIMLINE_LEFTV_DIM, DimensionTextUnit.Meter, DEGITNUM);
 		}
 
 		private void drawWaterRight()

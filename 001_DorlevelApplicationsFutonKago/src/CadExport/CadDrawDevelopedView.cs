@@ -2,7 +2,6 @@ using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Cad;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Dorlevel.Applications.FutonKago.CadExport
 {
@@ -136,20 +135,19 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             double cad_block_fontsize = 10;
             //タイトル位置を決める
             double sx = m_width / 4.0;
-            double sy = 0;
+            double sLeft = 0;
             // When the section fits in half the sheet it is centred on the left quarter; if not,
             // it is placed so it ends at the middle of the sheet.
             if( block_w <= m_width / 2 )
             {
-                sy = ( m_width / 4.0 ) - ( block_w / 2.0 );
+                sLeft = ( m_width / 4.0 ) - ( block_w / 2.0 );
             }
             else
             {
-                sy = ( m_width / 2 ) - block_w;
+                sLeft = ( m_width / 2 ) - block_w;
             }
             //開始位置を決める
-            double sTop;
-            sTop = m_height - title_h - block_h - cnvSizeFromMeter( cad_block_h );
+            double sTop = m_height - title_h - block_h - cnvSizeFromMeter( cad_block_h );
 
             //ブロック割を書く
             m_gcr5.SetPropLayer( 0 );
@@ -159,18 +157,18 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             for( var sec = 0; sec < m_resultData.KagoPlacementPolygons.Count; sec++ )
             {
                 Dorlevel.Geometry.Vector pt = m_resultData.KagoPlacementPolygons[ sec ][ 0 ];
-                m_gcr5.DrawRectangle( sy + pt.X, sTop + pt.Y, m_data.B, m_data.H );
+                m_gcr5.DrawRectangle( sLeft + pt.X, sTop + pt.Y, m_data.B, m_data.H );
                 if( m_data.ReferenceBook == ReferencesBookType.TMY )
                 {   //合い決めの線を描く
                     m_gcr5.CreateLine();
-                    m_gcr5.AddPoint( sy + pt.X + m_data.BG, sTop + pt.Y );
-                    m_gcr5.AddPoint( sy + pt.X + m_data.BG, sTop + pt.Y + m_data.H );
+                    m_gcr5.AddPoint( sLeft + pt.X + m_data.BG, sTop + pt.Y );
+                    m_gcr5.AddPoint( sLeft + pt.X + m_data.BG, sTop + pt.Y + m_data.H );
                     m_gcr5.EntryShape();
                 }
             }
             if( m_data.AddBottomBlock )
             {
-                m_gcr5.DrawRectangle( sy + ( m_data.RowN[ 0 ] * m_data.B ), sTop, m_data.B, m_data.H );
+                m_gcr5.DrawRectangle( sLeft + ( m_data.RowN[ 0 ] * m_data.B ), sTop, m_data.B, m_data.H );
             }
 
             //断面図タイトルを入れる
@@ -185,7 +183,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             {
                 m_gcr5.SetPropLayer( 0 );
                 m_gcr5.SetPropLineType( m_linetype[ 4 ] );
-                m_gcr5.DrawRectangle( sy, sTop, block_w, block_h );
+                m_gcr5.DrawRectangle( sLeft, sTop, block_w, block_h );
             }
         }
 
@@ -290,15 +288,14 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                             {
                                 hakoW = last;
                             }
-                            bool isDraw = false;
+                            bool isHidden = false;
                             m_gcr5.SetPropLayer( 0 );
                             m_gcr5.SetPropLineType( m_linetype[ 0 ] );
-                            // Jakago front view: despite its name, isDraw true means the block is
-                            // skipped; a block whose right end is at or left of the left cut lies
-                            // wholly in the cut-away zone.
+                            // Jakago front view: a block whose right end is at or left of the left cut
+                            // lies wholly in the cut-away zone.
                             if( fx + hakoW <= m_data.DepthEdgeCut[ stage ].Left )
                             {   //左辺カットよりも左側の場合 はブロック非表示
-                                isDraw = true;
+                                isHidden = true;
                             }
                             else if( m_data.DepthEdgeCut[ stage ].Left <= ( fx + hakoW ) && fx < m_data.DepthEdgeCut[ stage ].Left )
                             {   //左辺サイズを修正していけば、左辺がカットになる場合
@@ -311,7 +308,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                             // is within the right cut the block is skipped.
                             if( m_data.DepthLength - fx <= m_data.DepthEdgeCut[ stage ].Right )
                             {   //右辺カットよりも右側の場合 はブロック非表示
-                                isDraw = true;
+                                isHidden = true;
                             }
                             else if( ( m_data.DepthLength - fx ) > m_data.DepthEdgeCut[ stage ].Right && m_data.DepthEdgeCut[ stage ].Right > m_data.DepthLength - ( fx + hakoW ) )
                             {   //右辺サイズを修整すれば、右辺がカットになる場合
@@ -321,16 +318,16 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                             // negative width is also skipped.
                             if( hakoW <= 0 )
                             {
-                                isDraw = true;
+                                isHidden = true;
                             }
-                            if( !isDraw )
+                            if( !isHidden )
                             {
                                 m_gcr5.DrawRectangle( sx + fx, sy + fy, hakoW, m_data.H );
                             }
 
                             m_gcr5.SetPropLayer( 6 );
                             m_gcr5.SetPropLineType( m_linetype[ 6 ] );
-                            if( !isDraw )
+                            if( !isHidden )
                             {
                                 m_gcr5.CreateText( idNum.ToString(), sx + fx + hakoW / 2, sy + fy + m_data.H / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                             }
@@ -398,8 +395,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                             m_gcr5.DrawRectangle( sx + fx, sy + fy, m_data.L, m_data.H );
                             m_gcr5.SetPropLayer( 6 );
                             m_gcr5.SetPropLineType( m_linetype[ 6 ] );
-                            // Number text size is fixed at 6 here, the same value as NUM_STRSIZE.
-                            m_gcr5.CreateText( idNum.ToString(), sx + fx + m_data.L / 2, sy + fy + m_data.H / 2 + cnvSizeFromMeter( 6 ) / 2, 6, 6, TextOffset.MIDDLE, 0, 0 );
+                            m_gcr5.CreateText( idNum.ToString(), sx + fx + m_data.L / 2, sy + fy + m_data.H / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                             m_gcr5.EntryShape();
                         }
                     }
@@ -631,7 +627,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 string numStr = planeExistNum[ stage ][ tran ][ train ].ToString();
                                 m_gcr5.SetPropLayer( 6 );
                                 m_gcr5.SetPropLineType( m_linetype[ 6 ] );
-                                m_gcr5.CreateText( numStr, sx + fx + m_data.L / 2 + ( train * m_data.L ), sy + m_data.B / 2 + cnvSizeFromMeter( 6 ) / 2, 6, 6, TextOffset.MIDDLE, 0, 0 );
+                                m_gcr5.CreateText( numStr, sx + fx + m_data.L / 2 + ( train * m_data.L ), sy + m_data.B / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                                 m_gcr5.EntryShape();
                             }
                         }
@@ -677,12 +673,12 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                             {
                                 hakoW = last;
                             }
-                            bool isDraw = false; //描くかどうか
+                            bool isHidden = false; //非表示にするかどうか
                             if( m_data.DepthExist[ stage ][ tran ][ train ] )
                             {
                                 if( fx + hakoW <= m_data.DepthEdgeCut[ stage ].Left )
                                 {   //左辺カットよりも左側の場合 はブロック非表示
-                                    isDraw = true;
+                                    isHidden = true;
                                 }
                                 else if( m_data.DepthEdgeCut[ stage ].Left <= ( fx + hakoW ) && fx < m_data.DepthEdgeCut[ stage ].Left )
                                 {   //左辺サイズを修正していけば、左辺がカットになる場合
@@ -691,7 +687,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 }
                                 if( m_data.DepthLength - fx <= m_data.DepthEdgeCut[ stage ].Right )
                                 {   //右辺カットよりも右側の場合 はブロック非表示
-                                    isDraw = true;
+                                    isHidden = true;
                                 }
                                 else if( ( m_data.DepthLength - fx ) > m_data.DepthEdgeCut[ stage ].Right && m_data.DepthEdgeCut[ stage ].Right > m_data.DepthLength - ( fx + hakoW ) )
                                 {   //右辺サイズを修整すれば、右辺がカットになる場合
@@ -699,12 +695,12 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 }
                                 if( hakoW <= 0 )
                                 {
-                                    isDraw = true;
+                                    isHidden = true;
                                 }
                                 //図面を描く
                                 m_gcr5.SetPropLayer( 0 );
                                 m_gcr5.SetPropLineType( m_linetype[ 0 ] );
-                                if( isDraw == false )
+                                if( isHidden == false )
                                 {
                                     m_gcr5.DrawRectangle( sx + fx, sy, hakoW, m_data.B );
                                 }
@@ -712,7 +708,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 m_gcr5.SetPropLayer( 6 );
                                 m_gcr5.SetPropLineType( m_linetype[ 6 ] );
                                 //文字を描く
-                                if( isDraw == false )
+                                if( isHidden == false )
                                 {
                                     m_gcr5.CreateText( numStr, sx + fx + hakoW / 2, sy + m_data.B / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                                 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Dorlevel.Cad;
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Calc;
@@ -124,11 +123,10 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 			gcr5.SetPropLayer((int)Layer.Frame);
 			gcr5.SetPropLineType(m_linetype[(int)LineType.Text]);
-			double x,y;
-			x = m_ox + width / 2;
+			double x = m_ox + width / 2;
 			// The title sits 2 m above the cross-section height passed in by the caller, so it
 			// lines up with the cross-section drawn beside it, not with this view's own H1.
-			y = m_oy + csHeight + 1.0 + 1.0;
+			double y = m_oy + csHeight + CadDrawCrossSection.DIMLINE_H_LEN + CadDrawCrossSection.TITLEUNDERSPACE;
 			m_gcr5.CreateText("正面図", x, y,
                 TITLESTRSIZE, TITLESTRSIZE, TextOffset.OffsetCC,
 				0, 0);
@@ -231,8 +229,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 				for(int j = 0; j <= num / 2; j++)
 				{
-					FrontStackingType st = m_data.FrontStacking;
-					switch(st)
+					switch(m_data.FrontStacking)
 					{
 						case FrontStackingType.staggeredA:
 						case FrontStackingType.staggeredB:
@@ -262,7 +259,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 									m_gcr5.DrawLine(x, y, x, y + m_data.H);
 									// At j=0 both sides land on the centre line, so it is drawn
 									// only once.
-									if(j > (0))
+									if(j > 0)
 									{
 										x = cx - j * ddL;
 										m_gcr5.DrawLine(x, y, x, y + m_data.H);
@@ -296,7 +293,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				// The leader starts a quarter of a course up, with the course height capped at 1
 				// m. For example, H=0.5 gives 0.125 m above the base.
 				double y1 = m_oy + System.Math.Min(m_data.H, 1.0) / 4;
-				double y = 0.7;
+				double drop = 0.7;
 
 				FutonKagoCalculator calc = new FutonKagoCalculator();
 				MaterialTable t = calc.GetCadMaterialTable(m_data, m_result_data);
@@ -306,10 +303,10 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                 // a 1.75 m horizontal run. The standard text sits just under the horizontal run.
                 m_gcr5.CreateArrow(r.TypeName, STRSIZE, STRSIZE, 0);
                 m_gcr5.AddPoint(x1, y1);
-                m_gcr5.AddPoint(x1 + 0.25, y1 - y);
-                m_gcr5.AddPoint(x1 + 2, y1 - y);
+                m_gcr5.AddPoint(x1 + 0.25, y1 - drop);
+                m_gcr5.AddPoint(x1 + 2, y1 - drop);
                 m_gcr5.EntryShape();
-                m_gcr5.CreateText(r.Standard, (x1 + 0.25), y1 - y - 0.05, STRSIZE, STRSIZE, 
+                m_gcr5.CreateText(r.Standard, (x1 + 0.25), y1 - drop - 0.05, STRSIZE, STRSIZE, 
 								  Cad.TextOffset.OffsetCL, 0, 0);
                 m_gcr5.EntryShape();
             }

@@ -1,6 +1,5 @@
 using Dorlevel.Cad;
 using Dorlevel.Applications.FutonKago.Data;
-using Dorlevel.Applications.FutonKago.Calc;
 
 namespace Dorlevel.Applications.FutonKago.CadExport
 {
@@ -125,8 +124,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 					//作図起点の計算
 					double y2 = (m_height - cnvSizeFromMeter(TITLETOPSPACE)
 								 - cnvSizeFromMeter(TITLESTRSIZE));
-					double x, y;
-					x = y = 0;
+					double x = 0, y = 0;
 
 					//断面図の描画
 					{
@@ -138,7 +136,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 							// The cross-section's right edge is placed 1.5 m left of three-fifths
 							// of the sheet width.
-							x = ((double)m_width / 5 * 3) - csType1Width - 1.5;
+							x = (m_width / 5 * 3) - csType1Width - 1.5;
 							// The cross-section hangs below the title baseline, with a 1 m margin
 							// above it, another 1 m below it, and a further 1 m.
 							y = y2 - DRAWINGTOP - csType1Height - DRAWINGTOP - 1;
@@ -146,8 +144,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 						}
 						{
 							CadDrawFront front = new CadDrawFront();
-							double liheight1Width = 0, liheight1Height = 0;
-							if(front.CalcSize(ref liheight1Width, ref liheight1Height, m_data))
+							double frontWidth = 0, frontHeight = 0;
+							if(front.CalcSize(ref frontWidth, ref frontHeight, m_data))
 							{
 								// The front view starts after the cross-section width plus 1.5 m
 								// plus twice the scaled 10 m spacer. At scale 100 that spacer
@@ -249,8 +247,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			// 縮尺文字の描画
 			x += (cnvSizeFromMeter(H_SPACEER_LEN) * 2);
 			// The scale label is offset to the right of the title and dropped by the gap between
-			// the title size and a 5 mm size. At 1:100 the drop is 1.0 - 0.5 = 0.5 m.
-			y -= (cnvSizeFromMeter(TITLESTRSIZE) - cnvSizeFromMeter(5.0));
+			// the title size and the scale text size. At 1:100 the drop is 1.0 - 0.5 = 0.5 m.
+			y -= (cnvSizeFromMeter(TITLESTRSIZE) - cnvSizeFromMeter(SCALESTRSIZE));
 			
 			string zoomstr = "S=1:" + scale.ToString();
             gcr5.CreateText(zoomstr, x, y,

@@ -33,7 +33,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 		public const double ROWHEIGHT = 8.0;
 
 		/// <summary>
-		/// タイトル文字のサイズ[mm]
+		/// 表の文字サイズ[mm]
 		/// </summary>
 		public const double TABLESTR = 4.0;
 
@@ -156,9 +156,9 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				case QuantityUnitType.FullSet:
 					if(data.DisplayExtention)
 					{
-						// When the extension is shown, the per-set label moves up 4 mm so that the
-						// depth line fits beneath it.
-						m_gcr5.CreateText("1式当り", (m_ox + width), m_oy - cnvSizeFromMeter(TITLEUNDERSPACE) + cnvSizeFromMeter(4),
+						// When the extension is shown, the per-set label moves up one text height so
+						// that the depth line fits beneath it.
+						m_gcr5.CreateText("1式当り", (m_ox + width), m_oy - cnvSizeFromMeter(TITLEUNDERSPACE) + cnvSizeFromMeter(TABLESTR),
 							TABLESTR, TABLESTR, TextOffset.OffsetBR,
 							0, 0);
 						m_gcr5.EntryShape();
@@ -216,7 +216,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 		{
 			// This is the top of row iy, below the title and its gap. At 1:100 row 0 sits 0.8 m
 			// under m_oy and each row adds 0.8 m.
-			return m_oy - cnvSizeFromMeter(TITLESTRSIZE) - cnvSizeFromMeter(TITLEUNDERSPACE) - ((double)iy * cnvSizeFromMeter(ROWHEIGHT));
+			return m_oy - cnvSizeFromMeter(TITLESTRSIZE) - cnvSizeFromMeter(TITLEUNDERSPACE) - (iy * cnvSizeFromMeter(ROWHEIGHT));
 		}
 
 		/// <summary>
@@ -245,7 +245,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		/// <summary>
 		/// 遮水シートが必要な場合の数量を計算する。
-		/// 王道法際は0を返す
+		/// 道路土工の際は0を返す
 		/// </summary>
 		/// <returns></returns>
 		private double calcWaterShieldLength()
