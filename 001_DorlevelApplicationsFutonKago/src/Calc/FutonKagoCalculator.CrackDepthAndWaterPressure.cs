@@ -3,7 +3,6 @@ using Dorlevel.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
 
 namespace Dorlevel.Applications.FutonKago.Calc
 {
@@ -35,7 +34,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 var e = new Vector(double.MinValue, 0);
                 foreach (Vector v in originArea)
                 {
-                    if (v.X > e.X) { e = (Vector)DeepCopyUtils.DeepCopy(v); }
+                    if (v.X > e.X) { e = DeepCopyUtils.DeepCopy(v); }
                 }
                 rightEnd = new Vector(e.X, e.Y);
                 return originArea;
@@ -215,7 +214,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
                 // A deep copy is stored, so the row result does not share objects with the local
                 // working value.
-                result.EachRow[0].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
+                result.EachRow[0].WaterPressure = DeepCopyUtils.DeepCopy(waterPressure);
                 // With TMY, rows 1 to N-1 get an empty WaterPressureType, so only row 0 carries
                 // water pressure.
                 if (values.ReferenceBook == ReferencesBookType.TMY)
@@ -295,8 +294,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             waterPressure.BackVerticalPolygon = back;
                             // The horizontal leg is N1·depth for a gravity wall and
                             // tan(Alpha)·depth otherwise, and the force is 0.5·leg·_dYf·GammaW.
-                            var tan = (values.RetainingWall == RetainingWallType.Gravity) ? values.N1 * _dYf : Math.Tan(MathUtils.ToRadians(result.EachRow[rowIndex].Alpha)) * _dYf;
-                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * tan * _dYf * values.GammaW, DecimalPointRounding, AbnormalLimit);
+                            var horizontalLeg = (values.RetainingWall == RetainingWallType.Gravity) ? values.N1 * _dYf : Math.Tan(MathUtils.ToRadians(result.EachRow[rowIndex].Alpha)) * _dYf;
+                            waterPressure.BackVerticalForce = MathUtils.RoundOff(0.5 * horizontalLeg * _dYf * values.GammaW, DecimalPointRounding, AbnormalLimit);
                             // The arm sits one third of the triangle's horizontal leg away from
                             // the bottom back point. It goes inward for Alpha ≥ 0 and outward
                             // otherwise.
@@ -351,7 +350,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, DecimalPointRounding, AbnormalLimit);
                         waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, DecimalPointRounding, AbnormalLimit);
                         waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
-                        result.EachRow[rowIndex].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
+                        result.EachRow[rowIndex].WaterPressure = DeepCopyUtils.DeepCopy(waterPressure);
                     }
                     return;
                 }
@@ -380,8 +379,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         // _dYf = 1.2, rowIndex = 1 and H = 1 give ceil(2.2) - 1 = 2. It is clamped
                         // at 0 so a dry row still points to row 0, and at the row count when the
                         // water stands above the top row.
-                        var FrontYFRounded = Math.Min(Math.Max((int)Math.Ceiling((_dYf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count());
-                        for (int j = 0; j < FrontYFRounded; j++)
+                        var backWaterRow = Math.Min(Math.Max((int)Math.Ceiling((_dYf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count());
+                        for (int j = 0; j < backWaterRow; j++)
                         {
                             centerI += values.RowN[j];
                         }
@@ -390,9 +389,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         // the water is above the top row it stays at the last polygon of the top
                         // row.
                         centerI = centerI - 1;
-                        if (FrontYFRounded < values.RowN.Count())
+                        if (backWaterRow < values.RowN.Count())
                         {
-                            centerI = centerI + values.RowN[FrontYFRounded];
+                            centerI = centerI + values.RowN[backWaterRow];
                         }
 
                         // deltaX is the horizontal offset of vertex 3 between the water-level
@@ -405,8 +404,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             waterPressure.FrontVerticalPolygon = new Polygon();
                             int centerI2 = 0;
                             // Front water above the top row is taken at the top row.
-                            var FrontYFRoundedUpdated = Math.Min(Math.Max((int)Math.Ceiling((_Yf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count() - 1);
-                            for (int j = 0; j < FrontYFRoundedUpdated; j++)
+                            var frontWaterRow = Math.Min(Math.Max((int)Math.Ceiling((_Yf + rowIndex * values.H) / values.H) - 1, 0), values.RowN.Count() - 1);
+                            for (int j = 0; j < frontWaterRow; j++)
                             {
                                 centerI2 += values.RowN[j];
                             }
@@ -476,7 +475,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         waterPressure.BackOverturningMoment = MathUtils.RoundOff(waterPressure.BackHorizontalForce.Value * waterPressure.BackYArm.Value, DecimalPointRounding, AbnormalLimit);
                         waterPressure.TotalHorizontalForce = MathUtils.RoundOff(waterPressure.FrontHorizontalForce.Value + waterPressure.BackHorizontalForce.Value, DecimalPointRounding, AbnormalLimit);
                         waterPressure.TotalOverturningMoment = MathUtils.RoundOff(waterPressure.FrontOverturningMoment.Value + waterPressure.BackOverturningMoment.Value, DecimalPointRounding, AbnormalLimit);
-                        result.EachRow[rowIndex].WaterPressure = (WaterPressureType)DeepCopyUtils.DeepCopy(waterPressure);
+                        result.EachRow[rowIndex].WaterPressure = DeepCopyUtils.DeepCopy(waterPressure);
                     }
                 }
             }

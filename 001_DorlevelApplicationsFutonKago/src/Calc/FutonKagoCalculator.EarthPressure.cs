@@ -1,5 +1,4 @@
 using Dorlevel.Applications.FutonKago.Data;
-using Dorlevel.ComponentModel;
 using Dorlevel.Geometry;
 using System;
 using System.Collections.Generic;
@@ -27,7 +26,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
             int n = values.N;
             double omegaStart = values.OmegaStart;
             double omegaEnd = values.OmegaEnd;
-            var leaning = values.RetainingWall;
+            var retainingWall = values.RetainingWall;
             var kagoMethod = values.KagoMethod;
             double phi = values.Phi;
             double gammaS = values.GammaS;
@@ -88,15 +87,14 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     omegaEnd2 = result.EachRow[i].Alpha < 0 ? 90 + result.EachRow[i].Alpha : 90;
                     omegaEnd2 = Math.Min(omegaEnd, omegaEnd2);
 
-                    double tB;
-                    tB = 0;
+                    double tB = 0;
                     if (kagoMethod == KagoMethodType.Quadrangle)
                     {
                         tB = h1;
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
-                        if (leaning != RetainingWallType.Free)
+                        if (retainingWall != RetainingWallType.Free)
                         {
                             tB = h * (n - i);
                         }
@@ -128,7 +126,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     if (kagoMethod == KagoMethodType.Quadrangle)
                     {
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, DecimalPointRounding);
-                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff((b2 - h1 / 3 * n1), DecimalPointRounding);
+                        totalKusabiDoatsu.XArm = retainingWall == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff((b2 - h1 / 3 * n1), DecimalPointRounding);
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
@@ -384,14 +382,14 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // Trial-wedge force: (W·secθ·sin(ω-φ+θ) - c·L·cosφ) / cos(ω-φ-α-δ). With θ
                         // = 0 and c = 0 this reduces to the plain Coulomb wedge.
-                        var ph2 = eachKusabiDoatsu.W
+                        var numerator = eachKusabiDoatsu.W
                                     * (1 / Math.Cos(MathUtils.ToRadians(thetaE)))
                                     * Math.Sin(MathUtils.ToRadians(omega - phi + thetaE))
                                     - cs * eachKusabiDoatsu.L * Math.Cos(MathUtils.ToRadians(phi));
 
-                        var ph = Math.Cos(MathUtils.ToRadians(omega - phi - alpha1 - delta));
+                        var denominator = Math.Cos(MathUtils.ToRadians(omega - phi - alpha1 - delta));
 
-                        eachKusabiDoatsu.P = MathUtils.RoundOff(ph2 / ph, DecimalPointRounding);
+                        eachKusabiDoatsu.P = MathUtils.RoundOff(numerator / denominator, DecimalPointRounding);
                         // Horizontal and vertical parts use the wall friction plus the wall angle.
                         // For example, P = 100 with δ + α = 20° gives Ph = 93.969 and Pv = 34.202.
                         eachKusabiDoatsu.Ph = MathUtils.RoundOff(eachKusabiDoatsu.P * Math.Cos(MathUtils.ToRadians(delta + alpha1)), DecimalPointRounding);
@@ -440,7 +438,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
-                        if (leaning != RetainingWallType.Free)
+                        if (retainingWall != RetainingWallType.Free)
                         {
                             tB = h * (n - i);
                         }
@@ -454,7 +452,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     if (kagoMethod == KagoMethodType.Quadrangle)
                     {
                         totalKusabiDoatsu.YArm = MathUtils.RoundOff(h1 / 3, DecimalPointRounding);
-                        totalKusabiDoatsu.XArm = leaning == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff(b2 - h1 / 3 * n1, DecimalPointRounding);
+                        totalKusabiDoatsu.XArm = retainingWall == RetainingWallType.Leaning ? MathUtils.RoundOff(b2 + h1 / 3 * n1, DecimalPointRounding) : MathUtils.RoundOff(b2 - h1 / 3 * n1, DecimalPointRounding);
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
@@ -496,17 +494,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     }
                     else if (kagoMethod == KagoMethodType.Manual)
                     {
-                        if (leaning == RetainingWallType.Free)
+                        if (retainingWall == RetainingWallType.Free)
                         {
                             // For a free wall, the foot of the n3 back line is shifted n3 per unit
                             // of height for each row above the base.
                             rightBottomKeyPoint = new Vector(P.X + values.Bc - bottomLeftKeyPoint.X + i * h * n3, 0);
                         }
-                        else if (leaning == RetainingWallType.Leaning)
+                        else if (retainingWall == RetainingWallType.Leaning)
                         {
                             rightBottomKeyPoint = new Vector(values.N1 * h + values.RowN[0] * values.B + values.Bc - i * h * values.N1 + i * h * values.N3, 0);
                         }
-                        else if (leaning == RetainingWallType.Gravity)
+                        else if (retainingWall == RetainingWallType.Gravity)
                         {
                             rightBottomKeyPoint = new Vector(values.RowN[0] * values.B + values.Bc - i * h * values.N1 + i * h * values.N3, 0);
                         }
@@ -633,19 +631,19 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 // When bt is negative the crest lies behind the wall, so the wall
                                 // top is left out of the ground-surface outline passed to
                                 // ZHeightArea.
-                                var leftTopIntersectionPoint3 = new List<Vector>();
+                                var surfaceLine0 = new List<Vector>();
                                 if (bt >= 0)
                                 {
-                                    leftTopIntersectionPoint3.Add(bottomRightKeyPoint);
+                                    surfaceLine0.Add(bottomRightKeyPoint);
                                 }
-                                leftTopIntersectionPoint3.Add(rightBorderKeyPoint3Bottom);
-                                leftTopIntersectionPoint3.Add(rightBorderKeyPoint4Bottom2);
-                                leftTopIntersectionPoint3.Add(topRightIntersectionPoint);
+                                surfaceLine0.Add(rightBorderKeyPoint3Bottom);
+                                surfaceLine0.Add(rightBorderKeyPoint4Bottom2);
+                                surfaceLine0.Add(topRightIntersectionPoint);
 
                                 Vector topPoint0 = default;
                                 // ZHeightArea returns the wedge trimmed for crack depth Z. The
                                 // ground outline and the wall-back edge bound the trim.
-                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, leftTopIntersectionPoint3, B,
+                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, surfaceLine0, B,
                                                                                     new List<Vector> { tDoatsuPolygon[0], tDoatsuPolygon.Last() }, ref topPoint0));
 
                                 Geometry.Hdivide(tDoatsuPolygon, tZ, polygonOnWater, polygonInWater);
@@ -672,18 +670,18 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                 tDoatsuPolygon.Add(new Vector(leftTopIntersectionPoint.X, leftTopIntersectionPoint.Y));
 
-                                var bottomRightKeyPoint2 = new List<Vector>();
+                                var surfaceLine1 = new List<Vector>();
                                 if (bt >= 0)
                                 {
-                                    bottomRightKeyPoint2.Add(bottomRightKeyPoint);
+                                    surfaceLine1.Add(bottomRightKeyPoint);
                                 }
 
-                                bottomRightKeyPoint2.Add(rightBorderKeyPoint3Bottom);
-                                bottomRightKeyPoint2.Add(rightBorderKeyPoint4Bottom2);
-                                bottomRightKeyPoint2.Add(topRightIntersectionPoint);
+                                surfaceLine1.Add(rightBorderKeyPoint3Bottom);
+                                surfaceLine1.Add(rightBorderKeyPoint4Bottom2);
+                                surfaceLine1.Add(topRightIntersectionPoint);
 
                                 Vector topPoint1 = default;
-                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, bottomRightKeyPoint2, B, new List<Vector>() { tDoatsuPolygon[0], tDoatsuPolygon.Last() }, ref topPoint1));
+                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, surfaceLine1, B, new List<Vector>() { tDoatsuPolygon[0], tDoatsuPolygon.Last() }, ref topPoint1));
 
                                 Geometry.Hdivide(tDoatsuPolygon, tZ, polygonOnWater, polygonInWater);
                                 Geometry.PolygonRoundOff3(polygonOnWater);
@@ -716,17 +714,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 tDoatsuPolygon.Add(new Vector(rightIntersectionPoint.X, rightBorderKeyPoint4Bottom2.Y));
                                 tDoatsuPolygon.Add(DeepCopyUtils.DeepCopy(rightIntersectionPoint));
 
-                                var bottomRightKeyPoint3 = new List<Vector>();
+                                var surfaceLine2 = new List<Vector>();
                                 if (bt >= 0)
                                 {
-                                    bottomRightKeyPoint3.Add(bottomRightKeyPoint);
+                                    surfaceLine2.Add(bottomRightKeyPoint);
                                 }
-                                bottomRightKeyPoint3.Add(rightBorderKeyPoint3Bottom);
-                                bottomRightKeyPoint3.Add(rightBorderKeyPoint4Bottom2);
-                                bottomRightKeyPoint3.Add(topRightIntersectionPoint);
+                                surfaceLine2.Add(rightBorderKeyPoint3Bottom);
+                                surfaceLine2.Add(rightBorderKeyPoint4Bottom2);
+                                surfaceLine2.Add(topRightIntersectionPoint);
 
                                 Vector topPoint2 = default;
-                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, bottomRightKeyPoint3, B,
+                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, surfaceLine2, B,
                                                                        new List<Vector> { tDoatsuPolygon[0], tDoatsuPolygon.Last() }, ref topPoint2));
 
                                 Geometry.Hdivide(tDoatsuPolygon, tZ, polygonOnWater, polygonInWater);
@@ -809,17 +807,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     tDoatsuPolygon.Add(DeepCopyUtils.DeepCopy(topLeftIntersectionPoint));
                                 }
 
-                                var bottomRightKeyPoint4 = new List<Vector>();
+                                var surfaceLine3 = new List<Vector>();
                                 if (bt >= 0)
                                 {
-                                    bottomRightKeyPoint4.Add(bottomRightKeyPoint);
+                                    surfaceLine3.Add(bottomRightKeyPoint);
                                 }
-                                bottomRightKeyPoint4.Add(rightBorderKeyPoint3Bottom);
-                                bottomRightKeyPoint4.Add(rightBorderKeyPoint4Bottom2);
-                                bottomRightKeyPoint4.Add(topRightIntersectionPoint);
+                                surfaceLine3.Add(rightBorderKeyPoint3Bottom);
+                                surfaceLine3.Add(rightBorderKeyPoint4Bottom2);
+                                surfaceLine3.Add(topRightIntersectionPoint);
 
                                 Vector topPoint3 = default;
-                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, bottomRightKeyPoint4, B,
+                                tDoatsuPolygon = DeepCopyUtils.DeepCopy(ZHeightArea(Z, tDoatsuPolygon, surfaceLine3, B,
                                                                        new List<Vector> { tDoatsuPolygon[0], tDoatsuPolygon.Last(), tDoatsuPolygon[tDoatsuPolygon.Count - 2] }, ref topPoint3));
 
                                 // Surcharge starts l1 past the top corner of the slope face, but
@@ -1054,7 +1052,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 // row and across by the offset between the first gabions of the two rows.
                 for (int i = 0; i < values.DoatsuRow - 1; i++)
                 {
-                    result.EachRow[i].Doatsu = DeepCopyUtils.DeepCopy(result.EachRow[(int)values.DoatsuRow - 1].Doatsu);
+                    result.EachRow[i].Doatsu = DeepCopyUtils.DeepCopy(result.EachRow[values.DoatsuRow - 1].Doatsu);
                     // The index into KagoPlacementPolygons of a row's first gabion is the sum of
                     // RowN over the rows beneath it.
                     var doatsuRowKagoNCount = 0;
@@ -1076,46 +1074,46 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             double X = result.EachRow[i].Doatsu.list[k].OnWaterPolygon[l].X + (result.KagoPlacementPolygons[doatsuRowKagoNCount1][0].X - result.KagoPlacementPolygons[doatsuRowKagoNCount][0].X);
                             // For example, H = 0.5, DoatsuRow = 3 and i = 0 move the copy up by
                             // 0.5 × 2 = 1.0.
-                            double Y = result.EachRow[i].Doatsu.list[k].OnWaterPolygon[l].Y + values.H * ((int)values.DoatsuRow - 1 - i);
+                            double Y = result.EachRow[i].Doatsu.list[k].OnWaterPolygon[l].Y + values.H * (values.DoatsuRow - 1 - i);
                             result.EachRow[i].Doatsu.list[k].OnWaterPolygon[l] = new Vector(X,Y);
                         }
                         for (int l = 0; l < result.EachRow[i].Doatsu.list[k].InWaterPolygon.Count; l++)
                         {
                             double X = result.EachRow[i].Doatsu.list[k].InWaterPolygon[l].X + (result.KagoPlacementPolygons[doatsuRowKagoNCount1][0].X - result.KagoPlacementPolygons[doatsuRowKagoNCount][0].X);
-                            double Y = result.EachRow[i].Doatsu.list[k].InWaterPolygon[l].Y + values.H * ((int)values.DoatsuRow - 1 - i);
+                            double Y = result.EachRow[i].Doatsu.list[k].InWaterPolygon[l].Y + values.H * (values.DoatsuRow - 1 - i);
                             result.EachRow[i].Doatsu.list[k].InWaterPolygon[l] = new Vector(X,Y);
                         }
                     }
 
                     result.EachRow[i].Doatsu.XArm = result.EachRow[i].Doatsu.XArm + (result.KagoPlacementPolygons[doatsuRowKagoNCount1][0].X - result.KagoPlacementPolygons[doatsuRowKagoNCount][0].X);
-                    result.EachRow[i].Doatsu.YArm = result.EachRow[i].Doatsu.YArm + values.H * ((int)values.DoatsuRow - 1 - i);
+                    result.EachRow[i].Doatsu.YArm = result.EachRow[i].Doatsu.YArm + values.H * (values.DoatsuRow - 1 - i);
                 }
             }
 
             var AroundMaxList = new List<KusabiDoatsu>();
-            var KusabiDoatsuLength = 0;
+            var maxIndex = 0;
             // The maximum is found again by exact Omega match. If none matches, the index ends at
             // the list count and only earlier wedges are gathered.
-            var MaxDoatsu = result.EachRow[0].Doatsu.MaxDoatsu().Omega;
+            var maxOmega = result.EachRow[0].Doatsu.MaxDoatsu().Omega;
             var Beside = 0;
             foreach (var KusabiDoatsu in result.EachRow[0].Doatsu.list)
             {
-                if (KusabiDoatsu.Omega == MaxDoatsu)
+                if (KusabiDoatsu.Omega == maxOmega)
                 {
                     break;
                 }
                 else
                 {
-                    KusabiDoatsuLength += 1;
+                    maxIndex += 1;
                 }
             }
 
             // Collect up to five wedges before the maximum, oldest first.
             for (int i = 5; i > 0; i--)
             {
-                if (KusabiDoatsuLength - i >= 0)
+                if (maxIndex - i >= 0)
                 {
-                    AroundMaxList.Add(result.EachRow[0].Doatsu.list[KusabiDoatsuLength - i]);
+                    AroundMaxList.Add(result.EachRow[0].Doatsu.list[maxIndex - i]);
                     Beside += 1;
                 }
             }
@@ -1124,9 +1122,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
             // gives 2 before and 8 after, unless the list ends first.
             for (int i = 1; i < 11 - Beside; i++)
             {
-                if (KusabiDoatsuLength + i < result.EachRow[0].Doatsu.list.Count)
+                if (maxIndex + i < result.EachRow[0].Doatsu.list.Count)
                 {
-                    AroundMaxList.Add(result.EachRow[0].Doatsu.list[KusabiDoatsuLength + i]);
+                    AroundMaxList.Add(result.EachRow[0].Doatsu.list[maxIndex + i]);
                 }
                 else
                 {

@@ -65,7 +65,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 								}
 
 								// Each row stores its own copy of the flow data.
-								result.EachRow[i].Fluid = (FluidType)DeepCopyUtils.DeepCopy(pres);
+								result.EachRow[i].Fluid = DeepCopyUtils.DeepCopy(pres);
 							}
 							break;
 				case KagoMethodType.Quadrangle:
@@ -99,7 +99,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
 								// Quadrangle stores a single result in row 0, with the wetted band
 								// measured from Df.
-								result.EachRow[0].Fluid = (FluidType)DeepCopyUtils.DeepCopy(pres);
+								result.EachRow[0].Fluid = DeepCopyUtils.DeepCopy(pres);
 							}
 							break;
 			}
@@ -155,7 +155,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 										if (values.RetainingWall == RetainingWallType.Leaning)
 										{
 											result.EachRow[i].Alpha = result.EachRow[0].Alpha;//最下段と0段目は同じになる
-											Vector inertiaCross = GeoUtils.GetIntersection(result.EachRow[0].TopRetainingWallBackPoints,
+											Vector rowBaseCross = GeoUtils.GetIntersection(result.EachRow[0].TopRetainingWallBackPoints,
 												result.EachRow[0].BottomRetainingWallBackPoints,
 												new Vector(0, i * values.H),
 												new Vector(1, i * values.H));
@@ -164,7 +164,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 											// by (i*N1*H, i*H) into this row's local coordinates.
 											// Alpha is copied from row 0 because the batter is one
 											// continuous line.
-											result.EachRow[i].BottomRetainingWallBackPoints = inertiaCross - new Vector(i * values.N1 * values.H, i * values.H);
+											result.EachRow[i].BottomRetainingWallBackPoints = rowBaseCross - new Vector(i * values.N1 * values.H, i * values.H);
 										}
 										else
 										{
@@ -370,7 +370,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 				}
 				// 合計の計算
 
-				result.EachRow[i].Total = (TotalLoadData)DeepCopyUtils.DeepCopy(load);
+				result.EachRow[i].Total = DeepCopyUtils.DeepCopy(load);
 
 				// D is where the resultant meets the base, measured from the moment origin. Mr=30,
 				// Mo=10 and V=20 give D=1.0. E is its offset from the base centre; a width of 3
@@ -388,24 +388,24 @@ namespace Dorlevel.Applications.FutonKago.Calc
 		{
 			// For a reference not listed here, Pm is left as it was and the required factor stays
 			// 0.
-			double prm = 0;//圧なしやsafetyfactorが入る予定
+			double requiredFs = 0;//圧なしやsafetyfactorが入る予定
 			switch (values.CompressiveEvaluateMethod)
 			{
 				case ReferencesBookType.Donou:
 					// Donou checks bearing at row index 1 over that row's width. With fewer than
 					// two rows Pm is 0, so Fs becomes infinity and the check passes.
 					result.Compressive.Pm = result.EachRow.Count >= 2 ? MathUtils.RoundOff(result.EachRow[1].Total.TotalVerticalForce / (values.RowN[1] * values.B), DecimalPointRounding, AbnormalLimit) : 0;
-					prm = values.CompressiveSafetyFactor;
+					requiredFs = values.CompressiveSafetyFactor;
 					break;
 				case ReferencesBookType.Rubblenet:
 					result.Compressive.Pm = MathUtils.RoundOff(result.EachRow[0].Total.TotalVerticalForce / values.B2, DecimalPointRounding, AbnormalLimit);
-					prm = values.CompressiveSafetyFactor;
+					requiredFs = values.CompressiveSafetyFactor;
 					break;
 			}
 
 			// Floor to 0.001 keeps the factor from rounding up. Po=200 and Pm=60 give 3.333.
 			result.Compressive.Fs = (result.Compressive.Pm == 0) ? double.PositiveInfinity : MathUtils.Floor(values.Po / result.Compressive.Pm, 0.001);
-			result.Compressive.Safe = result.Compressive.Fs >= prm;
+			result.Compressive.Safe = result.Compressive.Fs >= requiredFs;
 		}
 
 

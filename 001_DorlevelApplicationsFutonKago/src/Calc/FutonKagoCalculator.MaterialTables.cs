@@ -1,7 +1,5 @@
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Esty;
-using Dorlevel.Geometry;
-using System.Windows.Forms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,7 +42,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
             MaterialTable mt = new MaterialTable();
             MaterialTableRow gaboro = new MaterialTableRow(MaterialTableType.構造物);
 
-            // The indexer throws KeyNotFoundException for a reference book missing here. All five
+            // The indexer throws KeyNotFoundException for a reference book missing here. All four
             // lookups must list the same keys. Every entry, including the dimension strings, is
             // built even though only one is read.
             var typeNames = new Dictionary<ReferencesBookType, string>
@@ -135,9 +133,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 {
                     //遮水シート
                     MaterialTableRow sheetAssy = new MaterialTableRow(MaterialTableType.遮水シート);
-                    List<double> sheetsSize = new List<double>();
                     List<double> sheetsWidth = new List<double>();
-                    getSheetSize(values, result, ref sheetsSize, ref sheetsWidth);
+                    List<double> sheetsPer = new List<double>();
+                    getSheetSize(values, result, ref sheetsWidth, ref sheetsPer);
 
                     // sheetQuantity is filled only by calcQuantity, and every book type reaching
                     // this block went through that path.
@@ -152,11 +150,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     string baseUnit = "1" + mt.GetRow(MaterialTableType.構造物).Unit;
 
                     // Index 1 is shown as the per-unit area and index 0 as the first tier. When
-                    // the wall type is not Free, sheetsWidth must hold at least two entries. A
+                    // the wall type is not Free, sheetsPer must hold at least two entries. A
                     // Free wall gets an empty note.
                     sheetAssy.Note = values.RetainingWall != RetainingWallType.Free
-                                   ? baseUnit + "当り : " + sheetsWidth[1].ToString("0.000") + " m2 (1段目 " +
-                                     sheetsWidth[0].ToString("0.000") + " m2)"
+                                   ? baseUnit + "当り : " + sheetsPer[1].ToString("0.000") + " m2 (1段目 " +
+                                     sheetsPer[0].ToString("0.000") + " m2)"
                                    : "";
 
                     mt.Add(sheetAssy);
@@ -279,15 +277,14 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                             for (int i = 0; i < fColumn.Count; i++)
                             {
-                                double widthAddIHeight = sheetsWidth[i];
+                                double sheetWidth = sheetsWidth[i];
                                 // Jakago full set: sheet area per depth row is (used length minus
                                 // length missing from the front tier) × (sheet width + H).
                                 // Example: 10 m used, 2 m front removed, width 1.5, H 0.5 gives 8
                                 // × 2.0 = 16.0.
-                                double matsum = (fColumn[i] - stageFrontRemove[i]) * (widthAddIHeight + dat.H);
-                                double output = MathUtils.RoundOff(matsum);
+                                double matsum = (fColumn[i] - stageFrontRemove[i]) * (sheetWidth + dat.H);
 
-                                outputQuantity.Add(output);
+                                outputQuantity.Add(MathUtils.RoundOff(matsum));
                             }
 
                             return outputQuantity;
@@ -302,10 +299,10 @@ namespace Dorlevel.Applications.FutonKago.Calc
             {
                 double value = 0;
                 // sheetsWidth needs at least one entry per depth row, or the index throws.
-                double widthAddIHeight = sheetsWidth[i];
+                double sheetWidth = sheetsWidth[i];
 
                 int count = 0;
-                double _perSheetSqre = MathUtils.RoundOff((widthAddIHeight + dat.H) * dat.L, DecimalPointRounding);
+                double _perSheetSqre = MathUtils.RoundOff((sheetWidth + dat.H) * dat.L, DecimalPointRounding);
                 foreach (var item in dat.DepthExist[i][0])
                 {
                     if (item)
@@ -456,11 +453,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     jakagoEdgeRight = jakagoEdgeLeft = 0;
                                 }
 
-                                List<bool> totalRemovedNumbers = new List<bool>();
+                                List<bool> usedColumns = new List<bool>();
                                 List<decimal> lengthOfEachMeter = new List<decimal>();
 
                                 //度、長さ中を0で初期化
-                                totalRemovedNumbers = Enumerable.Repeat(false, existStageInfo[0].Count).ToList();
+                                usedColumns = Enumerable.Repeat(false, existStageInfo[0].Count).ToList();
                                 lengthOfEachMeter = Enumerable.Repeat(decimal.Zero, existStageInfo[0].Count).ToList();
 
 
@@ -498,7 +495,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                 } // for j１段目取得
 
-                                // Marks column k in totalRemovedNumbers when any tier has a unit
+                                // Marks column k in usedColumns when any tier has a unit
                                 // there whose clipped segment is non-empty. Columns whose segment
                                 // is cut away entirely stay false and add no length below.
                                 for (int j = 0; j < existStageInfo.Count; j++)
@@ -525,7 +522,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                                             if (StartLength < EndLength)
                                             {
-                                                totalRemovedNumbers[k] = true;
+                                                usedColumns[k] = true;
                                             }
 
                                         }
@@ -538,9 +535,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 decimal jkColumnH = 0;
                                 decimal jkColumnI = 0;
 
-                                for (int j = 0; j < totalRemovedNumbers.Count; j++)
+                                for (int j = 0; j < usedColumns.Count; j++)
                                 {
-                                    if (totalRemovedNumbers[j])
+                                    if (usedColumns[j])
                                     {
                                         jkColumnI = jkColumnI + lengthOfEachMeter[j];
 

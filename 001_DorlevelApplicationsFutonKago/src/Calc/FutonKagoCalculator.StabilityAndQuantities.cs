@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorlevel.Geometry;
 
 namespace Dorlevel.Applications.FutonKago.Calc
 {
@@ -32,8 +31,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         {
                             int j = 0;
                             int k = 0;
-                            var posn1 = 0;
-                            var posn5 = 0;
+                            var lastInRow = 0;
+                            var lastInRowBelow = 0;
                             // j ends as the sum of RowN before row i, which is the flat index of
                             // row i's first block in KagoPlacementPolygons. k, summed over one row
                             // less, is the index of the first block of row i−1. Vertex 0 is read
@@ -46,17 +45,17 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             {
                                 k = k + values.RowN[x];
                             }
-                            posn1 = j + values.RowN[i] - 1;
-                            posn5 = k + values.RowN[i- 1] - 1;
+                            lastInRow = j + values.RowN[i] - 1;
+                            lastInRowBelow = k + values.RowN[i- 1] - 1;
                             // L1 is the width row i shares with the row below it: the lesser right
                             // edge minus the greater left edge. L2 is how far row i reaches past
                             // the right edge of the row below, and it is never negative.
-                            result.EachRow[i].Sliding.L1 = MathUtils.RoundOff(Math.Min(result.KagoPlacementPolygons[posn1][3].X, result.KagoPlacementPolygons[posn5][3].X) - Math.Max(result.KagoPlacementPolygons[j][0].X, result.KagoPlacementPolygons[k][0].X), 3, 1.0e-8);
-                            result.EachRow[i].Sliding.L2 = MathUtils.RoundOff(Math.Max(result.KagoPlacementPolygons[posn1][3].X - result.KagoPlacementPolygons[posn5][3].X, 0), 3, 1.0e-8);
+                            result.EachRow[i].Sliding.L1 = MathUtils.RoundOff(Math.Min(result.KagoPlacementPolygons[lastInRow][3].X, result.KagoPlacementPolygons[lastInRowBelow][3].X) - Math.Max(result.KagoPlacementPolygons[j][0].X, result.KagoPlacementPolygons[k][0].X), DecimalPointRounding, AbnormalLimit);
+                            result.EachRow[i].Sliding.L2 = MathUtils.RoundOff(Math.Max(result.KagoPlacementPolygons[lastInRow][3].X - result.KagoPlacementPolygons[lastInRowBelow][3].X, 0), DecimalPointRounding, AbnormalLimit);
                             // Friction is weighted by contact width over A = RowN[i] × B. Example:
                             // B = 0.5 and RowN[i] = 2 give A = 1.0; with L1 = 0.8, L2 = 0.2, My1 =
                             // 0.6 and My2 = 0.5 the result is (0.48 + 0.10) / 1.0 = 0.58.
-                            result.EachRow[i].Sliding.MyEp = MathUtils.RoundOff(((result.EachRow[i].Sliding.L1 * values.My1) + (result.EachRow[i].Sliding.L2 * values.My2)) / areaA, 3, 1.0e-8); // Σ(Li×μi)/A
+                            result.EachRow[i].Sliding.MyEp = MathUtils.RoundOff(((result.EachRow[i].Sliding.L1 * values.My1) + (result.EachRow[i].Sliding.L2 * values.My2)) / areaA, DecimalPointRounding, AbnormalLimit); // Σ(Li×μi)/A
                             result.EachRow[i].Sliding.My = result.EachRow[i].Sliding.MyEp;
                             result.EachRow[i].Sliding.C = values.C;
                         }
@@ -138,10 +137,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 case Data.ReferencesBookType.Rubblenet:
                     // For these books Fs is LargeQa / qMax and is compared with
                     // BearingSafetyFactor, not with SmallQa. A zero qMax gives +∞.
-                    var qaS = values.BearingSafetyFactor; // qas
                     result.Bearing.QMax = MathUtils.Ceiling((v / values.B2), 1e-3); // q.Max
                     result.Bearing.Fs = result.Bearing.QMax != 0 ? MathUtils.Floor((values.LargeQa / result.Bearing.QMax), 1e-3) : double.PositiveInfinity; // Fs
-                    result.Bearing.Safe = result.Bearing.Fs >= qaS; // Safe
+                    result.Bearing.Safe = result.Bearing.Fs >= values.BearingSafetyFactor; // Safe
                     break;
                 case Data.ReferencesBookType.TMY:
                 case Data.ReferencesBookType.Dourodokou:
@@ -269,7 +267,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 }
             }
 
-            var hW = values.ConsidersWaterShield ? MathUtils.RoundOff((values.H2 - values.Df), 3, 1.0e-8) : values.Hd;
+            var hW = values.ConsidersWaterShield ? MathUtils.RoundOff((values.H2 - values.Df), DecimalPointRounding, AbnormalLimit) : values.Hd;
             // This is computed before the depth guard. A non-positive hW makes Log10 give NaN or
             // −∞, which matters only because the guard below returns before dPa2 is used.
             var c4 = 6 + (5.75 * Math.Log10(hW / (2.5 * values.Dm)));
@@ -312,12 +310,12 @@ namespace Dorlevel.Applications.FutonKago.Calc
         {
             // Example: B = 0.5, H = 0.5 and L = 2 give a volume of 0.5. GammaC = 20 then gives
             // weight1 = 10 and weight2 = 1.0, and m3PerKago becomes 0.625.
-            blockVolume = MathUtils.RoundOff((values.B * values.H * values.L), 3, 1.0e-8);
+            blockVolume = MathUtils.RoundOff((values.B * values.H * values.L), DecimalPointRounding, AbnormalLimit);
             var weight1 = blockVolume * values.GammaC;
-            weight2 = MathUtils.RoundOff((weight1 / 10.0), 3, 1.0e-8);
+            weight2 = MathUtils.RoundOff((weight1 / 10.0), DecimalPointRounding, AbnormalLimit);
             // The 0.625 factor is applied to the rounded weight, so m3PerKago carries that
             // rounding.
-            m3PerKago = MathUtils.RoundOff(0.625 * weight2, 3, 1.0e-8);
+            m3PerKago = MathUtils.RoundOff(0.625 * weight2, DecimalPointRounding, AbnormalLimit);
         }
         /// <summary>
         /// 丸以外の1籠当たり体積を計算します。
@@ -353,10 +351,10 @@ namespace Dorlevel.Applications.FutonKago.Calc
             if (values.RetainingWall != Data.RetainingWallType.Free)
             {
                 // Every row above the first gets the same width, H × N1.
-                var NS2 = MathUtils.RoundOff((zH * values.N1), 3, 1.0e-8);
+                var rowSheetWidth = MathUtils.RoundOff((zH * values.N1), DecimalPointRounding, AbnormalLimit);
                 for (int i = 1; i < values.RowN.Count(); i++)
                 {
-                    sheetsWidth.Add(NS2);
+                    sheetsWidth.Add(rowSheetWidth);
                 }
             }
             else
@@ -371,7 +369,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 {
                     hon = hon + values.RowN[i - 1];
                     honH = hon - values.RowN[i - 1];
-                    sheetsWidth.Add(MathUtils.RoundOff(result.KagoPlacementPolygons[hon][3].X - result.KagoPlacementPolygons[honH][3].X, 3, 1.0e-8));
+                    sheetsWidth.Add(MathUtils.RoundOff(result.KagoPlacementPolygons[hon][3].X - result.KagoPlacementPolygons[honH][3].X, DecimalPointRounding, AbnormalLimit));
                 }
             }
 
@@ -379,7 +377,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
             for (int i = 0; i < sheetsWidth.Count; i++)
             {
                 // Example: width 1.2, H = 0.5 and L = 2 give (1.2 + 0.5) × 2 = 3.4.
-                sheetsPer.Add(MathUtils.RoundOff(((sheetsWidth[i] + zH) * roundSheetLength), 3, 1.0e-8));
+                sheetsPer.Add(MathUtils.RoundOff(((sheetsWidth[i] + zH) * roundSheetLength), DecimalPointRounding, AbnormalLimit));
             }
         }
         /// <summary>
@@ -407,8 +405,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     {
                                         // Jakago counts are lengths in metres, so 10 m of a row
                                         // holding RowN blocks is RowN × 10.
-                                        double num = MathUtils.RoundOff(values.RowN[row] * 10, 1, 1.0e-8);
-                                        double preContent = MathUtils.RoundOff(num * perContent, 1, 1.0e-8); // 基本的に本数が変われば、容積も変わる。
+                                        double num = MathUtils.RoundOff(values.RowN[row] * 10, 1, AbnormalLimit);
+                                        double preContent = MathUtils.RoundOff(num * perContent, 1, AbnormalLimit); // 基本的に本数が変われば、容積も変わる。
                                         block.Add(num);
                                         content.Add(preContent);
                                     }
@@ -416,18 +414,18 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 case Data.ReferencesBookType.Donou:
                                 case Data.ReferencesBookType.Rubblenet:
                                     // ※法覆工の丸の場合は、強制的に一段目の段数へ1(m)分を追加する。
-                                    var rowCount = (int[])DeepCopyUtils.DeepCopy(values.RowN);
+                                    var rowCount = DeepCopyUtils.DeepCopy(values.RowN);
                                     // Only Donou with AddBottomBlock adds the extra block;
                                     // Rubblenet never does.
                                     var rc = (values.ReferenceBook == Data.ReferencesBookType.Donou) && values.AddBottomBlock ? 1 : 0;
                                     rowCount[0] = rowCount[0] + rc;
                                     // 10/L is rounded to 0.01 before multiplying. Example: L = 0.3
                                     // gives 33.33, and RowN = 3 then gives 99.99, stored as 100.0.
-                                    var numTimes = MathUtils.RoundOff((10.0 / values.L), 2, 1.0e-8); // 10 / 0.2 = 50に丸め
+                                    var numTimes = MathUtils.RoundOff((10.0 / values.L), 2, AbnormalLimit); // 10 / 0.2 = 50に丸め
                                     for (int row = 0; row < rowCount.Count(); row++)
                                     {
-                                        var num = MathUtils.RoundOff((rowCount[row] * numTimes), 1, 1.0e-8); // 10mあたりのブロック数
-                                        var preContent = MathUtils.RoundOff(num * perContent, 1, 1.0e-8); // 10mあたりの内容積
+                                        var num = MathUtils.RoundOff((rowCount[row] * numTimes), 1, AbnormalLimit); // 10mあたりのブロック数
+                                        var preContent = MathUtils.RoundOff(num * perContent, 1, AbnormalLimit); // 10mあたりの内容積
                                         block.Add(num);
                                         content.Add(preContent);
                                     }
@@ -444,8 +442,8 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                     // lengths do not drift at the edges.
                                     var depthLength = (decimal)values.DepthLength; // 最大計算長
                                     var kagoLength = (decimal)values.L; // 善工長
-                                    var kagoIndex = values.RowN.Count(); // 各段の数
-                                    for (int i = 0; i < kagoIndex; i++)
+                                    var stepCount = values.RowN.Count(); // 各段の数
+                                    for (int i = 0; i < stepCount; i++)
                                     {
                                         var num = default(decimal); // 純ブロック数
                                         var depthList2 = values.DepthExist[i];
@@ -512,7 +510,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                         // num is a length in metres, rounded up to 0.1 and never
                                         // negative. Content is that length times H × B.
                                         block.Add((double)num);
-                                        var preContent = MathUtils.RoundOff((double)num * perContent, 1, 1.0e-8); // 最大計算長に利用した長さのブロックの内容積
+                                        var preContent = MathUtils.RoundOff((double)num * perContent, 1, AbnormalLimit); // 最大計算長に利用した長さのブロックの内容積
                                         content.Add(preContent);
                                     }
                                     break;
@@ -534,7 +532,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                                 }
                                             }
                                         }
-                                        preContent = MathUtils.RoundOff(num * perContent, 1, 1.0e-8);
+                                        preContent = MathUtils.RoundOff(num * perContent, 1, AbnormalLimit);
                                         block.Add(num);
                                         content.Add(preContent);
                                     }
@@ -549,7 +547,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     break;
                 case Data.KagoMethodType.Quadrangle:
                     // 四角
-                    var quadrangleAreaA = MathUtils.RoundOff(((values.B1 + values.B2) * values.H1 / 2 * 10), 3, 1.0e-8);
+                    var quadrangleAreaA = MathUtils.RoundOff(((values.B1 + values.B2) * values.H1 / 2 * 10), DecimalPointRounding, AbnormalLimit);
                     // Content is the trapezoid area (B1 + B2) × H1 / 2 over 10 m, whatever
                     // QuantityUnit is, and no block count is added. Example: B1 = 1, B2 = 2 and H1
                     // = 1.5 give 22.5.
@@ -572,12 +570,12 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         // The per-10 m sheet area repeats the 10/L rounding used for blocks.
                         // Example: width 1.0, H = 0.5 and L = 0.3 give 1.5 × 0.3 × 33.33 =
                         // 14.9985, stored as 15.0.
-                        var per = MathUtils.RoundOff(10.0 / values.L, 2, 1.0e-8);
+                        var per = MathUtils.RoundOff(10.0 / values.L, 2, AbnormalLimit);
                         // sheetsWidth needs an entry for every row; for a Free wall that means
                         // DepthExist.Count ≥ RowN.Count.
                         for (int i = 0; i < values.RowN.Count(); i++)
                         {
-                            var uSheet = MathUtils.RoundOff((sheetsWidth[i] + values.H) * values.L * per, 1, 1.0e-8);
+                            var uSheet = MathUtils.RoundOff((sheetsWidth[i] + values.H) * values.L * per, 1, AbnormalLimit);
                             sheet.Add(uSheet);
                         }
                         break;
@@ -608,11 +606,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
             {
                 case Data.QuantityUnitType.Per10m:
                     // No bottom block is added here, unlike the Donou path.
-                    var rowCount = (int[])DeepCopyUtils.DeepCopy(values.RowN);
-                    var numTimes = MathUtils.RoundOff((10.0 / values.L), 2, 1.0e-8);
+                    var rowCount = DeepCopyUtils.DeepCopy(values.RowN);
+                    var numTimes = MathUtils.RoundOff((10.0 / values.L), 2, AbnormalLimit);
                     for (int row = 0; row < rowCount.Count(); row++)
                     {
-                        var num = MathUtils.RoundOff((rowCount[row] * numTimes), 1, 1.0e-8);
+                        var num = MathUtils.RoundOff((rowCount[row] * numTimes), 1, AbnormalLimit);
                         block.Add(num);
                     }
                     break;
@@ -644,9 +642,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
             // unknown QuantityUnit adds no counts.
             foreach (double num2 in block)
             {
-                content1.Add(MathUtils.RoundOff(num2 * preContentList[0], 1, 1.0e-8));
-                content2.Add(MathUtils.RoundOff(num2 * preContentList[1], 1, 1.0e-8));
-                content3.Add(MathUtils.RoundOff(num2 * preContentList[2], 1, 1.0e-8));
+                content1.Add(MathUtils.RoundOff(num2 * preContentList[0], 1, AbnormalLimit));
+                content2.Add(MathUtils.RoundOff(num2 * preContentList[1], 1, AbnormalLimit));
+                content3.Add(MathUtils.RoundOff(num2 * preContentList[2], 1, AbnormalLimit));
             }
         }
         /// <summary>
@@ -662,13 +660,13 @@ namespace Dorlevel.Applications.FutonKago.Calc
             switch (values.ReferenceBook)
             {
                 case Data.ReferencesBookType.Donou:
-                    res = MathUtils.RoundOff(values.H * values.B * values.L, 3, 1.0e-8);
+                    res = MathUtils.RoundOff(values.H * values.B * values.L, DecimalPointRounding, AbnormalLimit);
                     break;
                 case Data.ReferencesBookType.Rubblenet:
                     res = values.m3PerKago;
                     break;
                 case Data.ReferencesBookType.Jakago:
-                    res = MathUtils.RoundOff(values.H * values.B, 3, 1.0e-8);
+                    res = MathUtils.RoundOff(values.H * values.B, DecimalPointRounding, AbnormalLimit);
                     break;
             }
             return res;
@@ -684,9 +682,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
             // with no width.
             return new List<double>
                 {
-                    MathUtils.RoundOff(values.BG * values.H * values.L, 3, 1.0e-8),
-                    MathUtils.RoundOff((values.B - values.BG) * values.H * values.L, 3, 1.0e-8),
-                    MathUtils.RoundOff(values.H * values.L, 3, 1.0e-8)
+                    MathUtils.RoundOff(values.BG * values.H * values.L, DecimalPointRounding, AbnormalLimit),
+                    MathUtils.RoundOff((values.B - values.BG) * values.H * values.L, DecimalPointRounding, AbnormalLimit),
+                    MathUtils.RoundOff(values.H * values.L, DecimalPointRounding, AbnormalLimit)
                 };
         }
     }

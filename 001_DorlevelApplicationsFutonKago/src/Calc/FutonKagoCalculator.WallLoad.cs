@@ -19,7 +19,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
         {
             // Quadrangle baskets, and any layout under the TMY reference, are taken as one block
             // for the whole wall. Only row 0 gets an entry here, and it is built from the two
-            // polygons in KagoPolygons. The Hexagon branch below builds one entry per row instead.
+            // polygons in KagoPolygons. The Manual branch below builds one entry per row instead.
             if (values.KagoMethod == KagoMethodType.Quadrangle ||
                 values.ReferenceBook == ReferencesBookType.TMY)
             {
@@ -121,7 +121,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 if (values.ConsidersEarthPressure && values.Bt < 0.0)
                 {
                     // 背面土圧を考慮する場合
-                    Vector tempBackPoint = (Vector)result.EachRow[0].TopRetainingWallBackPoints.DeepCopy();
+                    Vector tempBackPoint = result.EachRow[0].TopRetainingWallBackPoints.DeepCopy();
                     // GetIntersection fills this only when it returns true.
                     Vector intersection = new Vector();
                     Polygon earthPressureArea = new Polygon();
@@ -131,7 +131,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     Vector ep_EastOne = new Vector(tempBackPoint.X + values.Bt, tempBackPoint.Y);
                     Vector ep_EastTwo = new Vector(ep_EastOne.X + values.H0 * values.N2, ep_EastOne.Y + values.H0);
                     earthPressureArea.Add(tempBackPoint);
-                    earthPressureArea.Add((Vector)ep_EastOne.DeepCopy());
+                    earthPressureArea.Add(ep_EastOne.DeepCopy());
                     // The slope line is tested against the vertical line through the back point.
                     // If they meet within H0, the wedge is a triangle closed at the intersection.
                     // Otherwise the slope runs out before reaching it, and the area is closed as a
@@ -139,11 +139,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     if (GeoUtils.GetIntersection(ep_EastOne, ep_EastTwo,
                         tempBackPoint, new Vector(tempBackPoint.X, tempBackPoint.Y + values.H0), ref intersection))
                     {
-                        earthPressureArea.Add((Vector)intersection.DeepCopy());
+                        earthPressureArea.Add(intersection.DeepCopy());
                     }
                     else
                     {
-                        earthPressureArea.Add((Vector)ep_EastTwo.DeepCopy());
+                        earthPressureArea.Add(ep_EastTwo.DeepCopy());
                         earthPressureArea.Add(new Vector(tempBackPoint.X, tempBackPoint.Y + values.H0));
                     }
                     // 背面土部分
@@ -153,11 +153,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     // which its seismic force acts.
                     Vector ep_Centroid = Geometry.PolygonCentroid(earthPressureArea.ToArray());
                     eachKagoWeight.BankVLoadXArm = MathUtils.RoundOff(ep_Centroid.X, DecimalPointRounding, AbnormalLimit);
-                    Vector topDepOne = result.EachRow[0].TopRetainingWallBackPoints;
+                    Vector topBackPoint = result.EachRow[0].TopRetainingWallBackPoints;
                     // The surcharge acts only on the width left between the top back point and the
                     // end of the slope, minus L1. A negative result means no surcharge strip and
                     // is clamped to zero.
-                    eachKagoWeight.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(topDepOne.X - ep_EastTwo.X - values.L1, DecimalPointRounding, AbnormalLimit), 0.0);
+                    eachKagoWeight.VerticalLoadWidth = Math.Max(MathUtils.RoundOff(topBackPoint.X - ep_EastTwo.X - values.L1, DecimalPointRounding, AbnormalLimit), 0.0);
                     // During an earthquake the live load is removed unless it is explicitly kept.
                     // A zero width makes VerticalLoadForce zero as well.
                     if (!values.ConsidersLiveLoadDuringEarthquake && values.DuringEarthquake) eachKagoWeight.VerticalLoadWidth = 0.0;
@@ -178,7 +178,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 #endregion
 
                 // A copy is stored so that row 0 holds its own instance.
-                result.EachRow[0].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                result.EachRow[0].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
             }
             else if (values.KagoMethod == KagoMethodType.Manual)
             {
@@ -251,7 +251,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // Each row's entries are appended to that row's SubTotalKagoWeight. Later
                         // totals read them back by row index.
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     // The row that contains the water line is split into a submerged part and a
@@ -336,7 +336,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         // The split row gets a single entry that holds both the submerged and the
                         // dry values.
-                        result.EachRow[waterStep].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[waterStep].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     // Rows fully above water start one above the split row. When waterStep equals
@@ -375,7 +375,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
                 }
                 else
@@ -429,7 +429,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     if (waterStep < values.N)
@@ -492,7 +492,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        result.EachRow[waterStep].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[waterStep].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     for (int t = waterStep + 1; t < values.N; t++)
@@ -528,7 +528,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     // Collects the back entries of each row. It is not read within this method.
@@ -572,11 +572,11 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.InWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.InWaterHorizontalForce * eachKagoWeight.InWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        subTotalKagoWeightTemp.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        subTotalKagoWeightTemp.Add(eachKagoWeight.DeepCopy());
 
                         // Each row now holds the front-column entry first and the back entry
                         // second. Index 0 is the one that later receives the backfill load.
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     // The row containing the sheet height is split like the front water row, but
@@ -646,9 +646,9 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             eachKagoWeight.OnWaterOverturningMoment = MathUtils.RoundOff(eachKagoWeight.OnWaterHorizontalForce * eachKagoWeight.OnWaterYArm, DecimalPointRounding, AbnormalLimit);
                         }
 
-                        subTotalKagoWeightTemp.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        subTotalKagoWeightTemp.Add(eachKagoWeight.DeepCopy());
 
-                        result.EachRow[backWaterStep].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[backWaterStep].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
 
                     // Back rows fully above the sheet height.
@@ -688,7 +688,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                         subTotalKagoWeightTemp.Add(eachKagoWeight);
 
-                        result.EachRow[t].SubTotalKagoWeight.Add((KagoWeight)eachKagoWeight.DeepCopy());
+                        result.EachRow[t].SubTotalKagoWeight.Add(eachKagoWeight.DeepCopy());
                     }
                 }
 
@@ -696,7 +696,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
 
                 #region 上載荷重の計算
 
-                // The Hexagon backfill is attached per row, to the first entry of each row. Every
+                // The Manual backfill is attached per row, to the first entry of each row. Every
                 // row has one, since the loops above cover rows 0 to N - 1.
                 if (values.ConsidersEarthPressure && values.Bt < 0.0)
                 {
@@ -726,21 +726,21 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             {
                                 // 背面土部分
                                 // 原点から既設ブロック最背面までの距離を求める
-                                double y = double.MaxValue;
-                                int innerLoopCount = 0;
+                                double minXFromRow = double.MaxValue;
+                                int rowStartIndex = 0;
                                 // Counts the placement polygons in rows below i, so the search for
                                 // the minimum X starts at row i.
                                 for (int t = i; t > 0; t--)
                                 {
-                                    innerLoopCount += values.RowN[t - 1];
+                                    rowStartIndex += values.RowN[t - 1];
                                 }
-                                for (int k = innerLoopCount; k < result.KagoPlacementPolygons.Count; k++)
+                                for (int k = rowStartIndex; k < result.KagoPlacementPolygons.Count; k++)
                                 {
-                                    if (result.KagoPlacementPolygons[k][0].X < y) y = result.KagoPlacementPolygons[k][0].X;
+                                    if (result.KagoPlacementPolygons[k][0].X < minXFromRow) minXFromRow = result.KagoPlacementPolygons[k][0].X;
                                 }
 
                                 // Like X, Y is taken from row i: its height above that row's base.
-                                Vector tempA4xy = new Vector(result.KagoPlacementPolygons.Last()[2].X - y, result.KagoPlacementPolygons.Last()[2].Y - i * values.H); // 控え壁の上面左側
+                                Vector tempA4xy = new Vector(result.KagoPlacementPolygons.Last()[2].X - minXFromRow, result.KagoPlacementPolygons.Last()[2].Y - i * values.H); // 控え壁の上面左側
 
                                 Vector intersection = new Vector();
                                 Polygon earthPressureArea = new Polygon();
@@ -750,15 +750,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
                                 Vector ep_EastOne = new Vector(result.EachRow[i].TopRetainingWallBackPoints.X + values.ExistingBlockWidth + values.Bt, tempA4xy.Y);
                                 Vector ep_EastTwo = new Vector(ep_EastOne.X + values.H0 * values.N2, ep_EastOne.Y + values.H0);
                                 earthPressureArea.Add(tempA4xy);
-                                earthPressureArea.Add((Vector)ep_EastOne.DeepCopy());
+                                earthPressureArea.Add(ep_EastOne.DeepCopy());
                                 if (GeoUtils.GetIntersection(ep_EastOne, ep_EastTwo,
                                     tempA4xy, new Vector(tempA4xy.X, tempA4xy.Y + values.H0), ref intersection))
                                 {
-                                    earthPressureArea.Add((Vector)intersection.DeepCopy());
+                                    earthPressureArea.Add(intersection.DeepCopy());
                                 }
                                 else
                                 {
-                                    earthPressureArea.Add((Vector)ep_EastTwo.DeepCopy());
+                                    earthPressureArea.Add(ep_EastTwo.DeepCopy());
                                     earthPressureArea.Add(new Vector(tempA4xy.X, tempA4xy.Y + values.H0));
                                 }
 
@@ -799,7 +799,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                         {
                             // Each row gets its own wedge from its own top back point. This is the
                             // same construction as the block method, repeated for every row.
-                            Vector tempBackPoint = (Vector)result.EachRow[i].TopRetainingWallBackPoints.DeepCopy();
+                            Vector tempBackPoint = result.EachRow[i].TopRetainingWallBackPoints.DeepCopy();
 
                             // 背面土部分
                             Vector intersection = new Vector();
@@ -807,15 +807,15 @@ namespace Dorlevel.Applications.FutonKago.Calc
                             Vector ep_EastOne = new Vector(tempBackPoint.X + values.Bt, tempBackPoint.Y);
                             Vector ep_EastTwo = new Vector(ep_EastOne.X + values.H0 * values.N2, ep_EastOne.Y + values.H0);
                             earthPressureArea.Add(tempBackPoint);
-                            earthPressureArea.Add((Vector)ep_EastOne.DeepCopy());
+                            earthPressureArea.Add(ep_EastOne.DeepCopy());
                             if (GeoUtils.GetIntersection(ep_EastOne, ep_EastTwo,
                                 tempBackPoint, new Vector(tempBackPoint.X, tempBackPoint.Y + values.H0), ref intersection))
                             {
-                                earthPressureArea.Add((Vector)intersection.DeepCopy());
+                                earthPressureArea.Add(intersection.DeepCopy());
                             }
                             else
                             {
-                                earthPressureArea.Add((Vector)ep_EastTwo.DeepCopy());
+                                earthPressureArea.Add(ep_EastTwo.DeepCopy());
                                 earthPressureArea.Add(new Vector(tempBackPoint.X, tempBackPoint.Y + values.H0));
                             }
 
@@ -851,7 +851,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                 values.ReferenceBook == ReferencesBookType.TMY)
             {
                 // Only the single row 0 entry exists on this path. It becomes row 0's total.
-                result.EachRow[0].KagoWeight = (KagoWeight)result.EachRow[0].SubTotalKagoWeight[0].DeepCopy();
+                result.EachRow[0].KagoWeight = result.EachRow[0].SubTotalKagoWeight[0].DeepCopy();
 
                 // Under TMY, rows above 0 are reset to empty weights so that no values remain in
                 // them from an earlier run.
@@ -953,7 +953,7 @@ namespace Dorlevel.Applications.FutonKago.Calc
                     tempKw.BankVLoadOverturningMoment = result.EachRow[thisStep].SubTotalKagoWeight[0].BankVLoadOverturningMoment;
 
                     // A copy is stored so each row's total is independent of the working object.
-                    result.EachRow[thisStep].KagoWeight = (KagoWeight)tempKw.DeepCopy();
+                    result.EachRow[thisStep].KagoWeight = tempKw.DeepCopy();
                 }
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorlevel.ComponentModel;
 using Dorlevel.Geometry;
 using Dorlevel.Applications.FutonKago.Data;
 
@@ -244,23 +243,20 @@ namespace Dorlevel.Applications.FutonKago.Calc
 		/// <param name="resultData">設計計算結果データ</param>
 		public void CalcFreeBlocks(FutonKagoApplicationData appData, FutonKagoApplicationResultData resultData)
 		{
-			var list = FreeBlocksMaker.MakePlacement1st(appData);
-			appData.FirstAutoPlacementBlocks = list;
-			var list2 = FreeBlocksMaker.MakePlacement2nd(appData);
-			appData.SecondAutoPlacementBlocks = list2;
-			var list3 = FreeBlocksMaker.AddBlocks(appData);
-			appData.ThirdAutoPlacementBlocks = list3;
+			appData.FirstAutoPlacementBlocks = FreeBlocksMaker.MakePlacement1st(appData);
+			appData.SecondAutoPlacementBlocks = FreeBlocksMaker.MakePlacement2nd(appData);
+			appData.ThirdAutoPlacementBlocks = FreeBlocksMaker.AddBlocks(appData);
 
 			resultData.KagoPlacementPolygons = appData.ThirdAutoPlacementBlocks;
 
-			List<int> tmp = new List<int>();
+			List<int> rowCounts = new List<int>();
 			foreach (var stair in appData.BlocksPerStairs)
 			{
-				tmp.Add(stair.Count);
+				rowCounts.Add(stair.Count);
 			}
 			// SetInputValue runs after this and derives N, TopN and the DepthExist sizes from
 			// RowN, so the row counts must come from the final placement by then.
-			appData.RowN = tmp.ToArray();
+			appData.RowN = rowCounts.ToArray();
 		}
 		#endregion
 
