@@ -88,7 +88,7 @@ namespace FutonKago.Prints.Generators
             // 箇所Bを挿入
             if (is1stPointEvaluatedMethod)
             {
-                // Blocks B and F, along with the "1段目に対する" wording, appear only for the S2010
+                // Blocks B and F, along with the "1段目に対する" wording, appear only for the Donou
                 // evaluation method.
                 copyBLOCK(docX, template, "##BLOCK_B##");
             }

@@ -107,7 +107,7 @@ namespace FutonKago.Prints.Generators
                     // 5列目（鉛直力の総和 鉛直力)
                     setTextCellTimesNewRoman(newRow.Cells[4], totalLoadData.TotalVerticalForce.ToString("0.000"));
                     // 6列目（土圧 水平力)
-                    setTextCellTimesNewRoman(newRow.Cells[5], considersSoilPressure ? ((double)totalLoadData.SoilHorizontalForce).ToString("0.000") : "―");
+                    setTextCellTimesNewRoman(newRow.Cells[5], considersSoilPressure ? totalLoadData.SoilHorizontalForce.ToString("0.000") : "―");
                     // 7列目（水圧 水平力)
                     setTextCellTimesNewRoman(newRow.Cells[6], considersWaterPressure ? totalLoadData.WaterHorizontalForce.GetValueOrDefault().ToString("0.000") : "―");
                     // 8列目（流体力 水平力)
@@ -217,13 +217,13 @@ namespace FutonKago.Prints.Generators
                 if (_applicationData.ConsidersEarthPressure) // 土圧を考慮するか
                 {
                     // 土圧鉛直力挿入
-                    docX.ReplaceText("#doatsuV#", ((double)totalLoadData.SoilVerticalForce).ToString("0.000"));
+                    docX.ReplaceText("#doatsuV#", totalLoadData.SoilVerticalForce.ToString("0.000"));
                     // 土圧抵抗モーメント挿入
-                    docX.ReplaceText("#doatsuMr#", ((double)totalLoadData.SoilResistingMoment).ToString("0.000"));
+                    docX.ReplaceText("#doatsuMr#", totalLoadData.SoilResistingMoment.ToString("0.000"));
                     // 土圧転覆モーメント挿入
-                    docX.ReplaceText("#doatsuMo#", ((double)totalLoadData.SoilOverturningMoment).ToString("0.000"));
+                    docX.ReplaceText("#doatsuMo#", totalLoadData.SoilOverturningMoment.ToString("0.000"));
                     // 土圧水平力挿入
-                    docX.ReplaceText("#doatsuH#", ((double)totalLoadData.SoilHorizontalForce).ToString("0.000"));
+                    docX.ReplaceText("#doatsuH#", totalLoadData.SoilHorizontalForce.ToString("0.000"));
                 }
                 else // 土圧を考慮しないか
                 {
