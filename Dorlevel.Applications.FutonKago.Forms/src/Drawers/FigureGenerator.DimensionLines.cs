@@ -171,7 +171,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				ExtensionLength = DrawTools2.Get<double>("寸法線-補助線延長") / ScreenScale
 			};
 			layer.Add(enHorizontalDimensionLine);
-			// These two values are computed but never read later in this method.
+			// vector2 is computed but never read later in this method.
 			var vector2 = _backSoilPoints[3] + new Vector(applicationData.L2, 0.0);
 			var y = _backSoilUpperPoints[3].Y + 60.0 / ScreenScale / PaperScreen;
 			Vector vector3 = Vector.Empty;
@@ -279,7 +279,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				p = kagoDrawingTools.GetBottomLeftOfBlock().X;
 			}
 			double num = WaterLeftWidth / ScreenScale / PaperScreen;
-			double num2 = _applicationData.Value.Hd + _applicationData.Value.Df;
+			double frontWaterTop = _applicationData.Value.Hd + _applicationData.Value.Df;
 			if (_applicationData.Value.KagoMethod == KagoMethodType.Manual)
 			{
 				// This row count is accumulated only when the method is Manual, and it is not used
@@ -287,7 +287,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				int num4 = 0;
 				// The row index is capped at RowN.Length so that the loop never reads past the end
 				// of the array.
-				int num5 = (int)(num2 / _applicationData.Value.H) + 1;
+				int num5 = (int)(frontWaterTop / _applicationData.Value.H) + 1;
 				num5 = Math.Min(_applicationData.Value.RowN.Length, num5);
 				for (int i = 0; i < num5; i++)
 				{
@@ -295,33 +295,33 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				}
 			}
 			// The lower end of the fluid range is Df when it is positive and zero otherwise.
-			double num6 = 0.0;
+			double dfHeight = 0.0;
 			if (_applicationData.Value.Df > 1E-05 && _applicationData.Value.Df > 1E-05)
 			{
-				num6 = _applicationData.Value.Df;
+				dfHeight = _applicationData.Value.Df;
 			}
 			// The back water top is the full Df + Hd without a water shield, or H2 with a shield
 			// and back water; in all other cases it stays zero.
-			double num7 = 0.0;
+			double backWaterTop = 0.0;
 			if (_applicationData.Value.ConsidersFrontWater)
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					num7 = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else if (_applicationData.Value.ConsidersBackWater)
 				{
-					num7 = _applicationData.Value.H2;
+					backWaterTop = _applicationData.Value.H2;
 				}
 			}
 			if (applicationData.ConsidersFruid == true)
 			{
-				var p2 = new Vector(p - FrontFruidLineMarginWidth2 / ScreenScale, num6);
-				var p3 = new Vector(p - FrontFruidLineMarginWidth2 / ScreenScale, num2);
+				var p2 = new Vector(p - FrontFruidLineMarginWidth2 / ScreenScale, dfHeight);
+				var p3 = new Vector(p - FrontFruidLineMarginWidth2 / ScreenScale, frontWaterTop);
 				var vector = p2 - new Vector(20.0 / ScreenScale, 0.0);
 				var vector2 = p3 - new Vector(20.0 / ScreenScale, 0.0);
-				// D1 is drawn at the midpoint of the depth range, so y1 is the mean of num6 and
-				// num2; for example Df = 0.5 and Hd = 2.0 give y1 = 1500.
+				// D1 is drawn at the midpoint of the depth range, so y1 is the mean of dfHeight and
+				// frontWaterTop; for example Df = 0.5 and Hd = 2.0 give y1 = 1500.
 				var vector3 = Vector.Middle(vector, vector2);
 				var vector4 = vector3 - new Vector(20.0 / ScreenScale, 0.0);
 				var line = new EnLine(vector3, vector4, DrawTools2.GetPen("作用位置線ペン"));
@@ -345,8 +345,8 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				if ((!applicationData.ConsidersEarthPressure && !applicationData.ConsidersWaterShield) || (applicationData.ConsidersEarthPressure == false && applicationData.ConsidersWaterShield == true && applicationData.Df < applicationData.H2))
 				{
 					//準備
-					var p4 = new Vector(kagoDrawingTools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale, num6);
-					var p5 = new Vector(kagoDrawingTools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale, num7);
+					var p4 = new Vector(kagoDrawingTools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale, dfHeight);
+					var p5 = new Vector(kagoDrawingTools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale, backWaterTop);
 					var vector7 = p4 + new Vector(20.0 / ScreenScale, 0.0);
 					var vector8 = p5 + new Vector(20.0 / ScreenScale, 0.0);
 					var vector9 = Vector.Middle(vector7, vector8);

@@ -42,7 +42,6 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			double hdAndDf = _applicationData.Value.Hd + _applicationData.Value.Df;
 
 			double v;
-			double aa;
 
 			// The base offset of the left dimensions is 40. When front water is shown, it grows by
 			// WaterLeftWidth so the dimensions clear the water-pressure figure.
@@ -88,7 +87,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 
 				layer.Add(subHd);
 			}
-			aa = 0;
+			double backWaterTop = 0;
 			// The water height used for the H2 dimension depends on the water options. Front water
 			// without a water shield reaches Df + Hd. With a shield, the height is H2, but only
 			// when back water is also considered. Every other case stays 0, and the H2 dimension
@@ -97,19 +96,19 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					aa = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else
 				{
 					if (_applicationData.Value.ConsidersBackWater)
 					{
-						aa = _applicationData.Value.H2;
+						backWaterTop = _applicationData.Value.H2;
 					}
 				}
 			}
 
 			// 法尻水--止水壁あり--ここから----------------------------------------------------------
-			if (_applicationData.Value.ConsidersWaterShield && aa > 0)
+			if (_applicationData.Value.ConsidersWaterShield && backWaterTop > 0)
 			{
 				//水ヘッドを描く位置を変える
 				double px = (!_applicationData.Value.ConsidersEarthPressure && !isForReport) ? WaterRightWidth : H2DimensionLineMargin;
@@ -119,18 +118,18 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				if (!H2DimensionLineOriginBottomRight)
 				{
 					start = new Vector(dtools.GetRightSideX() + px / ScreenScale / PaperScreen, 0);
-					end = new Vector(start.X, aa);
+					end = new Vector(start.X, backWaterTop);
 				}
 				else
 				{
 					start = new Vector(dtools.GetBottomRightOfBlock().X + px / ScreenScale / PaperScreen, 0);
-					end = new Vector(dtools.GetBottomRightOfBlock().X + px / ScreenScale / PaperScreen, aa);
+					end = new Vector(dtools.GetBottomRightOfBlock().X + px / ScreenScale / PaperScreen, backWaterTop);
 				}
 				string addon = isForReport ? "H2={0}" : "{0}";
 
 				var sub = new EnVerticalDimensionLine(start, end,
 					start.X + (!_applicationData.Value.ConsidersEarthPressure && !isForReport ? H2AssistLineLength / ScreenScale / PaperScreen : 0),
-					string.Format(string.Format(addon, aa * 1000)),
+					string.Format(string.Format(addon, backWaterTop * 1000)),
 					DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
 				{
 					DistanceOfAssistLine = DrawTools2.Get<double>("寸法線-補助線離れ") / ScreenScale,
@@ -154,42 +153,42 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var result = _resultData.Value;
 			var dtools = new KagoDrawingTools(data, result);
 			var origin = dtools.GetBottomLeftOfBlock();
-			double f2double = 0;
+			double backWaterTop = 0;
 			// This is the same water-height rule as for the H2 dimension. It decides whether the
 			// back-side polygons count as shielded water.
 			if (_applicationData.Value.ConsidersFrontWater)
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					f2double = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else
 				{
 					if (_applicationData.Value.ConsidersBackWater)
 					{
-						f2double = _applicationData.Value.H2;
+						backWaterTop = _applicationData.Value.H2;
 					}
 				}
 			}
 
 
 			bool isHd1 = _applicationData.Value.Hd > 1e-05 && _applicationData.Value.ConsidersFrontWater;
-			bool isProtectionWall = _applicationData.Value.ConsidersWaterShield && f2double > 0;
+			bool isProtectionWall = _applicationData.Value.ConsidersWaterShield && backWaterTop > 0;
 
 			if (isHd1 || dfVisible)
 			{
-				var BackHorizontalPoints = new List<Vector>();
+				var FrontHorizontalPoints = new List<Vector>();
 				// The pressure polygons in EachRow[0] are relative to the bottom left of the block
 				// and are shifted by origin here. The polygon must hold at least one point, or
 				// index 0 throws.
 				foreach (var v in result.EachRow[0].WaterPressure.FrontHorizontalPolygon)
 				{
-					BackHorizontalPoints.Add(v + origin);
+					FrontHorizontalPoints.Add(v + origin);
 				}
 				// The first point is repeated so the outline closes.
-				BackHorizontalPoints.Add(BackHorizontalPoints[0]);
-				var BackHorizontalpolygon = new EnPolygon(BackHorizontalPoints, DrawTools2.GetPen("水圧ポリゴン線"), DrawTools2.GetBrush("透明ブラシ"));
-				layer.Add(BackHorizontalpolygon);
+				FrontHorizontalPoints.Add(FrontHorizontalPoints[0]);
+				var FrontHorizontalpolygon = new EnPolygon(FrontHorizontalPoints, DrawTools2.GetPen("水圧ポリゴン線"), DrawTools2.GetBrush("透明ブラシ"));
+				layer.Add(FrontHorizontalpolygon);
 			}
 
 			if (_applicationData.Value.ConsidersWaterPressureVerticalForce)
@@ -253,18 +252,18 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var result = _resultData.Value;
 			var dtools = new KagoDrawingTools(data, result);
 			var origin = dtools.GetBottomLeftOfBlock();
-			double f2double = 0;
+			double backWaterTop = 0;
 			if (_applicationData.Value.ConsidersFrontWater)
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					f2double = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else
 				{
 					if (_applicationData.Value.ConsidersBackWater)
 					{
-						f2double = _applicationData.Value.H2;
+						backWaterTop = _applicationData.Value.H2;
 					}
 				}
 			}
@@ -273,25 +272,25 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			calculatePwPoints();
 
 			bool isHd1 = _applicationData.Value.Hd > 1e-05 && _applicationData.Value.ConsidersFrontWater;
-			bool isProtectionWall = _applicationData.Value.ConsidersWaterShield && f2double > 0;
+			bool isProtectionWall = _applicationData.Value.ConsidersWaterShield && backWaterTop > 0;
 
 			if (isHd1 || dfVisible)
 			{
-				var BackHorizontalPoints = new List<Vector>();
+				var FrontHorizontalPoints = new List<Vector>();
 				foreach (var v in result.EachRow[0].WaterPressure.FrontHorizontalPolygon)
 				{
-					BackHorizontalPoints.Add(v + origin);
+					FrontHorizontalPoints.Add(v + origin);
 				}
-				BackHorizontalPoints.Add(BackHorizontalPoints[0]);
-				var BackHorizontalpolygon = new EnPolygon(BackHorizontalPoints, DrawTools2.GetPen("水圧ポリゴン線"), DrawTools2.GetBrush("透明ブラシ"));
-				layer.Add(BackHorizontalpolygon);
+				FrontHorizontalPoints.Add(FrontHorizontalPoints[0]);
+				var FrontHorizontalpolygon = new EnPolygon(FrontHorizontalPoints, DrawTools2.GetPen("水圧ポリゴン線"), DrawTools2.GetBrush("透明ブラシ"));
+				layer.Add(FrontHorizontalpolygon);
 
 				if (!_isForReport)
 				{
 					// This is a short 25-unit mark at the height of the front lever arm. It starts
 					// from the second polygon point and indicates where the front horizontal force
 					// acts. It is drawn on screen only.
-					layer.Add(new EnLine(new Vector(BackHorizontalPoints[1].X, result.EachRow[0].WaterPressure.FrontYArm.Value), new Vector(BackHorizontalPoints[1].X - 25 / ScreenScale / PaperScreen, result.EachRow[0].WaterPressure.FrontYArm.Value), DrawTools2.GetPen("水圧矢印")));
+					layer.Add(new EnLine(new Vector(FrontHorizontalPoints[1].X, result.EachRow[0].WaterPressure.FrontYArm.Value), new Vector(FrontHorizontalPoints[1].X - 25 / ScreenScale / PaperScreen, result.EachRow[0].WaterPressure.FrontYArm.Value), DrawTools2.GetPen("水圧矢印")));
 				}
 			}
 
@@ -376,22 +375,21 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				dfHeight = _applicationData.Value.Df;
 			}
 
-			double aaaa = _applicationData.Value.Hd + _applicationData.Value.Df;
-			double aa;
+			double frontWaterTop = _applicationData.Value.Hd + _applicationData.Value.Df;
 
-			aa = 0;
+			double backWaterTop = 0;
 			// This is the same water-height rule. It sets the top of the back-side fluid line.
 			if (_applicationData.Value.ConsidersFrontWater)
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					aa = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else
 				{
 					if (_applicationData.Value.ConsidersBackWater)
 					{
-						aa = _applicationData.Value.H2;
+						backWaterTop = _applicationData.Value.H2;
 					}
 				}
 			}
@@ -400,7 +398,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			{
 				// 前面の流体力
 				var start1 = new Vector(x - FrontFruidLineMarginWidth2 / ScreenScale / PaperScreen, dfHeight);
-				var end1 = new Vector(x - FrontFruidLineMarginWidth2 / ScreenScale / PaperScreen, aaaa);
+				var end1 = new Vector(x - FrontFruidLineMarginWidth2 / ScreenScale / PaperScreen, frontWaterTop);
 				// The second line is offset 20 screen units outward, and the arrows span the gap
 				// between the two lines.
 				var start50 = start1 - new Vector(20 / ScreenScale / PaperScreen, 0);
@@ -430,7 +428,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 					|| !_applicationData.Value.ConsidersEarthPressure && _applicationData.Value.ConsidersWaterShield && _applicationData.Value.Df < _applicationData.Value.H2)
 				{
 					var start2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale / PaperScreen, dfHeight);
-					var end2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale / PaperScreen, aa);
+					var end2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth2 / ScreenScale / PaperScreen, backWaterTop);
 					var start51 = start2 + new Vector(20 / ScreenScale / PaperScreen, 0);
 					var end51 = end2 + new Vector(20 / ScreenScale / PaperScreen, 0);
 
@@ -479,21 +477,20 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			{
 				dfHeight = _applicationData.Value.Df;
 			}
-			double aaaa = _applicationData.Value.Hd + _applicationData.Value.Df;
-			double aa;
+			double frontWaterTop = _applicationData.Value.Hd + _applicationData.Value.Df;
 
-			aa = 0;
+			double backWaterTop = 0;
 			if (_applicationData.Value.ConsidersFrontWater)
 			{
 				if (!_applicationData.Value.ConsidersWaterShield)
 				{
-					aa = _applicationData.Value.Df + _applicationData.Value.Hd;
+					backWaterTop = _applicationData.Value.Df + _applicationData.Value.Hd;
 				}
 				else
 				{
 					if (_applicationData.Value.ConsidersBackWater)
 					{
-						aa = _applicationData.Value.H2;
+						backWaterTop = _applicationData.Value.H2;
 					}
 				}
 			}
@@ -502,7 +499,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			{
 				// 前面の流体力
 				var start1 = new Vector(x - FrontFruidLineMarginWidth / ScreenScale / PaperScreen, dfHeight);
-				var end1 = new Vector(x - FrontFruidLineMarginWidth / ScreenScale / PaperScreen, aaaa);
+				var end1 = new Vector(x - FrontFruidLineMarginWidth / ScreenScale / PaperScreen, frontWaterTop);
 				var start50 = start1 - new Vector(20 / ScreenScale / PaperScreen, 0);
 				var end50 = end1 - new Vector(20 / ScreenScale / PaperScreen, 0);
 				var FrontLine = new EnLine(start1, end1, DrawTools2.GetPen("流体力線"));
@@ -528,7 +525,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 					|| !_applicationData.Value.ConsidersEarthPressure && _applicationData.Value.ConsidersWaterShield && _applicationData.Value.Df < _applicationData.Value.H2)
 				{
 					var start2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth / ScreenScale / PaperScreen, dfHeight);
-					var end2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth / ScreenScale / PaperScreen, aa);
+					var end2 = new Vector(dtools.GetRightSideX() + BackFruidLineMarginWidth / ScreenScale / PaperScreen, backWaterTop);
 					var start51 = start2 + new Vector(20 / ScreenScale / PaperScreen, 0);
 					var end51 = end2 + new Vector(20 / ScreenScale / PaperScreen, 0);
 
