@@ -1,13 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using Dorlevel.Drawing;
 using Dorlevel.Drawing.Entities;
 using Dorlevel.Drawing.Renderers;
 using Dorlevel.Geometry;
 using Dorlevel.Applications.FutonKago.Data;
-using Dorlevel;
 
 namespace Dorlevel.Applications.FutonKago.Forms
 {
@@ -21,11 +18,11 @@ namespace Dorlevel.Applications.FutonKago.Forms
         public FutonKagoApplicationData WorkData { get; set; }
         private IEntityRenderer _renderer;
         private IEnPartialView _kagoPartialView;
-        private IEnLayer _layer1;
-        private IEnLayer _layer2;
-        private IEnLayer _layer0;
-        private IEnLayer _layer3;
-        private IEnLayer _layer4;
+        private IEnLayer _kagoLayer;
+        private IEnLayer _retainingWallLayer;
+        private IEnLayer _terrainLayer;
+        private IEnLayer _peopleLayer;
+        private IEnLayer _gridLayer;
         private System.Windows.Forms.Control _drawingControl;
 
         /// <summary>
@@ -114,7 +111,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // layer shows, since the grid rises 10 baskets, and 6 when it is hidden, which covers
             // 5 baskets plus a margin.
             double drawHeight;
-            if (_layer4.Visibled.Value == true)
+            if (_gridLayer.Visibled.Value == true)
             {
                 drawHeight = 10;
             }
@@ -128,7 +125,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             // The same ratio is used on both axes so that slopes keep their true angle. With a 400
             // px tall control and a paper height of 100, the ratio is 4.
-            double ratio = (double)drawScreenHeight / drawPaperHeight;
+            double ratio = drawScreenHeight / drawPaperHeight;
             // 倍率を適切に修正します。
             _renderer.ScreenMatrix.Scale = new Vector(ratio, ratio);
 
@@ -136,11 +133,11 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // at the bottom-left corner of DrawRectangle.
             Vector pMin = _kagoPartialView.MatrixForPaper.TransformPoint<Vector>(-2, 0);
             Vector pMin2 = _renderer.ScreenMatrix.TransformPoint<Vector>(pMin);
-            Vector pMax = _renderer.ScreenMatrix.TransformPoint<Vector>(new Vector(0, 0));
-            Vector pMinimum = new Vector(DrawRectangle.X, DrawRectangle.Height + DrawRectangle.Y);
+            Vector screenOrigin = _renderer.ScreenMatrix.TransformPoint<Vector>(new Vector(0, 0));
+            Vector bottomLeft = new Vector(DrawRectangle.X, DrawRectangle.Height + DrawRectangle.Y);
 
             // This offset moves the screen position of (-2, 0) onto the corner at (X, Y + Height).
-            Vector offset = (pMax - pMin2) + pMinimum;
+            Vector offset = (screenOrigin - pMin2) + bottomLeft;
 
             _renderer.ScreenMatrix.Offset = offset;
 
@@ -180,50 +177,50 @@ namespace Dorlevel.Applications.FutonKago.Forms
             _renderer.PaperView.Add(_kagoPartialView);
 
             // グリッドレイヤー
-            _layer4 = new EnLayer("グリッド");
-            _layer4.Visibled.Value = false;
-            _kagoPartialView.Add(_layer4);
+            _gridLayer = new EnLayer("グリッド");
+            _gridLayer.Visibled.Value = false;
+            _kagoPartialView.Add(_gridLayer);
             // The grid is built from WorkData.N1 at this moment. If N1 changes, the grid, baskets
             // and slope line stay stale until this method runs again.
-            this.AddKagoGridEntity(_layer4);
-            addHeightGridEntity(_layer4);
+            this.AddKagoGridEntity(_gridLayer);
+            addHeightGridEntity(_gridLayer);
             
             // 地形
-            _layer0 = new EnLayer("地形");
-            _kagoPartialView.Add(_layer0);
-            addGroundEntity(_layer0);
+            _terrainLayer = new EnLayer("地形");
+            _kagoPartialView.Add(_terrainLayer);
+            addGroundEntity(_terrainLayer);
 
             // かご
-            _layer1 = new EnLayer("かご配置入力");
-            _kagoPartialView.Add(_layer1);
-            addKagoEntity(_layer1);
+            _kagoLayer = new EnLayer("かご配置入力");
+            _kagoPartialView.Add(_kagoLayer);
+            addKagoEntity(_kagoLayer);
 
             // かご
-            addKagoSlopeLine(_layer1);
+            addKagoSlopeLine(_kagoLayer);
 
             // 仮想擁壁
-            _layer2 = new EnLayer("仮想擁壁寸法入力");
-            _kagoPartialView.Add(_layer2);
-            addRetainingWallEntity(_layer2);
+            _retainingWallLayer = new EnLayer("仮想擁壁寸法入力");
+            _kagoPartialView.Add(_retainingWallLayer);
+            addRetainingWallEntity(_retainingWallLayer);
             // This layer is added and then hidden. No method in this class makes it visible again.
-            _layer2.Visibled.Value = false;
+            _retainingWallLayer.Visibled.Value = false;
 
             // 表示だけのレイヤー
             // 人
-            _layer3 = new EnLayer("人間");
-            _kagoPartialView.Add(_layer3);
-            addPeopleEntity(_layer3);
+            _peopleLayer = new EnLayer("人間");
+            _kagoPartialView.Add(_peopleLayer);
+            addPeopleEntity(_peopleLayer);
         }
 
         public void ChangePeopleVisible(bool value)
         {
-            _layer3.Visibled.Value = value;
+            _peopleLayer.Visibled.Value = value;
             _renderer.DrawEntities();
         }
 
         public void ChangeKagoGridVisible(bool value)
         {
-            _layer4.Visibled.Value = value;
+            _gridLayer.Visibled.Value = value;
             _renderer.DrawEntities();
         }
 
@@ -261,7 +258,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
         /// <summary>
         /// Draws a stick figure about 1.6 m tall, standing at x = -2 as a size reference. Its lines
-        /// go to _layer3 and not to the layer argument, so this method must run after _layer3 is
+        /// go to _peopleLayer and not to the layer argument, so this method must run after _peopleLayer is
         /// assigned.
         /// </summary>
         private void addPeopleEntity(IEnLayer layer)
@@ -274,16 +271,16 @@ namespace Dorlevel.Applications.FutonKago.Forms
             Vector p5 = Vector.Middle(p2, p3);
             Vector p6 = p5 + new Vector(0.3, 0.15);
             EnLine l1 = new EnLine(p0, p2, _peopleLinePen);
-            _layer3.Add(l1);
+            _peopleLayer.Add(l1);
             EnLine l2 = new EnLine(p1, p2, _peopleLinePen);
-            _layer3.Add(l2);
+            _peopleLayer.Add(l2);
             EnLine l3 = new EnLine(p2, p3, _peopleLinePen);
-            _layer3.Add(l3);
+            _peopleLayer.Add(l3);
             EnLine l4 = new EnLine(p5, p6, _peopleLinePen);
-            _layer3.Add(l4);
+            _peopleLayer.Add(l4);
             // The head is drawn with the terrain brush as its fill.
             EnEllipse l5 = new EnEllipse(p4, new SizeD(0.2, 0.2), MathUtils.ToRadians(0), _peopleLinePen, _terrainBrush);
-            _layer3.Add(l5);
+            _peopleLayer.Add(l5);
         }
 
 
@@ -330,7 +327,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             partialView.Add(line4);
         }
 
-        private void addRetainingWallEntity(IEntityContainer<IEntity> partialView)
+        private void addRetainingWallEntity(IEntityContainer<IEntity> layer)
         {
             EnPolygon ret = new EnPolygon(
                         new List<Vector>()
@@ -341,7 +338,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
                             new Vector(3, 0),
                             new Vector(-1, 0),
                         }, _kagoPen, _kagoBrush);
-            partialView.Add(ret);
+            layer.Add(ret);
         }
 
         /// <summary>
@@ -403,7 +400,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
         /// Draws 5 tiers of 2 baskets, each 1 m square. Tier r starts at x = r times N1, so the
         /// face follows the 1 : N1 slope.
         /// </summary>
-        private void addKagoEntity(IEntityContainer<IEntity> partialView)
+        private void addKagoEntity(IEntityContainer<IEntity> layer)
         {
             double n1 = this.WorkData.N1;
             int rowKagoCount_ = 5;
@@ -414,11 +411,11 @@ namespace Dorlevel.Applications.FutonKago.Forms
                 for (int columnIndex = 0; columnIndex < 2; columnIndex++)
                 {
                     EnPolygon kago = DrawingUtils.GetKagoPolygon(columnIndex + rowIndex * n1, rowIndex, 1, 1, kagoPen, kagoBrush);
-                    partialView.Add(kago);
+                    layer.Add(kago);
                 }
             }
         }
-        private void addGroundEntity(IEntityContainer<IEntity> partialView)
+        private void addGroundEntity(IEntityContainer<IEntity> layer)
         {
             Vector p0 = new Vector(0, 0);
             Vector t1 = new Vector(-groundSize.Width / 2, 0);
@@ -437,7 +434,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             terrain.Add(terrain.Last() + t4);
             terrain.Add(terrain.Last() + t5);
             terrain.Add(terrain[0]);
-            partialView.Add(new EnPolygon(terrain, _terrainPen, _terrainBrush));
+            layer.Add(new EnPolygon(terrain, _terrainPen, _terrainBrush));
         }
     }
 

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Dorlevel;
 
 namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 {
