@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Linq;
-using Dorlevel;
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Calc;
 using Dorlevel.Applications.FutonKago.Files;
-using Dorlevel.Drawing;
 using Dorlevel.Drawing.Matrix;
-using Dorlevel.Geometry;
 using Dorlevel.Drawing.Renderers;
 using Dorlevel.Applications.FutonKago.Forms.Drawers;
 using Dorlevel.Applications.FutonKago.Forms.ChildForms;
@@ -126,7 +122,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             //--
             _childForms.Add(InputFlowType.CalculationModel, new CalculationModelForm());
-            //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）④函体の設計
+            //全図図面(ﾀﾞﾌﾞﾙｸﾘｯｸ編集なし）④検討モデル
             _drawingDirectors.Add(InputFlowType.CalculationModel,
                 new AllDrawingDirector(_drawingPanelClientRectangle, _flowsClientRectangle, _childFormClientRectangle, _tempolaryApplicationData, _tempolaryResultData, _applicationFileData, getInputFlowOrderFunc(), getScreenMatrix()));
             UITools.SetEnterEventToKryptonNumericUpDownOnForm(_childForms[InputFlowType.CalculationModel] as Form);
@@ -173,20 +169,20 @@ namespace Dorlevel.Applications.FutonKago.Forms
             {
                 if (childForm is Form)
                 {
-                    (childForm as Form).SizeChanged += childFormLocationChanged;
+                    (childForm as Form).SizeChanged += childFormSizeChanged;
                     (childForm as Form).TopLevel = false;
                     parentControl.Controls.Add(childForm as Form);
                     (childForm as Form).Hide();
-                    (childForm as Form).VisibleChanged += ChildFormManager_VisibleChanged;
+                    (childForm as Form).VisibleChanged += childFormVisibleChanged;
                 }
                 childForm.RequestChangeDrawing += childFormRequestChangeDrawing;
                 childForm.BeforeClose += childFormClosing;
-                childForm.RequestCalculate += childFromRequestCalculate;
+                childForm.RequestCalculate += childFormRequestCalculate;
                 childForm.Saving += childFormSaving;
             }
         }
 
-        private void ChildFormManager_VisibleChanged(object sender, EventArgs e)
+        private void childFormVisibleChanged(object sender, EventArgs e)
         {
             if (!((Form)sender).Visible)
             {
@@ -215,7 +211,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             _mainForm.UpdateMasterData(args.TempolaryApplicationData, args.TempolaryResultData);
         }
 
-        private void childFromRequestCalculate(object sender, RequestCalculateEventArgs args)
+        private void childFormRequestCalculate(object sender, RequestCalculateEventArgs args)
         {
             recalculate();
             // The caller reads the result from args once the handler returns. If the placement is
@@ -237,8 +233,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             string errorMessage;
             if (FutonKagoCalculator.GetCalculatableBlockPlacement(_tempolaryApplicationData.Value, out errorMessage))
             {
-                FutonKagoApplicationResultData resultData = _calculator.Calc(_tempolaryApplicationData.Value);
-                _tempolaryResultData.Value = resultData;
+                _tempolaryResultData.Value = _calculator.Calc(_tempolaryApplicationData.Value);
                 // Opening the result screen with a calculatable placement is the only way progress
                 // is marked as Calculated.
                 if (_opendFormInputFlowType == InputFlowType.CalculationResults)
@@ -327,9 +322,6 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             if (args.DialogResult == DialogResult.OK)
             {
-                int currentInputFlowStepIndex = _inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep];
-                int openedFormIndex = _inputFlowOrder[_opendFormInputFlowType];
-
                 // OK advances progress only as far as the step after the confirmed form. Steps
                 // whose load cases are off are skipped.
                 MoveNextFlow(_opendFormInputFlowType);
@@ -352,7 +344,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
         private void MoveNextFlow(InputFlowType inputFlowType)
         {
-            InputFlowType nextInputFlowType = getFlowEnableList(inputFlowType, true);
+            InputFlowType nextInputFlowType = getEnabledFlowType(inputFlowType, true);
             // A result of Start is treated as no step to move to.
             if (nextInputFlowType != InputFlowType.Start)
             {
@@ -375,38 +367,38 @@ namespace Dorlevel.Applications.FutonKago.Forms
             return GetFlowButtonsEnableAtFirst()[_inputFlowOrder[inputFlowType] - 1];
         }
 
-        private InputFlowType getFlowEnableList(InputFlowType value, bool nextFlow)
+        private InputFlowType getEnabledFlowType(InputFlowType value, bool nextFlow)
         {
-            InputFlowType tempInputFlowType;
+            InputFlowType candidateFlowType;
             // Calculated is the last step and has no successor, so it is used as is instead of
             // indexing one past the end.
             if (value == InputFlowType.Calculated)
             {
-                tempInputFlowType = value;
+                candidateFlowType = value;
             }
             else
             {
 
                 if (nextFlow)
                 {
-                    tempInputFlowType = _inputFlowIndexArray[_inputFlowOrder[value] + 1];
+                    candidateFlowType = _inputFlowIndexArray[_inputFlowOrder[value] + 1];
                 }
                 else
                 {
-                    tempInputFlowType = _inputFlowIndexArray[_inputFlowOrder[value]];
+                    candidateFlowType = _inputFlowIndexArray[_inputFlowOrder[value]];
 
                 }
             }
             InputFlowType resultFlowType;
             // This compares enum values directly, so it assumes the InputFlowType numeric values
             // ascend in flow order. The later of current progress and the candidate step wins.
-            if (_inputFlowIndexArray[_inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep]] >= tempInputFlowType)
+            if (_inputFlowIndexArray[_inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep]] >= candidateFlowType)
             {
                 resultFlowType = _inputFlowIndexArray[_inputFlowOrder[_applicationFileData.Value.CurrentInputFlowStep]];
             }
             else
             {
-                resultFlowType = tempInputFlowType;
+                resultFlowType = candidateFlowType;
 
             }
             // The skips are checked in flow order. If earth pressure, front water, and both uplift
@@ -433,13 +425,13 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void childFormRequestChangeDrawing(object sender, EventArgs e)
         {
             ReDraw();
-            // Editing the structure step can change which optional steps apply, so the flow
+            // Editing the calculation model step can change which optional steps apply, so the flow
             // buttons are refreshed.
             if (_opendFormInputFlowType == InputFlowType.CalculationModel)
                 _mainForm?.SetFlowButtons();
         }
 
-        private void childFormLocationChanged(object sender, EventArgs e)
+        private void childFormSizeChanged(object sender, EventArgs e)
         {
             // Size changes can fire while no step is open. In that case the stored rectangle is
             // left unchanged, as it is for the two forms that reserve no drawing space. Otherwise
@@ -535,27 +527,27 @@ namespace Dorlevel.Applications.FutonKago.Forms
             bool[] flowButtonsEnable = new bool[_mainForm.FlowButtonCount];
             // The progress step is resolved without advancing, so a skipped optional step is
             // pushed on to the next applicable one before buttons are enabled.
-            int tempIndex = _inputFlowOrder[getFlowEnableList(_applicationFileData.Value.CurrentInputFlowStep, false)];
+            int progressIndex = _inputFlowOrder[getEnabledFlowType(_applicationFileData.Value.CurrentInputFlowStep, false)];
             flowButtonsEnable[0] = true;
             for (int i = 1; i < flowButtonsEnable.Length; i++)
             {
-                // Buttons below the progress index are enabled. For example, tempIndex 4 enables
+                // Buttons below the progress index are enabled. For example, progressIndex 4 enables
                 // slots 0 to 3.
-                flowButtonsEnable[i] = (i < tempIndex);
+                flowButtonsEnable[i] = (i < progressIndex);
             }
             // Optional steps up to the progress point follow their load-case switches, overriding
             // the plain range above.
             if (_tempolaryApplicationData.Value != null)
             {
-                if (_inputFlowOrder[InputFlowType.BackSoil] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.BackSoil] <= progressIndex)
                 {
                     flowButtonsEnable[_inputFlowOrder[InputFlowType.BackSoil] - 1] = _tempolaryApplicationData.Value.ConsidersEarthPressure;
                 }
-                if (_inputFlowOrder[InputFlowType.Water] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.Water] <= progressIndex)
                 {
                     flowButtonsEnable[_inputFlowOrder[InputFlowType.Water] - 1] = _tempolaryApplicationData.Value.ConsidersFrontWater;
                 }
-                if (_inputFlowOrder[InputFlowType.Fluid] <= tempIndex)
+                if (_inputFlowOrder[InputFlowType.Fluid] <= progressIndex)
                 {
                     flowButtonsEnable[_inputFlowOrder[InputFlowType.Fluid] - 1] = (_tempolaryApplicationData.Value.ConsidersFruid || _tempolaryApplicationData.Value.CalculatesTractive);
                 }
@@ -737,16 +729,16 @@ namespace Dorlevel.Applications.FutonKago.Forms
             IChildForm childForm = _childForms[InputFlowType.Structure];
             if (childForm is Form)
             {
-                (childForm as Form).SizeChanged += childFormLocationChanged;
+                (childForm as Form).SizeChanged += childFormSizeChanged;
                 (childForm as Form).TopLevel = false;
                 parent.Controls.Add(childForm as Form);
                 (childForm as Form).Hide();
-                (childForm as Form).VisibleChanged += ChildFormManager_VisibleChanged;
+                (childForm as Form).VisibleChanged += childFormVisibleChanged;
             }
             UITools.SetEnterEventToKryptonNumericUpDownOnForm(childForm as Form);
             childForm.RequestChangeDrawing += childFormRequestChangeDrawing;
             childForm.BeforeClose += childFormClosing;
-            childForm.RequestCalculate += childFromRequestCalculate;
+            childForm.RequestCalculate += childFormRequestCalculate;
             childForm.Saving += childFormSaving;
             // Applies to every form, not only the replaced one.
             SetHaveToRecalculate(resultTableVisible);

@@ -1,7 +1,6 @@
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Files;
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
