@@ -1,5 +1,4 @@
 using Dorlevel.Applications.FutonKago.Data;
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -51,7 +51,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Billboard
         {
             List<string[]> lines = new List<string[]>();
             bool calculated = result != null && result.HasCalculated;
-            bool fs = data.OverturningEvaluateMethod == ReferencesBookType.Jakago || data.OverturningEvaluateMethod == ReferencesBookType.TMY;
+            bool checksFs = data.OverturningEvaluateMethod == ReferencesBookType.Jakago || data.OverturningEvaluateMethod == ReferencesBookType.TMY;
             // A quadrangle wall, and any wall under the TMY reference, is checked as one body, on the first row only.
             bool eachRow = data.KagoMethod == KagoMethodType.Manual && data.ReferenceBook != ReferencesBookType.TMY;
             int count = eachRow ? data.N : 1;
@@ -61,11 +61,11 @@ namespace Dorlevel.Applications.FutonKago.Forms.Billboard
                 string stair = eachRow ? " (" + (i + 1) + "段目)" : "";
                 // These test the distance d from the toe, which must reach the limit; the others
                 // test the eccentricity e, which must stay within it.
-                bool d = data.OverturningEvaluateMethod == ReferencesBookType.TMY ||
+                bool checksD = data.OverturningEvaluateMethod == ReferencesBookType.TMY ||
                     (data.OverturningEvaluateMethod == ReferencesBookType.Dourodokou && row != null && row.Alpha < 0);
-                lines.Add(line("転倒 " + (d ? "d" : "e") + stair, row != null, () => row.Overturning.DorE, d ? "≧ " : "≦ ",
+                lines.Add(line("転倒 " + (checksD ? "d" : "e") + stair, row != null, () => row.Overturning.DorE, checksD ? "≧ " : "≦ ",
                     () => row.Overturning.ToleranceDorE, () => row.Overturning.SafeDorE));
-                if (fs)
+                if (checksFs)
                 {
                     lines.Add(line("転倒 Fs" + stair, row != null, () => row.Overturning.Fs, "≧ ", () => data.OverturningSafetyFactor, () => row.Overturning.SafeFs));
                 }

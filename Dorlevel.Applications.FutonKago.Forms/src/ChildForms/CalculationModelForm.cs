@@ -3,7 +3,6 @@ using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Files;
 using Dorlevel.Applications.FutonKago.Forms.Drawers;
 using Dorlevel.Applications.FutonKago.Forms.ReferenceForms;
-using Dorlevel.ComponentModel;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -312,7 +311,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             verticalForceCheck.Checked = _tempolaryAppData.ConsidersWaterPressureVerticalForce;
             fluidCheck.Checked = _tempolaryAppData.ConsidersFruid;
 
-            // Back soil is optional only for a gravity wall (土留め). For any other wall, the same-text label is shown
+            // Back soil is optional only for a gravity wall (重力式). For any other wall, the same-text label is shown
             // in place of the disabled check.
             backSoilCheck.Enabled =_tempolaryAppData.RetainingWall == RetainingWallType.Gravity;
             displaySoilLabel.Visible = !backSoilCheck.Enabled;
@@ -333,10 +332,10 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
         private void DrawModel()
         {
             //検討条件の特性値を作成するために内部条件を作る
-            _appData = (FutonKagoApplicationData)Dorlevel.DeepCopyUtils.DeepCopy(_tempolaryAppData);
+            _appData = Dorlevel.DeepCopyUtils.DeepCopy(_tempolaryAppData);
             // Both copies are deep, so the prototype values below never overwrite the user's
             // _tempolaryAppData.
-            _resultData = (FutonKagoApplicationResultData)Dorlevel.DeepCopyUtils.DeepCopy(_tempolaryResultData);
+            _resultData = Dorlevel.DeepCopyUtils.DeepCopy(_tempolaryResultData);
             if (_appData.KagoMethod == KagoMethodType.Manual) //モデル図だと布団篭法の場合「土留め」ではなく「擁壁をする」でみたいので
             {
                 if(_appData.RetainingWall == RetainingWallType.Free)
