@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using Dorlevel;
-
 namespace Dorlevel.Applications.FutonKago.Forms
 {
     public class DataManager

@@ -1,7 +1,5 @@
 using Dorlevel.ComponentModel;
 using System;
-using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Dorlevel.Applications.FutonKago.Forms

@@ -146,7 +146,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private void onResize()
         {
             setClientRectangles();
-            updateResultTable();
+            updateResultTableRectangle();
             _childFormManager.ReDraw();
         }
 
@@ -216,7 +216,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
         private void drawingRectangleCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            _canDrawingRectangle = drawingRectangleCheckBox.Checked;
+            _showsDrawingRectangle = drawingRectangleCheckBox.Checked;
             drawingPanel.Invalidate();
         }
 

@@ -3,17 +3,11 @@ using ComponentFactory.Krypton.Toolkit;
 using Dorlevel.Applications.FutonKago.Data;
 using Dorlevel.Applications.FutonKago.Esty;
 using Dorlevel.Applications.FutonKago.Files;
-using Dorlevel.Applications.FutonKago.Forms.ChildForms;
 using Dorlevel.Applications.FutonKago.Forms.Drawers;
-using Dorlevel.Applications.FutonKago.Forms.Properties;
-using Dorlevel.Drawing.Entities;
 using Dorlevel.Drawing.Renderers;
 using Dorlevel.Geometry;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing.Drawing2D;
-using System.Runtime.Remoting;
 using System.IO;
 using Dorlevel.Drawing;
 using System.Drawing;
@@ -56,7 +50,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
         /// </summary>
         private bool _cancelEvent = true;
         private RecentFileInfo _recentFileInfo = new RecentFileInfo();
-        private bool _canDrawingRectangle;
+        private bool _showsDrawingRectangle;
 
         private string _currentFileName = "";
 
@@ -283,8 +277,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // The background color is read from the drawing settings by key.
             _renderer.BackColor = DrawTools2.Get<Color>("背景色");
             _renderer.PaperView.Caption = "用紙";
-            EnLayer layer = new EnLayer("L1");
-            _renderer.PaperView.Add(layer);
+            _renderer.PaperView.Add(new EnLayer("L1"));
 
             _drawingDirector = new SharedObject<IDrawingDirector>();
 
@@ -360,9 +353,9 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             // A property cannot be passed by ref, so the setting is copied to a local, loaded, and
             // then written back to the application data.
-            TankaSetting tank = _applicationData.Value.TankaSetting;
-            TankaSettingFile.LoadFixed(ref tank);
-            _applicationData.Value.TankaSetting = tank;
+            TankaSetting tankaSetting = _applicationData.Value.TankaSetting;
+            TankaSettingFile.LoadFixed(ref tankaSetting);
+            _applicationData.Value.TankaSetting = tankaSetting;
 
         }
 
@@ -434,7 +427,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             // This outlines the main drawing area with the blue pen. It is used as a layout aid
             // toggled from the developer tab.
-            if (_canDrawingRectangle)
+            if (_showsDrawingRectangle)
             {
                 e.Graphics.DrawRectangle(_drawingRectLinePen, _mainDrawingRectangle.Value);
             }
@@ -464,7 +457,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
 
             drawingPanel.Focus();
         }
-        void updateResultTable()
+        void updateResultTableRectangle()
         {
             // The table is anchored 4 px inside the panel's right edge and 20 px from the top. For
             // example, with a panel whose right edge is 1000 and a table 300 wide, left = 1000 −
@@ -493,7 +486,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             _tableDrawer.SetTableLayout(tbl);
             // The placement is computed after the layout for the new table is set, so it uses the
             // new table's size.
-            updateResultTable();
+            updateResultTableRectangle();
         }
 
         public void UpdateDrawingResultTable()
