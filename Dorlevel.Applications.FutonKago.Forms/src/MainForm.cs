@@ -65,7 +65,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
         private Brush arrowBrush = new SolidBrush(Color.FromArgb(255, 180, 180, 180));
         readonly Color DefaultFlowButtonBackColor = Color.FromArgb(255, 230, 250, 255);
         readonly Color ActiveFlowButtonBackColor = Color.FromArgb(255, 170, 250, 255);
-        public readonly Brush ResultTableBackBrash = new SolidBrush(Color.FromArgb(255, 240, 240, 255));
+        public readonly Brush ResultTableBackBrush = new SolidBrush(Color.FromArgb(255, 240, 240, 255));
 
         private Rectangle _resultTableDrawingRectangle = Rectangle.Empty;
 
@@ -374,7 +374,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             if (_childFormManager.HasCalculated && !resultTableUnvislbleRadioButton.Checked &&
                 _tableDrawer.DrawingTable != null &&_tempolaryResultData.Value.HasCalculated)
             {
-                _tableDrawer.DrawingTable.TableBackBrush = ResultTableBackBrash;
+                _tableDrawer.DrawingTable.TableBackBrush = ResultTableBackBrush;
                 // The table is drawn at the stored location. The stored rectangle is then replaced
                 // by the rectangle the drawer actually used, so the mode text below lines up with
                 // the table as drawn.
@@ -481,7 +481,7 @@ namespace Dorlevel.Applications.FutonKago.Forms
             // then overwritten from the temporary data being edited.
             DrawingTable tbl = ResultDrawingTableCreator.Create(_applicationData.Value, _resultData.Value);
             _tableDrawer.DrawingTable = tbl;
-            ResultDrawingTableCreator.UpadteCells(_tableDrawer.DrawingTable, 
+            ResultDrawingTableCreator.UpdateCells(_tableDrawer.DrawingTable, 
                 _tempolaryApplicationData.Value, _tempolaryResultData.Value);
             _tableDrawer.SetTableLayout(tbl);
             // The placement is computed after the layout for the new table is set, so it uses the

@@ -23,14 +23,14 @@ namespace Dorlevel.Applications.FutonKago.Forms.Billboard
             {
                 table.Texts[0, c] = Headers[c];
             }
-            UpadteCells(table, data, result);
+            UpdateCells(table, data, result);
             return table;
         }
 
         /// <summary>
         /// Writes the checks of result into the lines the table has; checks beyond them are left out.
         /// </summary>
-        public static void UpadteCells(DrawingTable table, FutonKagoApplicationData data, FutonKagoApplicationResultData result)
+        public static void UpdateCells(DrawingTable table, FutonKagoApplicationData data, FutonKagoApplicationResultData result)
         {
             List<string[]> lines = GetCheckLines(data, result);
             for (int r = 1; r < table.RowCount; r++)

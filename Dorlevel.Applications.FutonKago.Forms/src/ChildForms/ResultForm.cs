@@ -22,7 +22,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.ChildForms
             resultListView.View = View.Details;
             resultListView.FullRowSelect = true;
             resultListView.GridLines = true;
-            resultListView.BackColor = ((SolidBrush)mainForm.ResultTableBackBrash).Color;
+            resultListView.BackColor = ((SolidBrush)mainForm.ResultTableBackBrush).Color;
             foreach (string header in ResultDrawingTableCreator.Headers)
             {
                 resultListView.Columns.Add(header, header == ResultDrawingTableCreator.Headers[0] ? 150 : 66);
