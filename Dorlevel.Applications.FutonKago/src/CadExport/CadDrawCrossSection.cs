@@ -135,8 +135,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			drawWaterLeft();
 			drawWaterRight();
 
-			gcr5.SetPropLayer(5);
-			gcr5.SetPropLineType(m_linetype[6]);
+			gcr5.SetPropLayer((int)Layer.Frame);
+			gcr5.SetPropLineType(m_linetype[(int)LineType.Text]);
 
 			double strCenterX = m_ox + width / 2;
 			// The title sits a further TITLEUNDERSPACE above the dimension line, centred on the
@@ -669,8 +669,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		private void drawWall_RoadGravity()
 		{
-			m_gcr5.SetPropLayer(0);
-			m_gcr5.SetPropLineType(m_linetype[ 0 ]);
+			m_gcr5.SetPropLayer((int)Layer.Structure);
+			m_gcr5.SetPropLineType(m_linetype[ (int)LineType.Structure ]);
 
 			// Horizontal run of the sloped front face over the full height.
 			double slopeWidth = m_data.H1 * m_data.N1;
@@ -689,8 +689,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.AddPoint(p0);
 			m_gcr5.EntryShape();
 
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 
 			// 平寸法
@@ -728,8 +728,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		private void drawWall_RoadLeaning()
 		{
-			m_gcr5.SetPropLayer(0);
-			m_gcr5.SetPropLineType(m_linetype[0]);
+			m_gcr5.SetPropLayer((int)Layer.Structure);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Structure]);
 
 			double slopeWidth = m_data.H1 * m_data.N1;
 
@@ -747,8 +747,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.AddPoint(p0);
 			m_gcr5.EntryShape();
 
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 
 			// 平寸法
@@ -779,8 +779,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		private void drawWall_BlockLeaning()
 		{
-			m_gcr5.SetPropLayer(0);
-			m_gcr5.SetPropLineType(m_linetype[0]);
+			m_gcr5.SetPropLayer((int)Layer.Structure);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Structure]);
 			// Bad sizes leave the sheet with no wall, but the other parts are still drawn.
 			if (m_data.H <= 0 || m_data.B <= 0 || m_data.N1 < 0 || m_data.N <=0)
 			{
@@ -828,8 +828,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			// 寸法線とか
 
 
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			// 平寸法
 			double width1 = m_ox + (m_data.N - 1) * m_data.H * m_data.N1;
@@ -912,8 +912,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		private void drawWall_BlockGravity()
 		{
-			m_gcr5.SetPropLayer(0);
-			m_gcr5.SetPropLineType(m_linetype[0]);
+			m_gcr5.SetPropLayer((int)Layer.Structure);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Structure]);
 			if (m_data.H <= 0 || m_data.B <= 0 || m_data.TopN <= 0 || m_data.N <= 0)
 			{
 				// データが異常
@@ -946,8 +946,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 
 			// 寸法線とか
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			// 平寸法
 			double width1 = m_ox + (m_data.N - 1) * m_data.B * 0.5;
@@ -1015,8 +1015,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 		private void drawWall_BlockFree()
 		{
-			m_gcr5.SetPropLayer(0);
-			m_gcr5.SetPropLineType(m_linetype[0]);
+			m_gcr5.SetPropLayer((int)Layer.Structure);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Structure]);
 			if (m_data.H <= 0 || m_data.B <= 0 || m_data.N1 < 0 || m_data.N <= 0)
 			{
 				// データが異常
@@ -1063,8 +1063,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 
 			// 背面盛土斜線
-			m_gcr5.SetPropLayer(1);
-			m_gcr5.SetPropLineType(m_linetype[1]);
+			m_gcr5.SetPropLayer((int)Layer.Ground);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Ground]);
 			m_gcr5.DrawLine(right + m_ox + m_data.BackBorderLine.Last().X,//  背面盛土斜線
 						   m_oy + m_data.BackBorderLine.Last().Y,
 						   right + m_ox + m_resultData.KagoPlacementPolygons.Last()[3].X,
@@ -1072,8 +1072,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 
 
 			// 寸法線とか
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 
 			// 水平寸法
@@ -1139,8 +1139,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				return;
 			}
 
-			m_gcr5.SetPropLayer(1);
-			m_gcr5.SetPropLineType(m_linetype[1]);
+			m_gcr5.SetPropLayer((int)Layer.Ground);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Ground]);
 
 
 			// 地表
@@ -1175,8 +1175,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.AddPoint(pp);
 			m_gcr5.EntryShape();
 
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			// 左垂直寸法
 			m_gcr5.DrawSizeLineV(pp.X, m_oy, pp.Y, -DIMLINE_LEN, DimensionTextUnit.Meter, DEGITNUM);
@@ -1226,8 +1226,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 		private void drawGroundLeftSide()
 		{
 			// 後ではレイヤセット殺されるから、かまう事あらへん
-			m_gcr5.SetPropLayer(1);
-			m_gcr5.SetPropLineType(m_linetype[1]);
+			m_gcr5.SetPropLayer((int)Layer.Ground);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Ground]);
 			// The front ground is drawn only when there is front water and a positive Df. The
 			// front water level is measured from the top of that ground.
 			if (m_data.Df <= 0 || !m_data.ConsidersFrontWater)
@@ -1252,8 +1252,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.EntryShape();
 
 			// 寸法線とか
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			// 右垂直寸法
 			m_gcr5.DrawSizeLineV(pl.X, m_oy, m_oy + m_data.Df,
@@ -1267,8 +1267,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				return;
 			}
 			// 後ではレイヤセット殺されるから、かまう事あらへん
-			m_gcr5.SetPropLayer(2);
-			m_gcr5.SetPropLineType(m_linetype[2]);
+			m_gcr5.SetPropLayer((int)Layer.Water);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Water]);
 			if (m_data.Hd <= 0)
 			{
 				return;
@@ -1294,8 +1294,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.EntryShape();
 
 			// 寸法線とか
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			// 右垂直寸法
 			m_gcr5.DrawSizeLineV(pr.X, m_oy + m_data.Df, pr.Y,
@@ -1339,8 +1339,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 				return;
 			}
 
-			m_gcr5.SetPropLayer(2);
-			m_gcr5.SetPropLineType(m_linetype[2]);
+			m_gcr5.SetPropLayer((int)Layer.Water);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.Water]);
 
 			m_gcr5.CreateLine();
 			m_gcr5.AddPoint(crsLeft);
@@ -1348,8 +1348,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
 			m_gcr5.EntryShape();
 
 			// 寸法線
-			m_gcr5.SetPropLayer(3);
-			m_gcr5.SetPropLineType(m_linetype[3]);
+			m_gcr5.SetPropLayer((int)Layer.DimLine);
+			m_gcr5.SetPropLineType(m_linetype[(int)LineType.DimLine]);
 
 			m_gcr5.DrawSizeLineV(crsRight.X, m_oy, m_oy + y,
 				-.75, DimensionTextUnit.Meter, DEGITNUM);

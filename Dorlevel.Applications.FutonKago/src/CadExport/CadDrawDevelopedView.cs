@@ -83,8 +83,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
         //---------------------------------
         private double draw_Title()
         {
-            m_gcr5.SetPropLayer( 5 );
-            m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+            m_gcr5.SetPropLayer( (int)Layer.Frame );
+            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
             //
             double x = m_width / 2;
             double y = m_height - cnvSizeFromMeter( TITLE_TOP_SPACE );
@@ -101,7 +101,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             //
             if( debugDisp )
             {
-                m_gcr5.SetPropLineType( m_linetype[ 4 ] );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.TableLine ] );
                 m_gcr5.DrawRectangle( 0, m_height - title_h, m_width, title_h );
             }
 
@@ -150,8 +150,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             double sTop = m_height - title_h - block_h - cnvSizeFromMeter( cad_block_h );
 
             //ブロック割を書く
-            m_gcr5.SetPropLayer( 0 );
-            m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+            m_gcr5.SetPropLayer( (int)Layer.Structure );
+            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
             // Only the first corner of each placement polygon is used; each block is drawn as a B
             // by H rectangle from there.
             for( var sec = 0; sec < m_resultData.KagoPlacementPolygons.Count; sec++ )
@@ -172,8 +172,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             }
 
             //断面図タイトルを入れる
-            m_gcr5.SetPropLayer( 5 );
-            m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+            m_gcr5.SetPropLayer( (int)Layer.Frame );
+            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
             double titleY = sTop + block_h + cnvSizeFromMeter( cad_block_h ) / 2 + cnvSizeFromMeter( cad_block_fontsize ) / 2;
             m_gcr5.CreateText( "断面図", sx, titleY, cad_block_fontsize, cad_block_fontsize, TextOffset.MIDDLE, 0, 0 );
             m_gcr5.EntryShape();
@@ -181,8 +181,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             block_h += cnvSizeFromMeter( cad_block_h );
             if( debugDisp )
             {
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 4 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.TableLine ] );
                 m_gcr5.DrawRectangle( sLeft, sTop, block_w, block_h );
             }
         }
@@ -244,7 +244,7 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             //タイトル
             m_gcr5.CreateText( "正面図", m_width / 2 + m_width / 4, sy + front_h + cnvSizeFromMeter( block_h ) / 2 + cnvSizeFromMeter( cad_block_font ) / 2, cad_block_font, cad_block_font, TextOffset.MIDDLE, 0, 0 );
             m_gcr5.EntryShape();
-            m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
             if( m_data.ReferenceBook == ReferencesBookType.Jakago )
             {
                 //布団かご正面図
@@ -289,8 +289,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 hakoW = last;
                             }
                             bool isHidden = false;
-                            m_gcr5.SetPropLayer( 0 );
-                            m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                            m_gcr5.SetPropLayer( (int)Layer.Structure );
+                            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                             // Jakago front view: a block whose right end is at or left of the left cut
                             // lies wholly in the cut-away zone.
                             if( fx + hakoW <= m_data.DepthEdgeCut[ stage ].Left )
@@ -325,8 +325,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                 m_gcr5.DrawRectangle( sx + fx, sy + fy, hakoW, m_data.H );
                             }
 
-                            m_gcr5.SetPropLayer( 6 );
-                            m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                            m_gcr5.SetPropLayer( (int)Layer.Number );
+                            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                             if( !isHidden )
                             {
                                 m_gcr5.CreateText( idNum.ToString(), sx + fx + hakoW / 2, sy + fy + m_data.H / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
@@ -390,11 +390,11 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                     fx = m_data.L - Convert.ToDouble( depthOffset );
                                 }
                             }
-                            m_gcr5.SetPropLayer( 0 );
-                            m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                            m_gcr5.SetPropLayer( (int)Layer.Structure );
+                            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                             m_gcr5.DrawRectangle( sx + fx, sy + fy, m_data.L, m_data.H );
-                            m_gcr5.SetPropLayer( 6 );
-                            m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                            m_gcr5.SetPropLayer( (int)Layer.Number );
+                            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                             m_gcr5.CreateText( idNum.ToString(), sx + fx + m_data.L / 2, sy + fy + m_data.H / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                             m_gcr5.EntryShape();
                         }
@@ -406,8 +406,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             if( debugDisp )
             {
 
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 4 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.TableLine ] );
                 m_gcr5.DrawRectangle( sx, sy, front_w, front_h );
             }
 
@@ -518,8 +518,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             material_h += cnvSizeFromMeter( under_space ) * 2;
             if( debugDisp )
             {
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 4 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.TableLine ] );
                 m_gcr5.DrawRectangle( 0, sy, m_width, material_h );
             }
 
@@ -537,8 +537,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             double setback = 20;    //段ごとに空ける間隔
             double hakoNumCadW = 10;//段番号の文字サイズ
             //
-            m_gcr5.SetPropLayer( 5 );
-            m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+            m_gcr5.SetPropLayer( (int)Layer.Frame );
+            m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
             // Drops by the caption height so the "平面図" text sits above the first tier.
             sy -= cnvSizeFromMeter( hakoNumCadW );
             m_gcr5.CreateText( "平面図", m_width / 2.0 + m_width / 4.0, sy + cnvSizeFromMeter( hakoNumCadW ), hakoNumCadW, hakoNumCadW, TextOffset.MIDDLE, 0, 0 );
@@ -584,13 +584,13 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             if( m_data.ReferenceBook != ReferencesBookType.Jakago )
             {
                 //ブロック描画
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                 //布団かご 従来の平の布団かご
                 for( var stage = m_data.DepthExist.Count - 1; stage > -1; stage-- )
                 {
-                    m_gcr5.SetPropLayer( 5 );
-                    m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                    m_gcr5.SetPropLayer( (int)Layer.Frame );
+                    m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                     m_gcr5.CreateText( "(" + ( stage + 1 ).ToString() + "段目)", sx - cnvSizeFromMeter( hakoNumCadW ), sy, hakoNumCadW, hakoNumCadW, TextOffset.RIGHT, 0, 0 );
                     m_gcr5.EntryShape();
                     for( var tran = m_data.DepthExist[ stage ].Count - 1; tran > -1; tran-- )
@@ -612,8 +612,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                         {
                             if( m_data.DepthExist[ stage ][ tran ][ train ] )
                             {
-                                m_gcr5.SetPropLayer( 0 );
-                                m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                                 m_gcr5.DrawRectangle( sx + fx + ( train * m_data.L ), sy, m_data.L, m_data.B );
                                 if( m_data.ReferenceBook == ReferencesBookType.TMY )
                                 {   //合い決めの線を描く
@@ -625,8 +625,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                     m_gcr5.EntryShape();
                                 }
                                 string numStr = planeExistNum[ stage ][ tran ][ train ].ToString();
-                                m_gcr5.SetPropLayer( 6 );
-                                m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                                m_gcr5.SetPropLayer( (int)Layer.Number );
+                                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                                 m_gcr5.CreateText( numStr, sx + fx + m_data.L / 2 + ( train * m_data.L ), sy + m_data.B / 2 + cnvSizeFromMeter( NUM_STRSIZE ) / 2, NUM_STRSIZE, NUM_STRSIZE, TextOffset.MIDDLE, 0, 0 );
                                 m_gcr5.EntryShape();
                             }
@@ -640,13 +640,13 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             else
             {
                 //ブロック描画
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                 //布団かご:布団かごの場合ブロックを調整を行う
                 for( var stage = m_data.DepthExist.Count - 1; stage > -1; stage-- )
                 {
-                    m_gcr5.SetPropLayer( 0 );
-                    m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                    m_gcr5.SetPropLayer( (int)Layer.Structure );
+                    m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                     m_gcr5.CreateText( "(" + ( stage + 1 ).ToString() + "段目)", sx - cnvSizeFromMeter( hakoNumCadW ), sy, hakoNumCadW, hakoNumCadW, TextOffset.RIGHT, 0, 0 );
 
                     m_gcr5.EntryShape();
@@ -698,15 +698,15 @@ namespace Dorlevel.Applications.FutonKago.CadExport
                                     isHidden = true;
                                 }
                                 //図面を描く
-                                m_gcr5.SetPropLayer( 0 );
-                                m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                                 if( isHidden == false )
                                 {
                                     m_gcr5.DrawRectangle( sx + fx, sy, hakoW, m_data.B );
                                 }
                                 string numStr = planeExistNum[ stage ][ tran ][ train ].ToString();
-                                m_gcr5.SetPropLayer( 6 );
-                                m_gcr5.SetPropLineType( m_linetype[ 6 ] );
+                                m_gcr5.SetPropLayer( (int)Layer.Number );
+                                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Text ] );
                                 //文字を描く
                                 if( isHidden == false )
                                 {
@@ -731,8 +731,8 @@ namespace Dorlevel.Applications.FutonKago.CadExport
             plane_h += cnvSizeFromMeter( under_space );
             if( debugDisp )
             {
-                m_gcr5.SetPropLayer( 0 );
-                m_gcr5.SetPropLineType( m_linetype[ 0 ] );
+                m_gcr5.SetPropLayer( (int)Layer.Structure );
+                m_gcr5.SetPropLineType( m_linetype[ (int)LineType.Structure ] );
                 m_gcr5.DrawRectangle( 0, sy, m_width, plane_h );
             }
 
