@@ -224,7 +224,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 					vector5 = vector4;
 					vector6 = vector5 + new Vector(resultData.EachRow[0].Doatsu.MaxDoatsu().Bq2, 0.0);
 				}
-				var text2 = string.Format(string.Format("Bq2={0:0}", resultData.EachRow[0].Doatsu.MaxDoatsu().Bq2 * 1000.0));
+				var text2 = string.Format("Bq2={0:0}", resultData.EachRow[0].Doatsu.MaxDoatsu().Bq2 * 1000.0);
 				var enHorizontalDimensionLine3 = new EnHorizontalDimensionLine(vector5, vector6, y, text2, DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
 				{
 					DistanceOfAssistLine = DrawTools2.Get<double>("寸法線-補助線離れ") / ScreenScale,
@@ -248,7 +248,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				// z is measured downward from the upper right corner of the polygon on the water
 				// side.
 				var p4 = new Vector(upperRightPoint.X, upperRightPoint.Y - z);
-				var text3 = string.Format(string.Format("z={0}", MathUtils.RoundOff(z * 1000.0, 0, 1E-08)));
+				var text3 = string.Format("z={0}", MathUtils.RoundOff(z * 1000.0, 0, 1E-08));
 				// The negative text distance places the z label on the other side of the dimension
 				// line from the default.
 				var enVerticalDimensionLine2 = new EnVerticalDimensionLine(new Vector(p4.X + 1.0 / ScreenScale / PaperScreen, p4.Y), new Vector(upperRightPoint.X + 1.0 / ScreenScale / PaperScreen, upperRightPoint.Y), upperRightPoint.X + 20.0 / ScreenScale / PaperScreen, text3, DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
@@ -296,7 +296,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			}
 			// The lower end of the fluid range is Df when it is positive and zero otherwise.
 			double dfHeight = 0.0;
-			if (_applicationData.Value.Df > 1E-05 && _applicationData.Value.Df > 1E-05)
+			if (_applicationData.Value.Df > 1E-05)
 			{
 				dfHeight = _applicationData.Value.Df;
 			}

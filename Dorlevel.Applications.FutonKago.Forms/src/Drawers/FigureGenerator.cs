@@ -59,7 +59,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				string addon = isForReport ? "Df={0}" : "{0}";
 
 				var sub = new EnVerticalDimensionLine(new Vector(origin.X - v / ScreenScale / PaperScreen, 0), new Vector(dfPoint, dfHeight),
-					origin.X - v / ScreenScale / PaperScreen, string.Format(string.Format(addon, _applicationData.Value.Df * 1000)),
+					origin.X - v / ScreenScale / PaperScreen, string.Format(addon, _applicationData.Value.Df * 1000),
 					DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
 				{
 					DistanceOfAssistLine = DrawTools2.Get<double>("寸法線-補助線離れ") / ScreenScale,
@@ -77,7 +77,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 				string addon = isForReport ? "Hd={0}" : "{0}";
 
 				var subHd = new EnVerticalDimensionLine(new Vector(dfPoint, dfHeight), new Vector(dfPoint, hdAndDf),
-					origin.X - v / ScreenScale / PaperScreen, string.Format(string.Format(addon, _applicationData.Value.Hd * 1000)),
+					origin.X - v / ScreenScale / PaperScreen, string.Format(addon, _applicationData.Value.Hd * 1000),
 					DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
 				{
 					DistanceOfAssistLine = DrawTools2.Get<double>("寸法線-補助線離れ") / ScreenScale,
@@ -129,7 +129,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 
 				var sub = new EnVerticalDimensionLine(start, end,
 					start.X + (!_applicationData.Value.ConsidersEarthPressure && !isForReport ? H2AssistLineLength / ScreenScale / PaperScreen : 0),
-					string.Format(string.Format(addon, backWaterTop * 1000)),
+					string.Format(addon, backWaterTop * 1000),
 					DrawTools2.GetFont("寸法線フォント"), DrawTools2.GetBrush("寸法線ブラシ"), DrawTools2.GetPen("寸法線矢印ペン"), DrawTools2.GetPen("寸法線ペン"))
 				{
 					DistanceOfAssistLine = DrawTools2.Get<double>("寸法線-補助線離れ") / ScreenScale,
@@ -370,7 +370,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			}
 			// dfの線長を取得
 			double dfHeight = 0;
-			if (_applicationData.Value.Df > 1e-05 && _applicationData.Value.Df > 1e-05)
+			if (_applicationData.Value.Df > 1e-05)
 			{
 				dfHeight = _applicationData.Value.Df;
 			}
@@ -473,7 +473,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			}
 			// dfの線長を取得
 			double dfHeight = 0;
-			if (_applicationData.Value.Df > 1e-05 && _applicationData.Value.Df > 1e-05)
+			if (_applicationData.Value.Df > 1e-05)
 			{
 				dfHeight = _applicationData.Value.Df;
 			}
