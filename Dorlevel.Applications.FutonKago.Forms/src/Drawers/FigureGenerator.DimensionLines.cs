@@ -56,7 +56,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			if (applicationData.SpecifyAlpha == false)
 			{
 				// Corner 2 of the block area is the apex of α in the standard case; with a
-				// non-standard backfill the apex moves to the last back border point shifted right
+				// free placement the apex moves to the last back border point shifted right
 				// by the existing block width.
 				var p = getBlockAreaPoints()[2];
 				if (applicationData.RetainingWall == RetainingWallType.Free)
@@ -116,7 +116,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			Vector blockBottomLeft = getBlockAreaPoints()[0];
 			if (applicationData.RetainingWall == RetainingWallType.Free)
 			{
-				// With a non-standard backfill the x arm is measured from the block corner that
+				// With a free placement the x arm is measured from the block corner that
 				// KagoDrawingTools gives, not from the plain block area.
 				blockBottomLeft = kagoDrawingTools.GetBottomLeftOfBlock();
 			}
@@ -271,7 +271,7 @@ namespace Dorlevel.Applications.FutonKago.Forms.Drawers
 			var applicationData = _applicationData.Value;
 			var resultData = _resultData.Value;
 			var kagoDrawingTools = new KagoDrawingTools(_applicationData.Value, _resultData.Value);
-			// The front side is measured from x = 0 unless a non-standard backfill moves the
+			// The front side is measured from x = 0 unless a free placement moves the
 			// block's left edge.
 			double p = 0.0;
 			if (applicationData.RetainingWall == RetainingWallType.Free)
